@@ -1,0 +1,16 @@
+using UnityEngine;
+
+[RequireComponent(typeof(UIComponent))]
+public class LoadingMaskLayerCtrler : MonoBehaviour {
+    private static string GUI_PATH = "GUI/LoadingMaskLayer";
+
+    public static LoadingMaskLayerCtrler Create() {
+        GameObject go = (GameObject)Object.Instantiate(Resources.Load(GUI_PATH));
+        var ctrler = go.GetComponent<LoadingMaskLayerCtrler>();
+        return ctrler;
+    }
+
+    public void Close() {
+        gameObject.GetComponent<UIComponent>().End();
+    }
+}

@@ -1,0 +1,115 @@
+using UnityEngine;
+
+[
+	ExecuteInEditMode
+]
+public class AdjustScreen : MonoBehaviour
+{
+	public int stdHeight = 960;
+
+	public int stdWidth = 640;
+
+	public int fixedWidth = 720;
+
+	public static float StdLength;
+
+	public static float StdWidth;
+
+	public static float StdRatio;
+
+	public static int length;
+
+	public static int width;
+
+	public static float WorldToUI = 1f;
+
+	public static float screenRation;
+
+	public static float result;
+
+	private int screenPreWidth_;
+
+	private int screenPreHeight_;
+
+	private static AdjustScreen instance_;
+
+	private void Awake()
+	{
+		AdjustScreen.instance_ = this;
+		this.screenPreWidth_ = Screen.width;
+		this.screenPreHeight_ = Screen.height;
+		AdjustScreen.StdLength = (float)Mathf.Max(this.stdHeight, this.stdWidth);
+		AdjustScreen.StdWidth = (float)Mathf.Min(this.stdHeight, this.stdWidth);
+		AdjustScreen.StdRatio = AdjustScreen.StdLength * 1f / AdjustScreen.StdWidth;
+		float num = (float)Mathf.Max(Screen.width, Screen.height);
+		float num2 = (float)Mathf.Min(Screen.width, Screen.height);
+		AdjustScreen.screenRation = num * 1f / num2;
+		AdjustScreen.result = 0f;
+		if (AdjustScreen.screenRation > AdjustScreen.StdRatio)
+		{
+			AdjustScreen.result = num2 / AdjustScreen.StdWidth;
+			AdjustScreen.width = Mathf.RoundToInt(AdjustScreen.StdWidth);
+			AdjustScreen.length = Mathf.RoundToInt(num * 1f / AdjustScreen.result);
+		}
+		else
+		{
+			AdjustScreen.result = num / AdjustScreen.StdLength;
+			AdjustScreen.width = Mathf.RoundToInt(num2 * 1f / AdjustScreen.result);
+			AdjustScreen.length = Mathf.RoundToInt(AdjustScreen.StdLength);
+		}
+		base.transform.localScale = new Vector3(AdjustScreen.result, AdjustScreen.result, AdjustScreen.result);
+		AdjustScreen.WorldToUI = 1f / AdjustScreen.result * (1f / base.transform.parent.localScale.x);
+		Debug.Log("WorldToNGUIWord " + AdjustScreen.WorldToUI);
+		Debug.Log("screenMax " + num + "screenMin " + num2);
+		Debug.Log(string.Concat(new object[]
+		{
+			"screenRation",
+			AdjustScreen.screenRation,
+			"AdjustScreenTwo",
+			AdjustScreen.result
+		}));
+		Debug.Log(string.Concat(new object[]
+		{
+			"length ",
+			AdjustScreen.length,
+			"width ",
+			AdjustScreen.width
+		}));
+	}
+
+	public static Vector2 GetFixedWidthParam()
+	{
+		return new Vector2((float)AdjustScreen.width * 1f / (float)AdjustScreen.instance_.fixedWidth, (float)AdjustScreen.instance_.fixedWidth * 1f / (float)AdjustScreen.width);
+	}
+
+	public static void FixedWidth(bool bFixed)
+	{
+		if (bFixed)
+		{
+			Vector3 localScale = AdjustScreen.instance_.transform.localScale;
+			Vector2 fixedWidthParam = AdjustScreen.GetFixedWidthParam();
+			AdjustScreen.instance_.transform.localScale = new Vector3(localScale.x * fixedWidthParam.x, localScale.x * fixedWidthParam.x, localScale.x * fixedWidthParam.x);
+			AdjustScreen.WorldToUI = 1f / (localScale.x * fixedWidthParam.x) * (1f / AdjustScreen.instance_.transform.parent.localScale.x);
+			Debug.Log("WorldToNGUIWord " + AdjustScreen.WorldToUI);
+		}
+		else
+		{
+			AdjustScreen.instance_.transform.localScale = new Vector3(AdjustScreen.result, AdjustScreen.result, AdjustScreen.result);
+			AdjustScreen.WorldToUI = 1f / AdjustScreen.result * (1f / AdjustScreen.instance_.transform.parent.localScale.x);
+			Debug.Log("WorldToNGUIWord " + AdjustScreen.WorldToUI);
+		}
+	}
+
+	public static Vector3 WorldToUIPosi(Vector3 vc)
+	{
+		return new Vector3(vc.x * AdjustScreen.WorldToUI, vc.y * AdjustScreen.WorldToUI, 0f);
+	}
+
+	private void Update()
+	{
+		if (this.screenPreWidth_ != Screen.width || this.screenPreHeight_ != Screen.height)
+		{
+			this.Awake();
+		}
+	}
+}

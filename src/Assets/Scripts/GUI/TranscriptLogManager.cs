@@ -1,0 +1,113 @@
+using MiniJson;
+
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TranscriptLogManager : MonoBehaviour
+{
+	private static TranscriptLogManager instance_;
+
+	private static string LOG_PATH = "transcriptLog_";
+
+	private List<JsonValue> data_ = new List<JsonValue>();
+
+	private void Awake()
+	{
+		TranscriptLogManager.instance_ = this;
+	}
+
+	public static TranscriptLogManager GetInstance()
+	{
+		return TranscriptLogManager.instance_;
+	}
+
+	private string FilePath
+	{
+		get
+		{
+			return TranscriptLogManager.LOG_PATH + PlayerInfo.GetInstance().GpId;
+		}
+	}
+
+	public void LoadLog(GameType type, string evaluate, int chapter, int story, int GuessLevel)
+	{
+		JsonValue jsonValue = JsonValue.Object();
+		jsonValue.Add("type", type.ToString());
+		jsonValue.Add("evaluate", evaluate);
+		jsonValue.Add("chapter", chapter);
+		jsonValue.Add("story", story);
+		jsonValue.Add("level", GuessLevel);
+		this.data_.Add(jsonValue);
+		this.Save();
+		if (this.data_.Count > 0)
+		{
+			this.Request();
+		}
+	}
+
+	public void Request()
+	{
+		Debug.Log("[TranscriptLogManager]Request");
+		short i_Type = 20009;
+		SocketNetCommand socketNetCommand = new SocketNetCommand(i_Type, new NetCallbackFun.NetDelegate(this.RequestSuccess), new NetCallbackFun.NetDelegate(this.RequestFail));
+		socketNetCommand.IsSendAgain = false;
+		JsonValue jsonValue = LevelDataLogManager.Instance().ReadCacheFileToJson();
+		socketNetCommand.Add("levelData", jsonValue);
+		SocketManager.GetInstance().Send(socketNetCommand);
+	}
+
+	private void RequestSuccess(JsonValue json)
+	{
+		this.ClearLog();
+	}
+
+	private void RequestFail(JsonValue json)
+	{
+	}
+
+	public void ClearLog()
+	{
+		this.data_.Clear();
+		this.Save();
+		LevelDataLogManager.Instance().Clear();
+	}
+
+	public JsonValue GetLog()
+	{
+		JsonValue jsonValue = JsonValue.Array();
+		foreach (JsonValue current in this.data_)
+		{
+			jsonValue.Add(current);
+		}
+		return jsonValue;
+	}
+
+	public void LoadJson()
+	{
+		JsonValue jsonValue = HTUtility.ReadJsonFromFile(this.FilePath);
+		if (jsonValue == null || jsonValue.IsNull())
+		{
+			this.Save();
+			return;
+		}
+		JsonValue jsonValue2 = jsonValue.Get("root");
+		for (int i = 0; i < jsonValue2.GetLength(); i++)
+		{
+			JsonValue item = jsonValue2.Get(i);
+			this.data_.Add(item);
+		}
+	}
+
+	public void Save()
+	{
+		JsonValue jsonValue = JsonValue.Object();
+		JsonValue jsonValue2 = JsonValue.Array();
+		foreach (JsonValue current in this.data_)
+		{
+			jsonValue2.Add(current);
+		}
+		jsonValue.Add("root", jsonValue2);
+		HTUtility.WriteJsonToFile(jsonValue, this.FilePath);
+	}
+}

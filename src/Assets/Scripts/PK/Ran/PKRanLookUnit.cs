@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PKRanLookUnit : MonoBehaviour
+{
+    public UISprite bgSprite;
+    public UILabel contentLabel;
+}
