@@ -370,6 +370,7 @@ public class MatchOverPanel : MonoBehaviour
     private void ReqFail(MiniJson.JsonValue json)
     {
         Debug.Log("赛事挑战结果提交失败：" + MiniJson.JsonUtility.ToString(json));
+        SetOther();
     }
 
     private void OnResultBtnClick()

@@ -43,6 +43,7 @@ public class MatchRankPanel : MonoBehaviour
     {
         component_ = GetComponent<UIComponent>();
         rankInfinite.onAddItemEventHandler = new UIInfiniteScroller.OnItemHandler(SetRankItemInfo);
+        SetBtns();
         if (rankJson_ == null)
         {
             RankDataFull();
@@ -51,7 +52,6 @@ public class MatchRankPanel : MonoBehaviour
         {
             InitRankJson();
         }
-        SetBtns();
     }
 
     // 按钮添加事件

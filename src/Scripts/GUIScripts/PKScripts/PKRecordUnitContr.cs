@@ -232,7 +232,7 @@ public class PKRecordUnitContr : MonoBehaviour {
 					
 					if(revengeCoin_ > 0) {
 						// 复仇币大于0
-						revengeBuyCoin.content = "/0|25";
+						revengeBuyCoin.content = "/0|" + revengeCoin_;
 					} else {
 						revengeBuyCoin.content = "免费";
 					}

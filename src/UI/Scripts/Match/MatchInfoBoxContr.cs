@@ -134,7 +134,7 @@ public class MatchInfoBoxContr : MonoBehaviour
             MatchAwardsPanel.Create(json,delegate(JsonValue json2)
            {
                //设置领奖按钮是否被点击过了
-               int aContentsStr = json.Get("isReceived").GetInt();
+               int aContentsStr = json2.Get("isReceived").GetInt();
                 if (aContentsStr != 0)
                 {
                     SetReceivedBtn(false);

@@ -14,6 +14,7 @@ public class MatchLogContr : MonoBehaviour
     public GameObject noLogObj;
 
     private JsonValue logJson_;
+    private System.Collections.Generic.List<GameObject> logObjs_ = new System.Collections.Generic.List<GameObject>();
 
     public void Load(JsonValue json)
     {
@@ -23,6 +24,8 @@ public class MatchLogContr : MonoBehaviour
 
     private void Init()
     {
+        foreach (GameObject o in logObjs_) DestroyImmediate(o);
+        logObjs_.Clear();
         //添加数据
         if (logJson_ == null || logJson_.IsNull() || logJson_.GetLength() <= 0)
         {
@@ -38,6 +41,7 @@ public class MatchLogContr : MonoBehaviour
         {
             GameObject obj = NGUITools.AddChild(table.gameObject, logUnitObj);
             obj.name = "unit_" + i;
+            logObjs_.Add(obj);
 
             //设置文字
             UILabel lb = obj.GetComponent<UILabel>();

@@ -71,10 +71,10 @@ public class PKCreateUnitContr : MonoBehaviour {
     void SetBtns() {
         if(isShow_ == 1) {
             rBtn.gameObject.SetActive(true);
-            EventDelegate.Add(rBtn.onClick, YesAnswer);
             SelectBtn rBtnTemp = rBtn.GetComponent<SelectBtn>();
             //0：未挑战过
             if (isPk_ == 1) {   //1：挑战过，按钮为“进入”
+                EventDelegate.Add(rBtn.onClick, YesAnswer);
                 rBtnTemp.SetLabelText(LanguageManager.GetInstance().GetText(LanguageBasicKey.dialog_button_enter.ToString()));
                 if (isWin_ == 1) {  //1：挑战赢
                     signet.spriteName = PKPanel.SIGNET_WIN;

@@ -48,6 +48,7 @@ public class PKChallengeViewContr : MonoBehaviour
 	}
 
 	void SetUnits(MiniJson.JsonValue json){
+			foreach (PKChallengeUnitContr u in opponent) u.gameObject.SetActive(false);
 			if (json.GetLength() <= 0) {
 				Debug.Log ("找不到合适的对手");
 				HintCreatePK();
