@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using MiniJson;
+using Executors;
 
 public class ErrorStatus
 {

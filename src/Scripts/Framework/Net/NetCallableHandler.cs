@@ -1,0 +1,5 @@
+using Executors;
+
+public interface NetCallableHandler : ICallableHandler<NetResponse>
+{
+}

@@ -1,0 +1,5 @@
+public class NetResponse
+{
+	public short Code;
+	public string Body;
+}
