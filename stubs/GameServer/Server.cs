@@ -78,7 +78,10 @@ namespace GameServer
                     data.CopyTo(frame, 7);
                     stream.Write(frame);
                 }
-                catch (IOException) { }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("[GameServer] " + e.Message);
+                }
             }
         }
 
@@ -99,11 +102,19 @@ namespace GameServer
             lock (lock_)
             {
                 Player p = GetPlayer(Str(req, "gpId"));
-                if (p != null)
-                    p.Progress(req["checkPoints"] as JsonArray);
-                JsonObject reply = handler(p, req);
-                reply["sc"] ??= 0;
-                return reply;
+                if (p == null && code != 20004 && code != 20037)
+                    return Fail(-2, "no gpId");
+                p?.Progress(req["checkPoints"] as JsonArray);
+                try
+                {
+                    JsonObject reply = handler(p, req);
+                    reply["sc"] ??= 0;
+                    return reply;
+                }
+                catch (Exception e) when (e is FormatException || e is InvalidOperationException || e is KeyNotFoundException)
+                {
+                    return Fail(-2, e.Message);
+                }
             }
         }
 
@@ -119,8 +130,6 @@ namespace GameServer
         }
 
         static JsonObject Fail(int sc, string er) => new JsonObject { ["sc"] = sc, ["er"] = er };
-
-        static JsonObject NoPlayer() => Fail(-2, "no gpId");
 
         static string Str(JsonObject req, string key) => req[key] is JsonValue v && v.TryGetValue(out string s) ? s : req[key]?.ToString() ?? "";
 
