@@ -1,4 +1,3 @@
-using Jalvoro.Util;
 using System.Collections.Generic;
 using UnityEngine;
 

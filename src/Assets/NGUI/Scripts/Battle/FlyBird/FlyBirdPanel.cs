@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Holoville.HOTween.Plugins;
 using Holoville.HOTween;
 
 [RequireComponent(typeof(UIComponent))]

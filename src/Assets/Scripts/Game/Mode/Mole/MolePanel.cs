@@ -482,7 +482,7 @@ public class MolePanel : MonoBehaviour
     //连击条初始化
     private void ComboBarInit()
     {
-        if (curModule_ != ModeType.SIMPLY)
+        if (curModule_ != ModeType.EASY)
         {
             bar.Init(MoleManager.GetInstance().GetMoleComboList());
             bar.levelUpFunc = delegate(UnityEngine.GameObject go, float value)
@@ -549,7 +549,7 @@ public class MolePanel : MonoBehaviour
         {
             wordsCtrler.SetWord(curInfo.Answer, true);
             passSuccessCount_++;
-            if (!IsStop && curModule_ != ModeType.SIMPLY)
+            if (!IsStop && curModule_ != ModeType.EASY)
             {
                 comboCount++;
                 if(comboCount>maxComboCount_)
@@ -567,7 +567,7 @@ public class MolePanel : MonoBehaviour
         else
         {
             Debug.Log(clickedInfo.Char);
-            if (curModule_ != ModeType.SIMPLY)
+            if (curModule_ != ModeType.EASY)
             {
                 gameTimeLength_ -= subTime_;
                 ComboShowTimePanel.Create(tweenTimeHelper, -subTime_);
