@@ -31,15 +31,19 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             for (int n = posted.Count; n > 0 && posted.TryDequeue(out Action a); n--)
             {
-                try { a(); } catch (Exception e) { Debug.LogError(e); }
+                try { a(); } catch (Exception e) { Report(e); }
             }
             var bs = behaviours.ToArray();
             foreach (var b in bs)
                 if (b.enabledSeen && !b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
             foreach (var b in bs)
                 if (b.enabledSeen && b.started && !b.destroyed) Call(b, "Update");
-            foreach (var co in coroutines.ToArray())
-                if (Ready(co)) Step(co);
+            for (bool again = true; again; )
+            {
+                again = false;
+                foreach (var co in coroutines.ToArray())
+                    if (Ready(co)) { Step(co); again = true; }
+            }
             foreach (var b in bs)
                 if (b.enabledSeen && b.started && !b.destroyed) Call(b, "LateUpdate");
             foreach (var co in coroutines.Where(c => c.endOfFrame).ToArray())
@@ -180,9 +184,15 @@ namespace UnityEngine
                 object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
                 if (m.Invoke(c, args) is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
             }
-            catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
+            catch (TargetInvocationException e) { Report(e.InnerException); }
             catch (ArgumentException e) { Debug.LogError(name + ": " + e.Message); }
             return true;
+        }
+
+        static void Report(Exception e)
+        {
+            Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", (e.StackTrace ?? "").Split('\n')
+                .Where(l => !l.Contains(" System.Reflection.") && !l.Contains("InvokeStub_") && !l.Contains(" UnityEngine.Engine.")).Select(l => l.TrimEnd())));
         }
 
         // ---- coroutines ----
@@ -224,7 +234,7 @@ namespace UnityEngine
                 var top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogError(e); co.done = true; return; }
+                catch (Exception e) { Report(e); co.done = true; return; }
                 if (co.done) return;
                 if (!more)
                 {
