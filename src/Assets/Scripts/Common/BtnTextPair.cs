@@ -1,0 +1,4 @@
+// A button's caption by key.
+public class BtnTextPair : LanguageBasicTextPair
+{
+}

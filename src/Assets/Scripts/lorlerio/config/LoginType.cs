@@ -1,0 +1,2 @@
+// Login/payment platform of the build.
+public enum LoginType { kingnet, qihoo }
