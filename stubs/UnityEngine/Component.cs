@@ -27,6 +27,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
@@ -77,11 +78,19 @@ namespace UnityEngine
             Engine.Sync(go);
         }
 
+        // world space = local positions and scales up the chain (rotation is not applied)
         public Vector3 position
         {
-            get { return parent_ == null ? localPosition : parent_.position + localPosition; }
-            set { localPosition = parent_ == null ? value : value - parent_.position; }
+            get { return parent_ == null ? localPosition : parent_.TransformPoint(localPosition); }
+            set { localPosition = parent_ == null ? value : parent_.InverseTransformPoint(value); }
         }
+        public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 d = p - position, s = lossyScale;
+            return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
+        }
+        public Vector3 lossyScale { get { return parent_ == null ? localScale : Vector3.Scale(parent_.lossyScale, localScale); } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }

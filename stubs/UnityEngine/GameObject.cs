@@ -13,6 +13,7 @@ namespace UnityEngine
         internal readonly List<Component> comps = new List<Component>();
         internal bool activeSelf_ = true, prefabMade, asset, dying;
         public string tag = "Untagged";
+        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, null, false) { Engine.roots.Add(this); }
@@ -128,6 +129,7 @@ namespace UnityEngine
                 child.go.Collect(list, includeInactive, first);
             }
         }
+        public T[] GetComponents<T>() { return comps.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>()
         {
             var list = new List<T>();
@@ -187,7 +189,7 @@ namespace UnityEngine
 
         static GameObject Build(GameObject s, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var d = new GameObject(s.name, parent, s.prefabMade) { activeSelf_ = s.activeSelf_, tag = s.tag };
+            var d = new GameObject(s.name, parent, s.prefabMade) { activeSelf_ = s.activeSelf_, tag = s.tag, layer = s.layer };
             Transform st = s.transform, dt = d.transform;
             dt.localPosition = st.localPosition; dt.localScale = st.localScale; dt.localRotation = st.localRotation;
             map[s] = d; map[st] = dt;
