@@ -129,8 +129,6 @@ namespace UnityEngine
         public float length { get { return 0.5f; } }
     }
 
-    public class Font : Object { }
-
     // A bundle is read as a zip archive of named assets.
     public sealed class AssetBundle : Object
     {

@@ -156,10 +156,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour && !c.destroyed) found |= Engine.Invoke(c, methodName, value);
             if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) Engine.Invoke(mb, methodName, value);
-        }
     }
 
     // Instantiate: deep clone of a hierarchy; references into the source hierarchy are remapped to the clones.
@@ -256,9 +252,9 @@ namespace UnityEngine
             try
             {
                 for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))) continue;
+                        if (f.IsInitOnly) continue;
                         bool known = Table.TryGetValue(type.Name + "." + f.Name, out JsonElement e) || Table.TryGetValue(t.Name + "." + f.Name, out e);
                         Type ft = f.FieldType;
                         object cur = f.GetValue(c);

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Object base class, attributes, Debug, Time, Application, Screen and Random.
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Threading;
 
@@ -50,7 +49,6 @@ namespace UnityEngine
         public RequireComponent(Type t) { m_Type0 = t; }
     }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 
     public static class Debug
     {
@@ -62,12 +60,10 @@ namespace UnityEngine
     public static class Time
     {
         internal const float Step = 1f / 30f;
-        static readonly Stopwatch clock = Stopwatch.StartNew();
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get { return Step * timeScale; } }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
     }
 
     public static class Application
