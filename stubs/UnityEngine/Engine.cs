@@ -17,7 +17,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         static int work;
 
         public static IEnumerable<GameObject> Roots { get { return roots.ToArray(); } }
@@ -160,7 +160,7 @@ namespace UnityEngine
         // ---- reflection calls ----
         internal static MethodInfo FindMethod(Type type, string name, bool withArg)
         {
-            string key = type.FullName + ":" + name + ":" + withArg;
+            var key = (type, name, withArg);
             if (!methods.TryGetValue(key, out MethodInfo m))
             {
                 for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)

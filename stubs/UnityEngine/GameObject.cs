@@ -151,6 +151,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
+            if (!activeInHierarchy) return;
             bool found = false;
             foreach (var c in comps.ToArray())
                 if (c is MonoBehaviour && !c.destroyed) found |= Engine.Invoke(c, methodName, value);
