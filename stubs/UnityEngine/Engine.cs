@@ -76,7 +76,6 @@ namespace UnityEngine
             foreach (var g in roots.ToArray()) DestroyNow(g);
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); doomed.Clear();
             while (posted.TryDequeue(out _)) { }
-            work = 0;
             Time.time = 0; Time.frameCount = 0; Time.timeScale = 1;
             Resources.cache.Clear();
             AudioSource.Played.Clear();

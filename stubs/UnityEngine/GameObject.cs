@@ -26,12 +26,7 @@ namespace UnityEngine
             if (parent != null) { t.parent_ = parent; parent.children.Add(t); }
         }
 
-        internal GameObject MakeChild(string name)
-        {
-            var child = new GameObject(name, transform, prefabMade);
-            Engine.Sync(child);
-            return child;
-        }
+        internal GameObject MakeChild(string name) { return new GameObject(name, transform, prefabMade); }
 
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)comps[0]; } }
