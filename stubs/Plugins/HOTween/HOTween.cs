@@ -84,8 +84,8 @@ namespace Holoville.HOTween
                 foreach (Channel c in channels_)
                 {
                     c.from = ToFloats(c.get());
-                    c.to = ToFloats(c.end is Vector3 && c.type == typeof(Quaternion) ? Quaternion.Euler((Vector3)c.end) : c.end);
-                    if (c.relative) for (int i = 0; i < c.to.Length; i++) c.to[i] = ToFloats(c.end)[i] + c.from[i];
+                    c.to = ToFloats(c.end);
+                    if (c.relative) for (int i = 0; i < c.to.Length; i++) c.to[i] += c.from[i];
                 }
             }
             time_ += dt;
