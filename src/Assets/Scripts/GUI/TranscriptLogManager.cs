@@ -85,6 +85,7 @@ public class TranscriptLogManager : MonoBehaviour
 
 	public void LoadJson()
 	{
+		this.data_.Clear();
 		JsonValue jsonValue = HTUtility.ReadJsonFromFile(this.FilePath);
 		if (jsonValue == null || jsonValue.IsNull())
 		{

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+// The first scene: its Awake adds the boot objects the scene held, in the order their Awake/Start need
+// (PlayerInfo sets its instance in Start, before LevelManager opens the hub and the SDK sends 20037).
+public class GameMain : MonoBehaviour
+{
+    void Awake()
+    {
+        Add<SocketManager>("SocketManager");
+        Add<GameManager>("GameManager");
+        Add<GameSettingManager>("GameSettingManager");
+        GameObject audio = Add<AudioSource>("AudioManager").gameObject;
+        Add<AudioSource>("Music").transform.parent = audio.transform;
+        audio.AddComponent<AudioManager>();
+        Add<PiecesManager>("PiecesManager");
+        Add<TranscriptLogManager>("TranscriptLogManager");
+        Add<TaskManager>("TaskManager");
+        Add<BagManager>("BagManager");
+        Add<BuildSDKType>("BuildSDKType");
+        Add<MoleManager>("MoleManager");
+        Add<MoleFactory>("MoleFactory");
+        // FlyBirdManager, BalluteManager, BalluteFactory: their lines go here (modes branch).
+        Add<UIManager>("UIManager");
+        Add<PlayerInfo>("PlayerInfo");
+        Add<LoadPersonDataManager>("LoadPersonDataManager");
+        Add<LevelManager>("LevelManager");
+        GameObject sdk = Add<SDKCallbackContr>("SDKCallback").gameObject;
+        sdk.AddComponent<QQSDKHelper>();
+        sdk.AddComponent<PaymentSDKHelper>();
+        sdk.AddComponent<AdSDKHelper>();
+    }
+
+    T Add<T>(string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = transform;
+        return go.AddComponent<T>();
+    }
+}
