@@ -219,7 +219,8 @@ namespace UnityEngine
         }
     }
 
-    // DESIGN rule 5: null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json.
+    // DESIGN rule 5: null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json
+    // (a string value for a reference field is the child's path, for objects the prefab nests deeper).
     static class Inspector
     {
         static Dictionary<string, JsonElement> table;
@@ -267,6 +268,7 @@ namespace UnityEngine
                                 f.SetValue(c, list);
                             }
                         }
+                        else if (known && IsRef(ft) && e.ValueKind == JsonValueKind.String) f.SetValue(c, MakeRef(c.gameObject, e.GetString(), ft));
                         else if (known) f.SetValue(c, Convert(e, ft));
                         else if (cur == null && IsRef(ft)) f.SetValue(c, MakeRef(c.gameObject, f.Name, ft));
                     }
