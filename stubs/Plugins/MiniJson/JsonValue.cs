@@ -114,6 +114,6 @@ namespace MiniJson
         public void Add(string value) { Add(value == null ? new JsonValue() : new JsonValue(Kind.String, value)); }
         public void Add(int value) { Add(new JsonValue(Kind.Number, value.ToString(Inv))); }
 
-        public override string ToString() { return JsonUtility.ToString(this); }
+        public override string ToString() { return kind == Kind.String ? text : JsonUtility.ToString(this); }
     }
 }
