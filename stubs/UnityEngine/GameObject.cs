@@ -220,7 +220,7 @@ namespace UnityEngine
     }
 
     // DESIGN rule 5: null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json
-    // (a string value for a reference field is the child's path, for objects the prefab nests deeper).
+    // (a string value for a reference field is the child's path, for objects the prefab nests deeper; ".." climbs to the parent, whose own component is used only if it has one).
     static class Inspector
     {
         static Dictionary<string, JsonElement> table;
@@ -280,8 +280,11 @@ namespace UnityEngine
 
         static object MakeRef(GameObject owner, string name, Type t)
         {
-            if (t != typeof(GameObject) && t != typeof(Transform) && (!GameObject.CanMake(t) || making.Contains(t))) return null;
-            var child = owner.transform.Find(name).gameObject;
+            bool up = name.StartsWith("..");
+            for (; name.StartsWith(".."); name = name.Substring(2).TrimStart('/')) owner = owner.transform.parent.gameObject;
+            if (t != typeof(GameObject) && t != typeof(Transform) && (!GameObject.CanMake(t) || making.Contains(t) && !up)) return null;
+            var child = name == "" ? owner : owner.transform.Find(name).gameObject;
+            if (up && child == owner && t != typeof(GameObject)) return child.Has(t);
             if (t == typeof(GameObject)) return child;
             return t == typeof(Transform) ? child.transform : child.GetComponent(t);
         }
