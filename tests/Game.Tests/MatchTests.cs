@@ -1,0 +1,171 @@
+// Match jobs (notes/area-C-pk-match.md J15-J22) against the in-process server stand-in.
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests : IDisposable
+{
+    readonly GameHarness h = new GameHarness();
+    public void Dispose() { h.Dispose(); }
+
+    string Label(string path) { return PkTests.Label(h, path); }
+
+    // Signed up on the server's ladder (after the three seeded players), then the hub's match button.
+    void OpenMatch(bool signedUp = true)
+    {
+        if (signedUp)
+        {
+            GameServer.Player me = PkTests.Me(h);
+            (me.Registered, me.NickName) = (true, "我");
+            h.Server.Ladder.Add(me.GpId);
+        }
+        h.Tap("matchBtn");
+        h.Wait(1);
+    }
+
+    // The opponent row of a player, then through the version and idiom-library checks (downloading it) into the game.
+    void Challenge(string nick)
+    {
+        string unit = new[] { "unit_0", "unit_1", "unit_2" }.First(u => Label("grid/" + u + "/nicknameLb") == nick);
+        h.Tap("grid/" + unit + "/playBtn");
+        if (h.Find("DialogBoxPanel(Clone)") != null)
+            h.Tap("DialogBoxPanel(Clone)/yesBtn");
+        h.Wait(4);
+    }
+
+    [Fact]
+    public void Hub_RulesThenSignUpShowsOpponents()
+    {
+        OpenMatch(false);
+        Assert.Equal("第一届成语争霸赛", Label("MatchPanel(Clone)/titleLb"));
+        Assert.Equal(Server.MATCH_FEE + "/0|", h.Find("matchRulesContr/registrationFeeLb").GetComponent<BJLabel>().text);
+        int coin = PkTests.Me(h).Coin;
+        h.Tap("matchRulesContr/registrationBtn");
+        h.Wait(1);
+        Assert.Equal(coin - Server.MATCH_FEE, PlayerInfo.GetInstance().Coin);
+        Assert.Equal("第3名", Label("grid/unit_0/rankLb"));
+        Assert.Equal("我的排名：4", Label("MatchPanel(Clone)/infoBoxContr/matchRankLb"));
+    }
+
+    [Fact]
+    public void Library_CheckedDownloadedAndSaved()
+    {
+        OpenMatch();
+        Challenge("诗人");
+        Assert.Equal(10, h.Saved("MatchFile/MatchData").GetLength());
+        Assert.False(string.IsNullOrEmpty(GameSettingManager.GetInstance().MatchDataMd5Sign));
+        Assert.Equal(10, MatchDataManager.Instance().GetMatchDict().Count);
+    }
+
+    [Fact]
+    public void Challenge_WinSwapsRanksAndLogsOnce()
+    {
+        OpenMatch();
+        Challenge("诗人");
+        Assert.Equal(4, PkTests.Me(h).Heart("vigor", Server.VIGOR_SECONDS).count);
+        h.Wait(2);
+        MatchOverPanel.Create(500, GameType.FlyBird, new MatchOpponentInfo("bot3", "诗人", 100, 3, null));
+        h.Wait(12);
+        Assert.Equal(("ui_win", "排名上升", "500"), (h.Find("signet").GetComponent<UISprite>().spriteName, Label("rankChgLb"), Label("lScore")));
+        Assert.Equal(3, h.Server.Ladder.IndexOf(PkTests.Me(h).GpId) + 1);
+        h.Tap("resBtn");
+        h.Wait(1);
+        Assert.Equal("我的排名：3", Label("MatchPanel(Clone)/infoBoxContr/matchRankLb"));
+        Assert.NotNull(h.Find("logContr/table/unit_0"));
+        Assert.Null(h.Find("logContr/table/unit_1"));
+    }
+
+    [Fact]
+    public void StaleOpponent_RefreshesWithoutDuplicatingLog()
+    {
+        PkTests.Me(h).MatchLogs.Add("你挑战书生失败");
+        OpenMatch();
+        h.Server.Ladder.Reverse(0, 3);
+        Challenge("诗人");
+        Assert.Equal("30秒", Label("grid/unit_0/playBtnLb"));
+        Assert.Null(h.Find("logContr/table/unit_1"));
+    }
+
+    [Fact]
+    public void NoVigor_RefillForCoins()
+    {
+        OpenMatch();
+        PkTests.Me(h).Hearts["vigor"] = (0, Server.Now);
+        int coin = PkTests.Me(h).Coin;
+        Challenge("诗人");
+        h.Tap("DialogBoxPanel(Clone)/yesBtn");
+        Assert.Equal(coin - Server.VIGOR_COIN, PlayerInfo.GetInstance().Coin);
+        Assert.Equal(5, h.Find("MatchPanel(Clone)/heartContr").GetComponent<MatchHeartContr>().StarNum);
+    }
+
+    [Fact]
+    public void FailedResult_StillShowsTheResult()
+    {
+        MatchOverPanel.Create(50, GameType.FlyBird, new MatchOpponentInfo("nobody", "无名", 80, 1, null));
+        h.Wait(8);
+        Assert.Equal(("ui_fail", "排名不变", "50"), (h.Find("signet").GetComponent<UISprite>().spriteName, Label("rankChgLb"), Label("lScore")));
+    }
+
+    [Fact]
+    public void OverPanel_ScoreRules()
+    {
+        PlayerInfo.GetInstance().PkLevel = 11;
+        var info = new MatchOpponentInfo("bot1", "书生", 9999, 1, null);
+        int Score(MatchOverPanel p) => (int)typeof(MatchOverPanel).GetField("scoreValue_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(p);
+        Assert.InRange(Score(MatchOverPanel.Create(100, GameType.Mole, info, 100)), 314, 326);
+        Assert.InRange(Score(MatchOverPanel.Create(100, GameType.Ballute, info)), 127, 133);
+        Assert.Equal(120, Score(MatchOverPanel.Create(100, GameType.FlyBird, info, 20)));
+        Assert.InRange(Score(MatchOverPanel.Create(100, GameType.FlyBird, info, 0, 0, true)), 147, 152);
+    }
+
+    [Fact]
+    public void RemainTime_CountsDownToTheEnd()
+    {
+        var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MainPanel/matchTime"));
+        go.AddComponent<MatchRemainTimeContr>();
+        h.Wait(1);
+        Assert.EndsWith("秒后结束", go.GetComponent<MatchRemainTimeContr>().matchTime.text);
+    }
+
+    [Fact]
+    public void Rank_CurrentThenPastOneHandlerPerClick()
+    {
+        OpenMatch();
+        h.Tap("infoBoxContr/rankBtn");
+        h.Wait(1);
+        Assert.Equal("诗人", Label("rankInfinite/item2/name"));
+        Assert.Equal("4", Label("myInfoContr/ranking"));
+        h.Tap("MatchRankPanel(Clone)/matchedRankBtn");
+        Assert.Equal(("热身赛成语争霸赛", "返回本届"), (Label("MatchRankPanel(Clone)/titleName"), Label("matchedRankLb")));
+        h.Tap("MatchRankPanel(Clone)/matchedRankBtn");
+        Assert.Equal(("第一届成语争霸赛", "查看往届"), (Label("MatchRankPanel(Clone)/titleName"), Label("matchedRankLb")));
+    }
+
+    [Fact]
+    public void Award_ClaimedFromRankPanel()
+    {
+        OpenMatch();
+        h.Server.Ladder.Reverse();
+        h.Tap("infoBoxContr/rankBtn");
+        h.Wait(1);
+        Assert.Equal("领取", Label("awardBtnLb"));
+        h.Tap("MatchRankPanel(Clone)/awardBtn");
+        Assert.Equal("第1名", Label("MatchAwardsPanel(Clone)/awaRankLb"));
+        h.Tap("MatchAwardsPanel(Clone)/submitBtn");
+        h.Tap("DialogBoxPanel(Clone)/yesBtn");
+        Assert.Equal("待发放", Label("awardBtnLb"));
+    }
+
+    [Fact]
+    public void Hearts_OneBackEvery1200Seconds()
+    {
+        OpenMatch();
+        MatchHeartContr hearts = h.Find("MatchPanel(Clone)/heartContr").GetComponent<MatchHeartContr>();
+        hearts.SetHeartInfo(3, 1000);
+        h.Wait(2);
+        Assert.Equal(4, hearts.StarNum);
+        Assert.StartsWith("19:", hearts.time.text);
+    }
+}

@@ -1,0 +1,195 @@
+// PK jobs (notes/area-C-pk-match.md J1-J13): players against one in-process server stand-in.
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class PkTests : IDisposable
+{
+    readonly GameHarness h = new GameHarness();
+    public void Dispose() { h.Dispose(); }
+
+    // Another player: own data folder, so own gpId, same server.
+    internal static string NewPlayer(GameHarness h)
+    {
+        string dir = Path.Combine(h.DataDir, "p" + h.Server.Players.Count);
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        h.Boot();
+        return PlayerInfo.GetInstance().GpId;
+    }
+
+    internal static GameServer.Player Me(GameHarness h) { return h.Server.Players[PlayerInfo.GetInstance().GpId]; }
+
+    internal static string Label(GameHarness h, string path) { return h.Find(path).GetComponent<UILabel>().text; }
+
+    // PK opens from chapter 2 on (MainPanel.IntoPK); the server's progress reaches the client on boot.
+    internal static void OpenPk(GameHarness h, int tab = 1)
+    {
+        Me(h).Chapter = 2;
+        h.Boot();
+        PKPanel.ACTIVE_TAB_NUM = tab;
+        h.Tap("pkBtn");
+        h.Wait(1);
+    }
+
+    Room RoomOf(string gpId, int score, int isShow = 1)
+    {
+        var room = new Room { PtId = "pt" + (100 + h.Server.Rooms.Count), Owner = gpId, GameType = "Mole", Score = score, IsShow = isShow };
+        h.Server.Rooms.Add(room);
+        return room;
+    }
+
+    [Fact]
+    public void Hub_OpensAfterGateWithOpponents()
+    {
+        OpenPk(h);
+        Assert.Equal(PlayerInfo.GetInstance().Name, Label(h, "PKPanel(Clone)/nickname"));
+        Assert.Equal("+30", Label(h, "challengeView/addCoinNum"));
+        Assert.Equal("书生", Label(h, "opponent0/nickname"));
+    }
+
+    [Fact]
+    public void WeekAward_ShownThenPaid()
+    {
+        string me = PlayerInfo.GetInstance().GpId;
+        h.Server.Logs.Add(new PkLog { GpId = me, BeGpId = "bot1", IsWin = 1, FinishAt = Server.Now - 604800 });
+        OpenPk(h);
+        Assert.Equal("恭喜获得上周周榜第1名", Label(h, "PKWeekAwardPanel(Clone)/contentLb"));
+        int coin = Me(h).Coin;
+        h.Tap("PKWeekAwardPanel(Clone)/sureBtn");
+        Assert.Equal(coin + 50, PlayerInfo.GetInstance().Coin);
+        Assert.Null(h.Find("PKWeekAwardPanel(Clone)"));
+    }
+
+    [Fact]
+    public void FindOpponents_RefreshHidesRoomsGone()
+    {
+        OpenPk(h);
+        Assert.NotNull(h.Find("opponent2/nickname"));
+        h.Server.Rooms.RemoveAll(r => r.Owner != "bot1");
+        h.Tap("challengeView/recBtn");
+        Assert.Equal("书生", Label(h, "opponent0/nickname"));
+        Assert.Null(h.Find("opponent1"));
+        Assert.False(h.Find("challengeView/recBtn").GetComponent<UIButton>().isEnabled);
+    }
+
+    [Fact]
+    public void Create_PaysSpinsPlaysAndSavesRoom()
+    {
+        OpenPk(h, 2);
+        int coin = Me(h).Coin;
+        h.Tap("createView/creBtn");
+        Assert.Equal(coin - Server.COIN_CREATE, PlayerInfo.GetInstance().Coin);
+        h.Wait(4);
+        Assert.Null(h.Find("RanLookPanel(Clone)"));
+        GameType type = new[] { GameType.FlyBird, GameType.Mole, GameType.Ballute }.First(t => h.Find(t + "Panel(Clone)") != null);
+        PKCreateOverPanel.Create(120, type);
+        h.Wait(1);
+        Room room = h.Server.Rooms.Single(r => r.Owner == PlayerInfo.GetInstance().GpId);
+        Assert.Equal((type.ToString(), 120, 0), (room.GameType, room.Score, room.IsShow));
+    }
+
+    [Fact]
+    public void MyPks_PublishThenWaitingDoesNotSettle()
+    {
+        Room room = RoomOf(PlayerInfo.GetInstance().GpId, 70, 0);
+        OpenPk(h, 2);
+        Assert.Equal("70", Label(h, "unit_0/score"));
+        h.Tap("unit_0/lBtn");
+        Assert.Equal((1, 1), (room.IsShow, PlayerInfo.GetInstance().MatchUpNum));
+        Assert.Equal("等待应战", Label(h, "unit_0/rBtn/label"));
+        Assert.Empty(h.Find("unit_0/rBtn").GetComponent<UIButton>().onClick);
+    }
+
+    [Fact]
+    public void TwoPlayers_BFindsAndPlaysAsRoom_BothSeeRecord_ASettles()
+    {
+        string a = PlayerInfo.GetInstance().GpId;
+        h.Server.Players[a].NickName = "甲";
+        RoomOf(a, 50);
+        string b = NewPlayer(h);
+        OpenPk(h);
+        int coin = Me(h).Coin;
+        string slot = new[] { "opponent0", "opponent1", "opponent2", }.First(s => Label(h, s + "/nickname") == "甲");
+        h.Tap(slot + "/playBtn");
+        Assert.Equal(coin - Server.COIN_THREAT, PlayerInfo.GetInstance().Coin);
+        h.Wait(1);
+        Assert.NotNull(h.Find("MolePanel(Clone)"));
+        var opp = new OpponentInfo(h.Server.Rooms.Single(r => r.Owner == a).PtId, 50, a, "甲", 19, 0, 5, "平民", null);
+        PKChallengeOverPanel.Create(30, GameType.Mole, opp);
+        h.Wait(4);
+        Assert.Equal(("ui_fail", "-1", "+0"), (h.Find("signet").GetComponent<UISprite>().spriteName, Label(h, "star"), Label(h, "coin")));
+        h.Tap("resBtn");
+        h.Tap("tab3");
+        Assert.Equal(("甲", "30", "50"), (Label(h, "unit_0/rNickname"), Label(h, "unit_0/lScore"), Label(h, "unit_0/rScore")));
+
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", h.DataDir);
+        OpenPk(h, 3);
+        Assert.Equal("防守", Label(h, "unit_0/activePK"));
+        h.Tap("tab2");
+        h.Tap("unit_0/rBtn");
+        Assert.Equal((1, 1), (PlayerInfo.GetInstance().PkStar, PlayerInfo.GetInstance().PkCrownNum));
+        Assert.Null(h.Find("unit_0"));
+    }
+
+    [Fact]
+    public void Revenge_ShowsServerPriceAndReplaysAttacker()
+    {
+        string me = PlayerInfo.GetInstance().GpId;
+        h.Server.Logs.Add(new PkLog { LogId = 900, GpId = me, BeGpId = "bot2", GameType = "Ballute", Score = 10, BeScore = 40, IsWin = 0, Location = 1 });
+        OpenPk(h, 3);
+        Assert.Equal("/0|" + Server.REVENGE_COIN, h.Find("unit_0/revengeBuyCoin").GetComponent<BJLabel>().content);
+        int coin = Me(h).Coin;
+        h.Tap("unit_0/revengeBtn");
+        Assert.Equal(coin - Server.REVENGE_COIN, PlayerInfo.GetInstance().Coin);
+        h.Wait(4);
+        Assert.NotNull(h.Find("BallutePanel(Clone)"));
+        Room room = h.Server.Rooms.Single(r => r.Revenge);
+        PKChallengeOverPanel.Create(60, GameType.Ballute, new OpponentInfo(room.PtId, 40, "bot2", "墨客", 19, 0, 5, "平民", null));
+        h.Wait(1);
+        Assert.Equal("ui_win", h.Find("signet").GetComponent<UISprite>().spriteName);
+        Assert.Equal(1, h.Server.Logs.Single(l => l.LogId == 900).IsRevenge);
+    }
+
+    [Fact]
+    public void NoCoins_AdTopUpTo50()
+    {
+        Me(h).Coin = 0;
+        OpenPk(h, 2);
+        h.Tap("createView/creBtn");
+        h.Tap("DialogBoxPanel(Clone)/okBtn");
+        Assert.Equal(50, PlayerInfo.GetInstance().Coin);
+    }
+
+    [Fact]
+    public void Help_ShowsData()
+    {
+        OpenPk(h);
+        h.Send("PKPanel(Clone)", "OnHelp");
+        Assert.Equal("段位说明", Label(h, "PKHelpPanel(Clone)/depictTitle"));
+        Assert.NotNull(h.Find("PKHelpPanel(Clone)/parentGridObj/contentObj(Clone)"));
+    }
+
+    [Fact]
+    public void RankList_TotalAndWeek()
+    {
+        OpenPk(h);
+        h.Send("PKPanel(Clone)", "OnPKRankList");
+        h.Wait(1);
+        Assert.NotNull(h.Find("PKRankListPanel(Clone)/totalInfinite/item0"));
+        h.Send("PKRankListPanel(Clone)", "OnRightBtnClick");
+        Assert.NotNull(h.Find("PKRankListPanel(Clone)/weekInfinite"));
+        Assert.Null(h.Find("PKRankListPanel(Clone)/totalInfinite"));
+    }
+
+    [Fact]
+    public void LevelColour_LastBandHoldingTheLevel()
+    {
+        Assert.Equal("PK_level_bg1", PKLevelColorManager.Instance().GetConfigByLevel(5).SpriteName);
+        Assert.Equal("PK_level_bg2", PKLevelColorManager.Instance().GetConfigByLevel(6).SpriteName);
+        Assert.Equal("PK_level_bg1", PKLevelColorManager.Instance().GetConfigByLevel(99).SpriteName);
+    }
+}
