@@ -20,6 +20,7 @@ namespace GameServer
         public readonly HashSet<string> UsedCodes = new();
         public bool Registered, HasBuyCoin;
         public int MatchScore, AwardState;
+        public int SignInDay, SignInNum;
         public JsonObject Contact = new() { ["name"] = "", ["phone"] = "", ["qq"] = "", ["city"] = "", ["address"] = "" };
         public readonly List<string> MatchLogs = new();
 
@@ -80,6 +81,9 @@ namespace GameServer
             return true;
         }
 
+        // Daily sign-in state as the client keeps it (PlayerInfo.SignInJsonObject).
+        public JsonObject SignIn() => new() { ["dayNum"] = SignInDay, ["isTodaySignIn"] = SignInDay == DateTime.Now.DayOfYear, ["signInNum"] = SignInNum };
+
         public JsonObject Profile() => new()
         {
             ["userId"] = LoginId, ["gpId"] = GpId, ["loginId"] = LoginId, ["loginType"] = LoginType,
@@ -88,6 +92,7 @@ namespace GameServer
             ["pkLevel"] = PkLevel, ["pkLevelName"] = PkLevelName, ["pkStarNum"] = PkStar, ["pkStarSum"] = PkStarSum,
             ["crownNum"] = CrownNum, ["contribution"] = Contribution, ["highest"] = Highest.DeepClone(),
             ["levelData"] = LevelData.DeepClone(), ["isHasBuyCoin"] = HasBuyCoin,
+            ["signInJsonObject"] = SignIn(),
         };
     }
 }

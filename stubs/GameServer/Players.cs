@@ -8,6 +8,7 @@ namespace GameServer
     public partial class Server
     {
         const int PROP_PRICE = 20, HEART_PRICE = 20, SCHOOL_COIN = 10;
+        static readonly int[] SIGN_IN_COINS = { 20, 30, 50, 80, 120, 170, 250 };
 
         void PlayerHandlers()
         {
@@ -76,6 +77,17 @@ namespace GameServer
             On(20035, (p, r) => Int(r, "type") == 1 ? new JsonObject { ["idiomSchoolCoin"] = SCHOOL_COIN }
                 : p.Pay(SCHOOL_COIN) ? new JsonObject { ["coin"] = p.Coin } : Fail(1000, "金币不足"));
             On(20037, (p, r) => new JsonObject { ["flag"] = true });
+            On(20008, (p, r) =>
+            {
+                int day = DateTime.Now.DayOfYear;
+                if (p.SignInDay == day)
+                    return Fail(1009, "今天已签到");
+                p.SignInNum = p.SignInDay == day - 1 ? p.SignInNum + 1 : 1;
+                p.SignInDay = day;
+                int add = SIGN_IN_COINS[(p.SignInNum - 1) % SIGN_IN_COINS.Length];
+                p.Coin += add;
+                return new JsonObject { ["signInJsonObject"] = p.SignIn(), ["addCoin"] = add, ["coin"] = p.Coin };
+            });
         }
 
         // 20004: the client's profile fields update the stored player (new one when unknown); coins, progress and PK
