@@ -23,7 +23,7 @@ namespace GameServer
 
     public partial class Server
     {
-        public const int COIN_CREATE = 10, COIN_THREAT = 25, WIN_COIN = 30, REVENGE_COIN = 25, MAX_BELLS = 10;
+        public const int COIN_CREATE = 10, COIN_THREAT = 25, WIN_COIN = 30, REVENGE_COIN = 20, MAX_BELLS = 10;
         public readonly List<Room> Rooms = new();
         public readonly List<PkLog> Logs = new();
         int nextId_ = 1;

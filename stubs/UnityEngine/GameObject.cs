@@ -77,6 +77,9 @@ namespace UnityEngine
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (Has(rc.m_Type0) == null && CanMake(rc.m_Type0)) AddComponent(rc.m_Type0);
+            if (prefabMade)
+                foreach (Type more in Inspector.Components(type))
+                    if (Has(more) == null) AddComponent(more);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             comps.Add(c);
@@ -86,7 +89,7 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
-        static Type FindType(string name)
+        internal static Type FindType(string name)
         {
             if (!typeCache.TryGetValue(name, out Type t))
             {
@@ -274,6 +277,13 @@ namespace UnityEngine
                     }
             }
             finally { making.RemoveAt(making.Count - 1); }
+        }
+
+        // "Type.components": class names the prefab carries beside that script (as RequireComponent does)
+        internal static IEnumerable<Type> Components(Type type)
+        {
+            if (!Table.TryGetValue(type.Name + ".components", out JsonElement e)) return Array.Empty<Type>();
+            return e.EnumerateArray().Select(n => GameObject.FindType(n.GetString())).ToArray();
         }
 
         static bool IsRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }

@@ -68,7 +68,7 @@ public class MatchTests : IDisposable
         h.Wait(2);
         MatchOverPanel.Create(500, GameType.FlyBird, new MatchOpponentInfo("bot3", "诗人", 100, 3, null));
         h.Wait(12);
-        Assert.Equal(("ui_win", "排名上升", "500"), (h.Find("signet").GetComponent<UISprite>().spriteName, Label("rankChgLb"), Label("lScore")));
+        Assert.Equal(("ui_win", "排名上升", "500"), (h.Find("MatchOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName, Label("MatchOverPanel(Clone)/rankChgLb"), Label("MatchOverPanel(Clone)/lScore")));
         Assert.Equal(3, h.Server.Ladder.IndexOf(PkTests.Me(h).GpId) + 1);
         h.Tap("resBtn");
         h.Wait(1);
@@ -105,7 +105,7 @@ public class MatchTests : IDisposable
     {
         MatchOverPanel.Create(50, GameType.FlyBird, new MatchOpponentInfo("nobody", "无名", 80, 1, null));
         h.Wait(8);
-        Assert.Equal(("ui_fail", "排名不变", "50"), (h.Find("signet").GetComponent<UISprite>().spriteName, Label("rankChgLb"), Label("lScore")));
+        Assert.Equal(("ui_fail", "排名不变", "50"), (h.Find("MatchOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName, Label("MatchOverPanel(Clone)/rankChgLb"), Label("MatchOverPanel(Clone)/lScore")));
     }
 
     [Fact]

@@ -38,7 +38,7 @@ public class PkTests : IDisposable
     Room RoomOf(string gpId, int score, int isShow = 1)
     {
         var room = new Room { PtId = "pt" + (100 + h.Server.Rooms.Count), Owner = gpId, GameType = "Mole", Score = score, IsShow = isShow };
-        h.Server.Rooms.Add(room);
+        h.Server.Rooms.Insert(0, room);
         return room;
     }
 
@@ -97,11 +97,11 @@ public class PkTests : IDisposable
     {
         Room room = RoomOf(PlayerInfo.GetInstance().GpId, 70, 0);
         OpenPk(h, 2);
-        Assert.Equal("70", Label(h, "unit_0/score"));
-        h.Tap("unit_0/lBtn");
+        Assert.Equal("70", Label(h, "createView/grid/unit_0/score"));
+        h.Tap("createView/grid/unit_0/lBtn");
         Assert.Equal((1, 1), (room.IsShow, PlayerInfo.GetInstance().MatchUpNum));
-        Assert.Equal("等待应战", Label(h, "unit_0/rBtn/label"));
-        Assert.Empty(h.Find("unit_0/rBtn").GetComponent<UIButton>().onClick);
+        Assert.Equal("等待中", Label(h, "createView/grid/unit_0/rBtn/label"));
+        Assert.Empty(h.Find("createView/grid/unit_0/rBtn").GetComponent<UIButton>().onClick);
     }
 
     [Fact]
@@ -113,26 +113,26 @@ public class PkTests : IDisposable
         string b = NewPlayer(h);
         OpenPk(h);
         int coin = Me(h).Coin;
-        string slot = new[] { "opponent0", "opponent1", "opponent2", }.First(s => Label(h, s + "/nickname") == "甲");
-        h.Tap(slot + "/playBtn");
+        Assert.Equal("甲", Label(h, "opponent0/nickname"));
+        h.Tap("opponent0/playBtn");
         Assert.Equal(coin - Server.COIN_THREAT, PlayerInfo.GetInstance().Coin);
         h.Wait(1);
         Assert.NotNull(h.Find("MolePanel(Clone)"));
         var opp = new OpponentInfo(h.Server.Rooms.Single(r => r.Owner == a).PtId, 50, a, "甲", 19, 0, 5, "平民", null);
         PKChallengeOverPanel.Create(30, GameType.Mole, opp);
         h.Wait(4);
-        Assert.Equal(("ui_fail", "-1", "+0"), (h.Find("signet").GetComponent<UISprite>().spriteName, Label(h, "star"), Label(h, "coin")));
-        h.Tap("resBtn");
-        h.Tap("tab3");
-        Assert.Equal(("甲", "30", "50"), (Label(h, "unit_0/rNickname"), Label(h, "unit_0/lScore"), Label(h, "unit_0/rScore")));
+        Assert.Equal(("ui_fail", "-1", "+0"), (h.Find("PKChallengeOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName,
+            Label(h, "PKChallengeOverPanel(Clone)/star"), Label(h, "PKChallengeOverPanel(Clone)/coin")));
+        h.Tap("PKPanel(Clone)/tab3");
+        Assert.Equal(("甲", "30", "50"), (Label(h, "recordView/grid/unit_0/rNickname"), Label(h, "recordView/grid/unit_0/lScore"), Label(h, "recordView/grid/unit_0/rScore")));
 
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", h.DataDir);
         OpenPk(h, 3);
-        Assert.Equal("防守", Label(h, "unit_0/activePK"));
-        h.Tap("tab2");
-        h.Tap("unit_0/rBtn");
+        Assert.Equal("防守", Label(h, "recordView/grid/unit_0/activePK"));
+        h.Tap("PKPanel(Clone)/tab2");
+        h.Tap("createView/grid/unit_0/rBtn");
         Assert.Equal((1, 1), (PlayerInfo.GetInstance().PkStar, PlayerInfo.GetInstance().PkCrownNum));
-        Assert.Null(h.Find("unit_0"));
+        Assert.Null(h.Find("createView/grid/unit_0"));
     }
 
     [Fact]
@@ -141,16 +141,16 @@ public class PkTests : IDisposable
         string me = PlayerInfo.GetInstance().GpId;
         h.Server.Logs.Add(new PkLog { LogId = 900, GpId = me, BeGpId = "bot2", GameType = "Ballute", Score = 10, BeScore = 40, IsWin = 0, Location = 1 });
         OpenPk(h, 3);
-        Assert.Equal("/0|" + Server.REVENGE_COIN, h.Find("unit_0/revengeBuyCoin").GetComponent<BJLabel>().content);
+        Assert.Equal("金币" + Server.REVENGE_COIN, Label(h, "recordView/grid/unit_0/revengeBuyCoin"));
         int coin = Me(h).Coin;
-        h.Tap("unit_0/revengeBtn");
+        h.Tap("recordView/grid/unit_0/revengeBtn");
         Assert.Equal(coin - Server.REVENGE_COIN, PlayerInfo.GetInstance().Coin);
         h.Wait(4);
         Assert.NotNull(h.Find("BallutePanel(Clone)"));
         Room room = h.Server.Rooms.Single(r => r.Revenge);
         PKChallengeOverPanel.Create(60, GameType.Ballute, new OpponentInfo(room.PtId, 40, "bot2", "墨客", 19, 0, 5, "平民", null));
         h.Wait(1);
-        Assert.Equal("ui_win", h.Find("signet").GetComponent<UISprite>().spriteName);
+        Assert.Equal("ui_win", h.Find("PKChallengeOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName);
         Assert.Equal(1, h.Server.Logs.Single(l => l.LogId == 900).IsRevenge);
     }
 
@@ -160,7 +160,7 @@ public class PkTests : IDisposable
         Me(h).Coin = 0;
         OpenPk(h, 2);
         h.Tap("createView/creBtn");
-        h.Tap("DialogBoxPanel(Clone)/okBtn");
+        h.Tap("DialogBoxPanel(Clone)/yesBtn");
         Assert.Equal(50, PlayerInfo.GetInstance().Coin);
     }
 
@@ -170,7 +170,7 @@ public class PkTests : IDisposable
         OpenPk(h);
         h.Send("PKPanel(Clone)", "OnHelp");
         Assert.Equal("段位说明", Label(h, "PKHelpPanel(Clone)/depictTitle"));
-        Assert.NotNull(h.Find("PKHelpPanel(Clone)/parentGridObj/contentObj(Clone)"));
+        Assert.Equal(3, h.Find("PKHelpPanel(Clone)/parentGridObj").transform.childCount);
     }
 
     [Fact]
