@@ -148,9 +148,10 @@ public class PkTests : IDisposable
         h.Wait(4);
         Assert.NotNull(h.Find("BallutePanel(Clone)"));
         Room room = h.Server.Rooms.Single(r => r.Revenge);
-        PKChallengeOverPanel.Create(60, GameType.Ballute, new OpponentInfo(room.PtId, 40, "bot2", "墨客", 19, 0, 5, "平民", null));
+        PKChallengeOverPanel.Create(30, GameType.Ballute, new OpponentInfo(room.PtId, 40, "bot2", "墨客", 19, 0, 5, "平民", null), 25);
         h.Wait(1);
         Assert.Equal("ui_win", h.Find("PKChallengeOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName);
+        Assert.Equal(55, h.Server.Logs.Last().BeScore);
         Assert.Equal(1, h.Server.Logs.Single(l => l.LogId == 900).IsRevenge);
     }
 
