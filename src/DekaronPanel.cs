@@ -73,6 +73,7 @@ public class DekaronPanel : MonoBehaviour
         if (mainTo_)
         {
 			failSend_ = false;
+			PowerDataManager.GetInstance().CallBack = PhysicalDataSuccessSend;
 			foreach (DekaronsOnceGroup onceGrop in onceGropList_)
 			{
 				onceGrop.SetInfoText(failSend_);

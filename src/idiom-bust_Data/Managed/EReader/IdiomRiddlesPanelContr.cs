@@ -24,7 +24,7 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
     public UIButton coinBtn;
     public UILabel coinNum;
 
-    public BalluteBar comboBar;
+    public ProgressBar comboBar;
     public UILabel timeLabel;
     public UILabel scoreLabel;
 
@@ -43,6 +43,11 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
     List<Collider> offColliders = new List<Collider>();
     UIComponent component_;
 
+    public static IdiomRiddlesPanelContr Create()
+    {
+        return ((GameObject)Instantiate(Resources.Load("Quiz/QuizPanel"))).GetComponent<IdiomRiddlesPanelContr>();
+    }
+
     void Awake()
     {
         component_ = GetComponent<UIComponent>();
@@ -50,7 +55,7 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
         selectedBtnS_ = new SelectBtn[4];
         candidates_ = new SelectBtn[24];
         challengeMode_ = LevelManager.GetInstance().CurStoryConfig.Mode == ModeType.HARD;
-        if (challengeMode_) comboBar.Init(QuizDataManager.Instance().GetComboList());
+        if (challengeMode_) comboBar.Init(RiddlesDataManager.Instance().GetComboList());
         else
         {
             component_.AddEventListener("OnResume", OnResume, GetInstanceID().ToString());
@@ -112,6 +117,7 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
             EventDelegate.Add(hintBtn.onClick, OnHintBtnClickHandler);
         }
         riddlesLabel.text = config_.Question;
+        StartCoroutine(RunTime());
     }
 
     void ResetInfo()
@@ -222,7 +228,8 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
         bool isWin = curAnswer == answer_;
         if (isWin)
         {//如过正确表示游戏结束了
-            
+            component_.End();
+            if (!challengeMode_) TranscriptPanel.Create(1, GameType.Quiz);
         }
         else
         {
@@ -236,7 +243,7 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
     {
         int coin = PlayerInfo.GetInstance().Coin;
         if (coin < spendCoin) return;
-        PlayerInfo.GetInstance().AddCoin(-spendCoin, false);
+        PlayerInfo.GetInstance().DecCoin(spendCoin, false);
         SaveRefreshCoinText();
         SelectBtn sbt = null;
         string fstr = null;

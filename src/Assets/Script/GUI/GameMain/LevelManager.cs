@@ -106,7 +106,7 @@ public class LevelManager : MonoBehaviour {
         bool bNewRecord = comp < 0;
         if (bNewRecord) {
             IsNewRecord = true;
-            var next = GetNextStoryConfig();
+            var next = GetNextStoryConfig(cur);
             PlayerInfo.GetInstance().CurChapterId = cur.CharpterId;
             PlayerInfo.GetInstance().CurLevelIndex = cur.Id;
             PlayerInfo.GetInstance().Save();
@@ -131,8 +131,7 @@ public class LevelManager : MonoBehaviour {
     }
     public void CreateChapterPanelWithAni(StoryConfig focusStory) {
         FocusStory = focusStory;
-        var panel = ChapterPanel.Create(false);
-        panel.IsPlayPassAni = IsNewRecord;
+        LevelPanel.Create();
         IsNewRecord = false;
         FocusStory = null;
     }
@@ -185,7 +184,7 @@ public class LevelManager : MonoBehaviour {
         {
             case GameType.Quiz:
             {
-                var game = QuizPanel.Create();
+                var game = IdiomRiddlesPanelContr.Create();
                 comp = game.GetComponent<UIComponent>();
                 break;
             }
@@ -242,7 +241,7 @@ public class LevelManager : MonoBehaviour {
             }
             case GameType.Quiz:
             {
-                var game = QuizPanel.Create();
+                var game = IdiomRiddlesPanelContr.Create();
                 comp = game.GetComponent<UIComponent>();
                 break;
             }

@@ -69,7 +69,7 @@ public class MainPanel : MonoBehaviour {
 
     private void IntoExperience()
     {
-        ChapterPanel.Create(false);
+        LevelPanel.Create();
     }
 
 	private void IntoDekaron()

@@ -124,7 +124,8 @@ public class LevelPanel : MonoBehaviour
                 string levelTextPart = string.Empty + i + SPLIT_NAME + levelIndex;
                 string levelString = LEVEL_BUTTON_NAME + levelTextPart;
 
-                parentGameObject = GameObject.Find(CHAPTER_NAME + i);
+                parentGameObject = transform.Find(CHAPTER_NAME + i).gameObject;
+                GameObject childGo = parentGameObject.transform.Find(levelString).gameObject;
                 levelBtn = NGUITools.AddChild(parentGameObject, levelBtnMode);
                 levelBtnObjects_.Add(levelBtn);
                 levelBtn.SetActive(true);
@@ -132,7 +133,6 @@ public class LevelPanel : MonoBehaviour
                 Transform transBtn = levelBtn.transform;
 
                 transBtn.localScale = Vector3.one;
-                GameObject childGo = GameObject.Find(levelString);
                 transBtn.localPosition = childGo.transform.localPosition;
 
                
@@ -205,6 +205,11 @@ public class LevelPanel : MonoBehaviour
 
                 ++posLevel;
             }
+        }
+        if (hasHotBtn)
+        {
+            ccChapterId_ = chapterCount;
+            curHotBtn_ = levelBtnObjects_[levelBtnObjects_.Count - 1];
         }
     }
 
