@@ -1,0 +1,112 @@
+// Story levels: chapter map, level choice, result panel grading, coins and saved progress.
+using UnityEngine;
+using Xunit;
+
+public class StoryTests
+{
+    public static void SetProgress(GameHarness h, int chapter, int story)
+    {
+        PlayerInfo p = PlayerInfo.GetInstance();
+        (p.CurChapterId, p.CurLevelIndex) = (chapter, story);
+        (h.Server.Players[p.GpId].Chapter, h.Server.Players[p.GpId].Story) = (chapter, story);
+    }
+
+    // the newest active object of that name (result panels open a new map over the finished game)
+    public static GameObject Newest(string name)
+    {
+        GameObject found = null;
+        foreach (GameObject root in Engine.Roots) Walk(root.transform, name, ref found);
+        return found;
+    }
+
+    static void Walk(Transform t, string name, ref GameObject found)
+    {
+        if (!t.gameObject.activeSelf) return;
+        if (t.name == name) found = t.gameObject;
+        foreach (Transform c in t) Walk(c, name, ref found);
+    }
+
+    [Fact]
+    public void MapShowsProgressAndTappedLevelOpensItsGame()
+    {
+        using var h = new GameHarness();
+        SetProgress(h, 1, 2);
+        h.Tap("experienceBtn");
+        Assert.Equal("level_btn_on", h.Find("Level_1_3").GetComponent<UIButton>().normalSprite);
+        Assert.False(h.Find("Level_1_4").GetComponent<UIButton>().isEnabled);
+        Assert.True(h.Find("Level_1_0").GetComponent<UIButton>().isEnabled);
+        h.Tap("Level_1_3");
+        Assert.IsType<IdiomRiddlesPanelContr>(LevelManager.GetInstance().CurGamePanel.GetComponent<IdiomRiddlesPanelContr>());
+        Assert.Equal(GameType.Quiz, LevelManager.GetInstance().CurStoryConfig.Type);
+    }
+
+    [Fact]
+    public void FinishedLevelIsGradedPaidOnceLoggedAndSaved()
+    {
+        using var h = new GameHarness();
+        h.Tap("experienceBtn");
+        h.Tap("Level_1_0");
+        int coin = PlayerInfo.GetInstance().Coin;
+        TranscriptPanel.Create(200, GameType.Mole);
+        h.Wait(1f);
+        Assert.Equal("B", h.Find("sptGrade").GetComponent<UISprite>().spriteName);
+        Assert.Equal(coin + 20, PlayerInfo.GetInstance().Coin);
+        Assert.Equal(0, h.Saved("userdata").Get("story").GetInt());
+        Assert.Equal(0, h.Server.Players[PlayerInfo.GetInstance().GpId].Story);
+        Assert.Equal(0, TranscriptLogManager.GetInstance().GetLog().GetLength());
+        h.Send("TranscriptPanel(Clone)", "OnAgainBtnClicked");
+        Assert.Equal(1, LevelManager.GetInstance().CurStoryConfig.Id);
+        LevelManager.GetInstance().PlayGame(LevelManager.GetInstance().GetEasyStory(1, 0));
+        TranscriptPanel.Create(300, GameType.Mole);
+        h.Wait(1f);
+        Assert.Equal(coin + 20, PlayerInfo.GetInstance().Coin);
+        Newest("TranscriptPanel(Clone)").SendMessage("OnNextBtnClicked");
+        h.Wait(1f);
+        Assert.Equal("level_btn_on", Newest("Level_1_1").GetComponent<UIButton>().normalSprite);
+    }
+
+    [Fact]
+    public void PassStoryAndGetNextBranches()
+    {
+        using var h = new GameHarness();
+        LevelManager lm = LevelManager.GetInstance();
+        StoryConfig next = lm.PassStoryAndGetNext(lm.GetEasyStory(1, 0));
+        Assert.Equal((1, 1), (next.CharpterId, next.Id));
+        Assert.Equal(0, h.Saved("userdata").Get("story").GetInt());
+        SetProgress(h, 1, 3);
+        next = lm.PassStoryAndGetNext(lm.GetEasyStory(1, 1));
+        Assert.Equal((1, 2), (next.CharpterId, next.Id));
+        Assert.Equal(3, PlayerInfo.GetInstance().CurLevelIndex);
+        next = lm.PassStoryAndGetNext(lm.GetEasyStory(1, 4));
+        Assert.Equal((2, 0), (next.CharpterId, next.Id));
+        Assert.Equal((1, 4), (PlayerInfo.GetInstance().CurChapterId, PlayerInfo.GetInstance().CurLevelIndex));
+        Assert.Null(lm.PassStoryAndGetNext(lm.GetEasyStory(2, 4)));
+        Assert.Equal((2, 4), (PlayerInfo.GetInstance().CurChapterId, PlayerInfo.GetInstance().CurLevelIndex));
+    }
+
+    [Fact]
+    public void MapAfterChapterEndAndAfterTheVeryLastStory()
+    {
+        using var h = new GameHarness();
+        SetProgress(h, 1, 4);
+        h.Tap("experienceBtn");
+        Assert.Equal("level_btn_on", Newest("Level_2_0").GetComponent<UIButton>().normalSprite);
+        SetProgress(h, 2, 4);
+        LevelManager.GetInstance().CreateChapterPanelWithAni(null);
+        h.Wait(2f);
+        Assert.True(Newest("Level_2_4").GetComponent<UIButton>().isEnabled);
+    }
+
+    [Fact]
+    public void GradingRanges()
+    {
+        using var h = new GameHarness();
+        TranscriptContrastConfig mole = TranscriptManager.GetInstance().GetConfig(GameType.Mole);
+        Assert.Equal("F", mole.GetRangeValue(0).Evaluate);
+        Assert.Equal(0, mole.GetRangeValue(49).RewardCoin);
+        Assert.Equal("C", mole.GetRangeValue(50).Evaluate);
+        Assert.Equal("B", mole.GetRangeValue(299).Evaluate);
+        Assert.Equal("A", mole.GetRangeValue(300).Evaluate);
+        Assert.Equal("A", TranscriptManager.GetInstance().GetConfig(GameType.Quiz).GetRangeValue(1).Evaluate);
+    }
+}
