@@ -14,6 +14,7 @@ public class GameMain : MonoBehaviour
         audio.AddComponent<AudioManager>();
         Add<PiecesManager>("PiecesManager");
         Add<TranscriptLogManager>("TranscriptLogManager");
+        Add<TranscriptManager>("TranscriptManager");
         Add<TaskManager>("TaskManager");
         Add<BagManager>("BagManager");
         Add<BuildSDKType>("BuildSDKType");
