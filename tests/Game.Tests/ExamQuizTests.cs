@@ -10,6 +10,7 @@ public class ExamQuizTests
         StoryTests.SetProgress(h, 1, story - 1);
         h.Tap("experienceBtn");
         h.Tap("Level_1_" + story);
+        while (h.Find("TalkPanel(Clone)") != null) h.Tap("TalkPanel(Clone)");
         h.Wait(4f);
         return h;
     }
