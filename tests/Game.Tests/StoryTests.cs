@@ -8,6 +8,7 @@ public class StoryTests
     {
         PlayerInfo p = PlayerInfo.GetInstance();
         (p.CurChapterId, p.CurLevelIndex) = (chapter, story);
+        p.Save();
         (h.Server.Players[p.GpId].Chapter, h.Server.Players[p.GpId].Story) = (chapter, story);
     }
 
