@@ -48,6 +48,8 @@ public class ExamQuizTests
         foreach (string answer in new[] { "一心一意", "光阴似箭", "守株待兔" }) Answer(h, answer);
         Assert.Equal("考试通过", h.Find("resultLabel").GetComponent<UILabel>().text);
         Assert.Equal(4, h.Saved("userdata").Get("story").GetInt());
+        h.Tap("okBtn");
+        Assert.Equal("level_btn_on", StoryTests.Newest("Level_2_0").GetComponent<UIButton>().normalSprite);
     }
 
     [Fact]
@@ -76,15 +78,18 @@ public class ExamQuizTests
     }
 
     [Fact]
-    public void QuizRightAnswerPassesTheStory()
+    public void QuizHintCostsCoinsAndRightAnswerPassesTheStory()
     {
         using var h = StartLevel(3);
         Assert.Equal("千里之行，始于足下（猜一成语）", Question(h, "riddlesLabel"));
         int coin = PlayerInfo.GetInstance().Coin;
-        Answer(h, "脚踏实地");
+        h.Tap("hintBtn");
+        h.Tap("yesBtn");
+        Assert.Equal(coin - 30, PlayerInfo.GetInstance().Coin);
+        Answer(h, "踏实地");
         Assert.Null(h.Find("riddlesLabel"));
         Assert.Equal("A", h.Find("sptGrade").GetComponent<UISprite>().spriteName);
-        Assert.Equal(coin + 20, PlayerInfo.GetInstance().Coin);
+        Assert.Equal(coin - 30 + 20, PlayerInfo.GetInstance().Coin);
         Assert.Equal(3, h.Saved("userdata").Get("story").GetInt());
     }
 
