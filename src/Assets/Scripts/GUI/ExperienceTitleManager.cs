@@ -16,8 +16,7 @@ public class ExperienceTitleManager
 			JsonValue root = HTUtility.LoadJsonConfig(CONFIG_PATH).Get("root");
 			for (int i = 0; i < root.GetLength(); i++)
 			{
-				JsonValue json = root.Get(i);
-				instance_.configs_[json.Get("id").GetInt()] = new ExperienceTitleConfig(json.Get("head").GetString(), json.Get("title").GetString());
+				instance_.configs_[root.Get(i).Get("id").GetInt()] = new ExperienceTitleConfig(root.Get(i));
 			}
 		}
 		return instance_;
@@ -38,15 +37,13 @@ public class ExperienceTitleManager
 
 public class ExperienceTitleConfig
 {
-	private string head_;
-	private string title_;
+	private JsonValue json_;
 
-	public ExperienceTitleConfig(string head, string title)
+	public ExperienceTitleConfig(JsonValue json)
 	{
-		head_ = head;
-		title_ = title;
+		json_ = json;
 	}
 
-	public string Head { get { return head_; } }
-	public string Title { get { return title_; } }
+	public string Head { get { return json_.Get("head").GetString(); } }
+	public string Title { get { return json_.Get("title").GetString(); } }
 }
