@@ -81,8 +81,8 @@ public class StoryTests
         next = lm.PassStoryAndGetNext(lm.GetEasyStory(1, 4));
         Assert.Equal((2, 0), (next.CharpterId, next.Id));
         Assert.Equal((1, 4), (PlayerInfo.GetInstance().CurChapterId, PlayerInfo.GetInstance().CurLevelIndex));
-        Assert.Null(lm.PassStoryAndGetNext(lm.GetEasyStory(2, 4)));
-        Assert.Equal((2, 4), (PlayerInfo.GetInstance().CurChapterId, PlayerInfo.GetInstance().CurLevelIndex));
+        Assert.Null(lm.PassStoryAndGetNext(lm.GetEasyStory(2, 5)));
+        Assert.Equal((2, 5), (PlayerInfo.GetInstance().CurChapterId, PlayerInfo.GetInstance().CurLevelIndex));
     }
 
     [Fact]
@@ -92,10 +92,10 @@ public class StoryTests
         SetProgress(h, 1, 4);
         h.Tap("experienceBtn");
         Assert.Equal("level_btn_on", Newest("Level_2_0").GetComponent<UIButton>().normalSprite);
-        SetProgress(h, 2, 4);
+        SetProgress(h, 2, 5);
         LevelManager.GetInstance().CreateChapterPanelWithAni(null);
         h.Wait(2f);
-        Assert.True(Newest("Level_2_4").GetComponent<UIButton>().isEnabled);
+        Assert.True(Newest("Level_2_5").GetComponent<UIButton>().isEnabled);
     }
 
     [Fact]
