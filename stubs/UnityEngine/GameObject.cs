@@ -77,6 +77,9 @@ namespace UnityEngine
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (Has(rc.m_Type0) == null && CanMake(rc.m_Type0)) AddComponent(rc.m_Type0);
+            if (prefabMade)
+                foreach (Type more in Inspector.Components(type))
+                    if (Has(more) == null) AddComponent(more);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             comps.Add(c);
@@ -86,7 +89,7 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
-        static Type FindType(string name)
+        internal static Type FindType(string name)
         {
             if (!typeCache.TryGetValue(name, out Type t))
             {
@@ -220,7 +223,7 @@ namespace UnityEngine
     }
 
     // DESIGN rule 5: null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json
-    // (a string value for a reference field is the child's path, for objects the prefab nests deeper).
+    // (a string value for a reference field is the child's path, for objects the prefab nests deeper; ".." climbs to the parent, whose own component is used only if it has one).
     static class Inspector
     {
         static Dictionary<string, JsonElement> table;
@@ -276,12 +279,22 @@ namespace UnityEngine
             finally { making.RemoveAt(making.Count - 1); }
         }
 
+        // "Type.components": class names the prefab carries beside that script (as RequireComponent does)
+        internal static IEnumerable<Type> Components(Type type)
+        {
+            if (!Table.TryGetValue(type.Name + ".components", out JsonElement e)) return Array.Empty<Type>();
+            return e.EnumerateArray().Select(n => GameObject.FindType(n.GetString())).ToArray();
+        }
+
         static bool IsRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
         static object MakeRef(GameObject owner, string name, Type t)
         {
-            if (t != typeof(GameObject) && t != typeof(Transform) && (!GameObject.CanMake(t) || making.Contains(t))) return null;
-            var child = owner.transform.Find(name).gameObject;
+            bool up = name.StartsWith("..");
+            for (; name.StartsWith(".."); name = name.Substring(2).TrimStart('/')) owner = owner.transform.parent.gameObject;
+            if (t != typeof(GameObject) && t != typeof(Transform) && (!GameObject.CanMake(t) || making.Contains(t) && !up)) return null;
+            var child = name == "" ? owner : owner.transform.Find(name).gameObject;
+            if (up && child == owner && t != typeof(GameObject)) return child.Has(t);
             if (t == typeof(GameObject)) return child;
             return t == typeof(Transform) ? child.transform : child.GetComponent(t);
         }
