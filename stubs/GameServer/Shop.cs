@@ -1,5 +1,5 @@
-// Stand-in server: store offers, CD keys, free coin draws and purchase orders (an order is never paid here: payment
-// belongs to the phone SDK, so no coins are granted for it).
+// Stand-in server: store offers (a daily discount), CD keys (DAOJU gives two add-time props), free coin draws and
+// purchase orders (an order is never paid here: payment belongs to the phone SDK, so no coins are granted for it).
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -16,12 +16,12 @@ namespace GameServer
     public partial class Server
     {
         public const int DRAW_COIN = 10, DRAW_SECONDS = 1800, NOVICE_SECONDS = 3 * 86400;
-        static readonly Dictionary<string, int> CdKeys = new() { ["IDIOM2016"] = 100, ["CHENGYU"] = 50 };
+        static readonly Dictionary<string, int> CdKeys = new() { ["IDIOM2016"] = 100, ["CHENGYU"] = 50, ["DAOJU"] = 0 };
         public readonly List<Order> Orders = new();
 
         void ShopHandlers()
         {
-            On(20025, (p, r) => new JsonObject { ["title"] = "", ["remainTimes"] = 0, ["discount"] = 10.0 });
+            On(20025, (p, r) => new JsonObject { ["title"] = "今日八折", ["remainTimes"] = 86400 - Now % 86400, ["discount"] = 8.0 });
             On(20027, (p, r) =>
             {
                 string code = Str(r, "exchangeCode").ToUpperInvariant();
@@ -29,6 +29,8 @@ namespace GameServer
                     return Fail(1009, "兑换码无效");
                 if (!p.UsedCodes.Add(code))
                     return Fail(1008, "兑换码已使用");
+                if (coin == 0)
+                    return new JsonObject { ["bag"] = new JsonArray(new JsonObject { ["id"] = 1, ["ope"] = "Add", ["num"] = 2 }) };
                 p.Coin += coin;
                 return new JsonObject { ["addCoin"] = coin, ["coin"] = p.Coin };
             });

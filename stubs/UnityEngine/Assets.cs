@@ -32,7 +32,7 @@ namespace UnityEngine
                 o = tex;
             }
             else if (t == null && path.StartsWith("Audio/", StringComparison.OrdinalIgnoreCase)) o = new AudioClip { name = last };
-            else if ((t == null && !last.Contains(".")) || t == typeof(GameObject)) o = new GameObject(last, null, true) { asset = true };
+            else if ((t == null && !last.Contains(".")) || t == typeof(GameObject)) o = Inspector.Parts(new GameObject(last, null, true) { asset = true }, path);
             else if (t != null && !typeof(Component).IsAssignableFrom(t) && t != typeof(TextAsset)) o = (Object)Activator.CreateInstance(t, true);
             else return null;
             o.name = last;

@@ -105,9 +105,11 @@ namespace UnityEngine
         public void Clear() { }
     }
 
-    // Prints each Java call it would make; returns defaults ("" for strings, a proxy for Java objects).
+    // Prints each Java call it would make; returns defaults ("" for strings, a proxy for Java objects). The billing
+    // call StartBuyItem answers unpaid: a Cancel PayComplete sent to the callback object named by SetGameObject.
     public class AndroidJavaObject : IDisposable
     {
+        static string callbackObject, callbackMethod;
         readonly string cls;
         internal AndroidJavaObject(string className, bool quiet) { cls = className; }
         public AndroidJavaObject(string className, params object[] args) : this(className, true) { Print("new", args); }
@@ -123,9 +125,18 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void Call(string methodName, params object[] args) { Print("Call", args, methodName); }
+        public void Call(string methodName, params object[] args)
+        {
+            Print("Call", args, methodName);
+            if (methodName == "StartBuyItem")
+                Engine.Post(() => GameObject.Find(callbackObject)?.SendMessage(callbackMethod, "{\"command\":\"PayComplete\",\"sc\":\"Cancel\",\"root\":\"unpaid\"}"));
+        }
         public T Call<T>(string methodName, params object[] args) { Print("Call", args, methodName); return Result<T>(methodName); }
-        public void CallStatic(string methodName, params object[] args) { Print("CallStatic", args, methodName); }
+        public void CallStatic(string methodName, params object[] args)
+        {
+            Print("CallStatic", args, methodName);
+            if (methodName == "SetGameObject") (callbackObject, callbackMethod) = ((string)args[0], (string)args[1]);
+        }
         public T CallStatic<T>(string methodName, params object[] args) { Print("CallStatic", args, methodName); return Result<T>(methodName); }
         public T GetStatic<T>(string fieldName) { Print("GetStatic", null, fieldName); return Result<T>(fieldName); }
         public void Dispose() { }

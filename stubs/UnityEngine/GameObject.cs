@@ -220,7 +220,8 @@ namespace UnityEngine
     }
 
     // DESIGN rule 5: null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json
-    // (a string value for a reference field is the child's path, for objects the prefab nests deeper).
+    // (a string value for a reference field is the child's path, for objects the prefab nests deeper; a prefab path as
+    // key lists the scripts that prefab held though no code names them).
     static class Inspector
     {
         static Dictionary<string, JsonElement> table;
@@ -274,6 +275,17 @@ namespace UnityEngine
                     }
             }
             finally { making.RemoveAt(making.Count - 1); }
+        }
+
+        internal static GameObject Parts(GameObject prefab, string path)
+        {
+            if (Table.TryGetValue(path, out JsonElement e))
+                foreach (var p in e.EnumerateArray())
+                {
+                    string[] s = p.GetString().Split(':');
+                    (s.Length > 1 ? prefab.transform.Find(s[0]).gameObject : prefab).AddComponent(s[s.Length - 1]);
+                }
+            return prefab;
         }
 
         static bool IsRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }

@@ -25,6 +25,10 @@ public class TaskPanel : MonoBehaviour
     void Awake()
     {
         uicomponent_ = GetComponent<UIComponent>();
+        foreach (GameObject title in titles)
+        {
+            UIEventListener.Get(title).onClick = OnClicked;
+        }
 
         ChgIndex(curIndex_);
     }
