@@ -17,7 +17,7 @@ public class StoreTests
         return game;
     }
 
-    static int Coin(GameHarness game) { return game.Saved("userdata").Get("coin").GetInt(); }
+    static int Coin(GameHarness game) { return PlayerInfo.GetInstance().Coin; }
 
     [Fact]
     public void SaleBannerCountsDownAndOpensTheDiscountedStore()

@@ -89,7 +89,7 @@ public class TaskBagTests
         game.Tap("PropPanel(Clone)/btn");
         game.Wait(0.5f);
         Assert.Equal(2, used);
-        Assert.Equal(30, game.Saved("userdata").Get("coin").GetInt());
+        Assert.Equal(30, PlayerInfo.GetInstance().Coin);
         Assert.Null(game.Find("PropPanel(Clone)"));
     }
 
@@ -102,5 +102,29 @@ public class TaskBagTests
         game.Wait(2.5f);
         Assert.Equal(1, closed);
         Assert.Null(game.Find("PropPanel(Clone)"));
+    }
+
+    [Fact]
+    public void AChallengeGameTalksTheFirstTimeAndMovesItsTasks()
+    {
+        using var game = new GameHarness();
+        PlayerInfo me = PlayerInfo.GetInstance();
+        (me.CurChapterId, me.CurLevelIndex, game.Server.Players[me.GpId].Chapter, game.Server.Players[me.GpId].Story) = (2, 0, 2, 0);
+        game.Tap("dekaronBtn");
+        game.Wait(1f);
+        Assert.Contains("content \"欢迎来到挑战！\"", game.Show());
+        game.Tap("TalkPanel(Clone)");
+        game.Tap("TalkPanel(Clone)");
+        Assert.Null(game.Find("TalkPanel(Clone)"));
+        game.Tap("D_Mole/playBtn");
+        game.Wait(1.5f);
+        Assert.Contains("content \"地鼠举着字出来了！\"", game.Show());
+        while (game.Find("TalkPanel(Clone)") != null) game.Tap("TalkPanel(Clone)");
+        game.Wait(65f);
+        Assert.NotNull(game.Find("DekaronTranscriptPanel(Clone)"));
+        JsonValue log = game.Saved("taskLog_" + me.GpId);
+        foreach (TaskType type in new[] { TaskType.OnceDekaron, TaskType.OnceMole, TaskType.DekaronCount })
+            Assert.Equal(1, Entry(log.Get("root"), (int)type).Get("value").GetInt());
+        Assert.Equal(1, Entry(log.Get("dayTask"), (int)TaskType.DekaronCount).Get("value").GetInt());
     }
 }
