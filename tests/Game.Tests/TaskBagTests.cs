@@ -52,6 +52,18 @@ public class TaskBagTests
     }
 
     [Fact]
+    public void TheServersNewerTaskLogIsMergedAtTheStart()
+    {
+        using var game = new GameHarness();
+        GameServer.Player me = game.Server.Players[GpId(game)];
+        me.TaskLog = System.Text.Json.Nodes.JsonNode.Parse("{\"dayNum\":" + DateTime.Now.DayOfYear + ",\"root\":[{\"id\":4,\"value\":7,\"coinStar\":2}]}");
+        me.TaskTime = GameServer.Server.Now;
+        game.Boot();
+        JsonValue mole = Entry(game.Saved("taskLog_" + GpId(game)).Get("root"), 4);
+        Assert.Equal((7, 2), (mole.Get("value").GetInt(), mole.Get("coinStar").GetInt()));
+    }
+
+    [Fact]
     public void TaskPanelTabsSwitchTheirPages()
     {
         using var game = new GameHarness();
