@@ -223,7 +223,9 @@ namespace UnityEngine
     }
 
     // DESIGN rule 5: null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json
-    // (a string value for a reference field is the child's path, for objects the prefab nests deeper; ".." climbs to the parent, whose own component is used only if it has one).
+    // (a string value for a reference field is the child's path, for objects the prefab nests deeper; ".." climbs to the
+    // parent, whose own component is used only if it has one; a prefab path as key lists the scripts that prefab held
+    // though no code names them).
     static class Inspector
     {
         static Dictionary<string, JsonElement> table;
@@ -284,6 +286,17 @@ namespace UnityEngine
         {
             if (!Table.TryGetValue(type.Name + ".components", out JsonElement e)) return Array.Empty<Type>();
             return e.EnumerateArray().Select(n => GameObject.FindType(n.GetString())).ToArray();
+        }
+
+        internal static GameObject Parts(GameObject prefab, string path)
+        {
+            if (Table.TryGetValue(path, out JsonElement e))
+                foreach (var p in e.EnumerateArray())
+                {
+                    string[] s = p.GetString().Split(':');
+                    (s.Length > 1 ? prefab.transform.Find(s[0]).gameObject : prefab).AddComponent(s[s.Length - 1]);
+                }
+            return prefab;
         }
 
         static bool IsRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
