@@ -46,6 +46,11 @@ public class MoleItem : MonoBehaviour {
     {
         return aniHelepr_;
     }
+
+    void OnClick()
+    {
+        if (clickfunc_ != null) clickfunc_(gameObject);
+    }
    
 
 }

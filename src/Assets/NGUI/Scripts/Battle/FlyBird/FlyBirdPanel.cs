@@ -15,7 +15,7 @@ public class FlyBirdPanel : MonoBehaviour
 
     public GameObject curScore = null;
 
-    public BalluteBar bar = null;
+    public ProgressBar bar = null;
 
     public MoleWordCtrler wordsCtrler = null;
 
@@ -546,6 +546,7 @@ public class FlyBirdPanel : MonoBehaviour
     //值 木桩数 比例 分数
     public void ChgScore(int value)
     {
+        addition = birdFlyCtrler.currentPillar.transform.parent.childCount;
         int calcValue = Calculator(value);
         if (curModule_ == ModeType.MATCH)
         {
@@ -579,7 +580,7 @@ public class FlyBirdPanel : MonoBehaviour
         return result;
     }
 
-    public bool IsNext(FlyBirdPillarItemInfo itemInfo)
+    public bool IsNext(MoleItemInfo itemInfo)
     {
         string result = itemInfo.Char;
         if (infoQueue_.Count == 0)
@@ -644,16 +645,16 @@ public class FlyBirdPanel : MonoBehaviour
 
 
     // 去重
-    private List<FlyBirdPillarItemInfo> GetRandomsInList(List<FlyBirdPillarItemInfo> list, int outCount)
+    private List<MoleItemInfo> GetRandomsInList(List<MoleItemInfo> list, int outCount)
     {
-        List<FlyBirdPillarItemInfo> result = new List<FlyBirdPillarItemInfo>();
+        List<MoleItemInfo> result = new List<MoleItemInfo>();
         outCount = Mathf.Min(list.Count, outCount);
         while (true)
         {
-            FlyBirdPillarItemInfo info = list[Random.Range(0, list.Count)];
+            MoleItemInfo info = list[Random.Range(0, list.Count)];
 
             bool b = false;
-            foreach (FlyBirdPillarItemInfo info2 in result)
+            foreach (MoleItemInfo info2 in result)
             {
                 b = info2.Char == info.Char || b;
             }
@@ -710,11 +711,11 @@ public class FlyBirdPanel : MonoBehaviour
 
         curInfo_ = MyMathf.GetRandomRemoveInList<MoleInfo>(curList_);
 
-        FlyBirdPillarItemInfo itemInfo = null;
+        MoleItemInfo itemInfo = null;
         curItemInfoList_.Clear();
         foreach (string word in curInfo_.GetCandidatesWords())
         {
-            itemInfo = new FlyBirdPillarItemInfo();
+            itemInfo = new MoleItemInfo();
             itemInfo.Init(word, curInfo_);
             curItemInfoList_.Add(itemInfo);
         }
@@ -724,7 +725,7 @@ public class FlyBirdPanel : MonoBehaviour
         Debug.Log("XX" + infoQueue_.Peek().Name + "curInfo" + curInfo_.Name);
     }
 
-    private List<FlyBirdPillarItemInfo> curItemInfoList_ = new List<FlyBirdPillarItemInfo>();
+    private List<MoleItemInfo> curItemInfoList_ = new List<MoleItemInfo>();
 
     private Dictionary<string, MoleInfo> results_ = new Dictionary<string, MoleInfo>();
 
@@ -739,7 +740,7 @@ public class FlyBirdPanel : MonoBehaviour
         mountainCtrler.SetIsStop(value);
     }
 
-    private void Dispose(out List<FlyBirdPillarItemInfo> list)
+    private void Dispose(out List<MoleItemInfo> list)
     {
         int curTime = (int)(totalTime_ * 100);
         int value = rangeConfig_.GetRangeValue(passSuccessCount_);
@@ -747,9 +748,10 @@ public class FlyBirdPanel : MonoBehaviour
         {
             AddPhrase();
         }
-        List<FlyBirdPillarItemInfo> tempList = GetRandomsInList(curItemInfoList_, value - 1);
+        if (curItemInfoList_.Count <= 0) { list = null; return; }
+        List<MoleItemInfo> tempList = GetRandomsInList(curItemInfoList_, value - 1);
 
-        FlyBirdPillarItemInfo itemInfoFinal = new FlyBirdPillarItemInfo();
+        MoleItemInfo itemInfoFinal = new MoleItemInfo();
         itemInfoFinal.Init(curInfo_.Answer, curInfo_);
         tempList.Add(itemInfoFinal);
         list = tempList;

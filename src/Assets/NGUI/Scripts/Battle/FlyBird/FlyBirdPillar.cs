@@ -19,12 +19,12 @@ public class FlyBirdPillar : MonoBehaviour
     }
 
     // 更新UI,根据参数list的内容进行一次重排，
-    public void UpdatePillar(List<FlyBirdPillarItemInfo> list)
+    public void UpdatePillar(List<MoleItemInfo> list)
     {
         int itemHeight = TotalHeight / list.Count;
         preItem.active = true;
         int i = 0;
-        foreach (FlyBirdPillarItemInfo info in list)
+        foreach (MoleItemInfo info in list)
         {
             GameObject obj = NGUITools.AddChild(uiTable.gameObject, preItem);
             FlyBirdPillarItem item = obj.GetComponent<FlyBirdPillarItem>();
@@ -100,7 +100,7 @@ public class FlyBirdPillar : MonoBehaviour
 	// 增加空项目
 	public void AddBlankBlock()
 	{
-		FlyBirdPillarItemInfo info = new FlyBirdPillarItemInfo();
+		MoleItemInfo info = new MoleItemInfo();
         blankObj_ = NGUITools.AddChild(uiTable.gameObject, preItem);
         blankObj_.GetComponent<FlyBirdPillarItem>().Init(info, 200);
         blankObj_.name = "1" + blankObj_.name;

@@ -107,7 +107,7 @@ public class FlyBirdPillarCtrler : MonoBehaviour
         obj.GetComponent<FlyBirdPillar>().Clear();
 
         // 获取一个数组
-        List<FlyBirdPillarItemInfo> list = new List<FlyBirdPillarItemInfo>();
+        List<MoleItemInfo> list = new List<MoleItemInfo>();
         if (addAnswerFunc != null)
         {
             addAnswerFunc(out list);
@@ -121,5 +121,5 @@ public class FlyBirdPillarCtrler : MonoBehaviour
         obj.GetComponent<FlyBirdPillar>().UpdatePillar(list);
     }
 
-    public delegate void addAnswerDelegate(out List<FlyBirdPillarItemInfo> list);
+    public delegate void addAnswerDelegate(out List<MoleItemInfo> list);
 }

@@ -23,13 +23,13 @@ public class FlyBirdPillarItem : MonoBehaviour
     private int pillarLayer_;
 
     // 数据
-    private FlyBirdPillarItemInfo info_;
+    private MoleItemInfo info_;
 
     // UI
     private int cellHeight;
 
     // 动态设置item大小和展示的文字
-    public void Init(FlyBirdPillarItemInfo info, int height)
+    public void Init(MoleItemInfo info, int height)
     {
         info_ = info;
         sptBG.autoResizeBoxCollider = true;
@@ -60,7 +60,7 @@ public class FlyBirdPillarItem : MonoBehaviour
     }
 
     // 数据访问
-    public FlyBirdPillarItemInfo Info
+    public MoleItemInfo Info
     {
         get
         {

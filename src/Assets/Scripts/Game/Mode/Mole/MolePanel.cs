@@ -265,7 +265,6 @@ public class MolePanel : MonoBehaviour
         IsStop = true;
         GoPanel.Create((GameObject go) =>
         {
-            AddPhrase();
             IsStop = false;
         });
     }
@@ -679,7 +678,7 @@ public class MolePanel : MonoBehaviour
         //取得当次应该存在的npc数量
         int curCount = rangeConfig_.GetRangeValue(passPhraseCount_);
         //取一个文字放置与隐藏的地鼠内
-
+        if (IsGameEnd()) return false;
         AddPhrase();
         List<MoleItemInfo> outList = MyMathf.GetRandomsInList<MoleItemInfo>(curItemInfoList_, curCount - 1);
         MoleItemInfo addAnswer = new MoleItemInfo();

@@ -478,6 +478,7 @@ public class BallutePanel : MonoBehaviour
                 {
                     BalluteItem item2 = go2.GetComponent<BalluteItem>();
                     item2.SetMountObjActive(false);
+                    item2.gameObject.GetComponent<BalluteBuff>().OnStart();
                     SetItemsVelocity(frozenBuff.SpeedFactor);
                     itemList_.Remove(item2);
                     Debug.Log(itemList_.Count);
