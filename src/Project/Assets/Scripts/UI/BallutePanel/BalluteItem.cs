@@ -30,11 +30,11 @@ public class BalluteItem : MonoBehaviour {
 		return info_;
 	}
 
-	// index: one of 4 columns at the bottom; bRandom: anywhere along the bottom
+	// just below the bottom edge; index: one of 4 columns, bRandom: anywhere along the bottom
 	public void RePosi(int index = 0, bool bRandom = true) {
 		Bounds border = panel_.border;
 		float x = bRandom ? Random.Range(border.min.x, border.max.x) : border.min.x + (index + 0.5f) * border.size.x / 4;
-		transform.localPosition = new Vector3(x, border.min.y, 0);
+		transform.localPosition = new Vector3(x, border.min.y - sptBallute.height, 0);
 		SetItemVelocity(1);
 	}
 
