@@ -26,12 +26,7 @@ namespace UnityEngine
             if (parent != null) { t.parent_ = parent; parent.children.Add(t); }
         }
 
-        internal GameObject MakeChild(string name)
-        {
-            var child = new GameObject(name, transform, prefabMade);
-            Engine.Sync(child);
-            return child;
-        }
+        internal GameObject MakeChild(string name) { return new GameObject(name, transform, prefabMade); }
 
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)comps[0]; } }
@@ -151,14 +146,11 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
+            if (!activeInHierarchy) return;
             bool found = false;
             foreach (var c in comps.ToArray())
                 if (c is MonoBehaviour && !c.destroyed) found |= Engine.Invoke(c, methodName, value);
             if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) Engine.Invoke(mb, methodName, value);
         }
     }
 
@@ -256,9 +248,9 @@ namespace UnityEngine
             try
             {
                 for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))) continue;
+                        if (f.IsInitOnly) continue;
                         bool known = Table.TryGetValue(type.Name + "." + f.Name, out JsonElement e) || Table.TryGetValue(t.Name + "." + f.Name, out e);
                         Type ft = f.FieldType;
                         object cur = f.GetValue(c);
