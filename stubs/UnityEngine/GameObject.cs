@@ -129,7 +129,7 @@ namespace UnityEngine
         {
             var list = new List<T>();
             if (activeInHierarchy) Collect(list, false, true);
-            return list.FirstOrDefault();
+            return list.Count == 0 && prefabMade ? GetComponent<T>() : list.FirstOrDefault(); // rule 4: a prefab child carries it
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {

@@ -49,9 +49,9 @@ public class AnimatorHelper : MonoBehaviour {
 		}
 		string state = paramStates_[param + value];
 		animator_.Play(state);
-		while (blockStates != null ? !IsIn(blockStates) : animator_.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f) {
+		do {
 			yield return null;
-		}
+		} while (blockStates != null ? !IsIn(blockStates) : animator_.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f);
 		if (func != null) {
 			func(state, animator_.GetCurrentAnimatorStateInfo(0));
 		}

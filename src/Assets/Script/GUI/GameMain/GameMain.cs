@@ -19,7 +19,9 @@ public class GameMain : MonoBehaviour
         Add<BuildSDKType>("BuildSDKType");
         Add<MoleManager>("MoleManager");
         Add<MoleFactory>("MoleFactory");
-        // FlyBirdManager, BalluteManager, BalluteFactory: their lines go here (modes branch).
+        Add<FlyBirdManager>("FlyBirdManager");
+        Add<BalluteManager>("BalluteManager");
+        Add<BalluteFactory>("BalluteFactory");
         Add<UIManager>("UIManager");
         Add<PlayerInfo>("PlayerInfo");
         Add<LoadPersonDataManager>("LoadPersonDataManager");
