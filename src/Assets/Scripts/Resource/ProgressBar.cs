@@ -187,6 +187,7 @@ public class ProgressBar : MonoBehaviour
 
         if (success)
         {
+            if (IsFerverState_) return;
             curStep_ = Mathf.Max(0, curStep_);
             ++curStep_; 
             ChgBarValue();

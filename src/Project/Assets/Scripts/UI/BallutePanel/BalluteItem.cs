@@ -19,6 +19,7 @@ public class BalluteItem : MonoBehaviour {
 		info_ = info;
 		panel_ = NGUITools.FindInParents<BallutePanel>(gameObject);
 		lbWord.text = info.Char;
+		if (info.Type != 1) name = "ballute" + info.Char;
 		sptBallute.spriteName = info.Type == 1 ? info.SpecifyModelName : BalluteFactory.GetInstance().balluteNames[info.ModelType];
 		mountObj.SetActive(info.Type == 1);
 		lbScore.gameObject.SetActive(false);
