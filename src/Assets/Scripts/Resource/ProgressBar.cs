@@ -187,7 +187,6 @@ public class ProgressBar : MonoBehaviour
 
         if (success)
         {
-            if (IsFerverState_) return;
             curStep_ = Mathf.Max(0, curStep_);
             ++curStep_; 
             ChgBarValue();

@@ -22,7 +22,6 @@ public class GameMain : MonoBehaviour
         Add<FlyBirdManager>("FlyBirdManager");
         Add<BalluteManager>("BalluteManager");
         Add<BalluteFactory>("BalluteFactory");
-        Add<AdjustScreen>("AdjustScreen");
         Add<UIManager>("UIManager");
         Add<PlayerInfo>("PlayerInfo");
         Add<LoadPersonDataManager>("LoadPersonDataManager");
