@@ -26,7 +26,7 @@ public class CloudCtrler : MonoBehaviour {
 
 	private void SetCell(int i , int value) {
 		Vector3 vc 		= objs[i].transform.localPosition;
-		vc.y			= i * width;
+		vc.y			= value;
 		objs[i].transform.localPosition	= vc;
 	}
 

@@ -67,6 +67,7 @@ public class FrameAniReset : MonoBehaviour {
 
 		sptAni_.framesPerSecond = frames;
 		sptAni_.namePrefix = aniName;
+		sptAni_.loop = isAni;
 		sptAni_.Reset();
 
 	}

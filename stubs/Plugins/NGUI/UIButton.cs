@@ -99,7 +99,9 @@ public class UIEventListener : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    public string value { get; set; } = "";
+    public UILabel label;
+    string value_ = "";
+    public string value { get { return value_; } set { value_ = value; if (label != null) label.text = value; } }
     public string defaultText { get; set; }
 }
 

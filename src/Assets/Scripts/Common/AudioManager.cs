@@ -104,13 +104,11 @@ public class AudioManager : MonoBehaviour {
     }
 
     public void LoadAudioSetting(JsonValue json) {
-        musicPlayer_.volume = json.Get("MusicVolume").GetFloat();
-        audioPlayer_.volume = json.Get("AudioVolume").GetFloat();
-        
 		foreach (AudioSource player in this.audio.GetComponentsInChildren<AudioSource>()) {
             player.volume = 1;
         }
-        musicPlayer_.volume = 1;
+        musicPlayer_.volume = json.Get("MusicVolume").GetFloat();
+        audioPlayer_.volume = json.Get("AudioVolume").GetFloat();
         
 		musicPlayer_.mute = json.Get("MusicMute").GetBoolean();
         audioPlayer_.mute = json.Get("AudioMute").GetBoolean();

@@ -252,7 +252,7 @@ public class ProgressBar : MonoBehaviour
         if (curStep_ == -1 && curLevel_ == 0)
             return;
 
-        curFloatValue_ = floatValuesDict_[new KeyValuePair<int, int>(curLevel_, curStep_)];
+        curFloatValue_ = floatValuesDict_[new KeyValuePair<int, int>(curLevel_, curLevel_ == configList_.Count ? 0 : curStep_)];
 
         StopAni();
 

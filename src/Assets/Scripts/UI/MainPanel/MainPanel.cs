@@ -151,7 +151,7 @@ public class MainPanel : MonoBehaviour {
                     () =>
                     {
                         SocketManager.GetInstance().CloseWaitLayer();
-                        MainRankListsPanel.Create();
+                        PKRankListsPanelContr.Create();
                     },
                     () =>
                     {

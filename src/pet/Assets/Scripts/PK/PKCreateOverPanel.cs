@@ -182,6 +182,6 @@ public class PKCreateOverPanel : MonoBehaviour {
 	}
 	
 	void OnShareBtnClick(){
-		HelpPanel.Create (LanguageManager.GetInstance().GetText(LanguageBasicKey.dialog_share_content_pkSuccess.ToString()), null);
+		HelpPanel.Create (null, LanguageManager.GetInstance().GetText(LanguageBasicKey.dialog_share_content_pkSuccess.ToString()));
 	}
 }

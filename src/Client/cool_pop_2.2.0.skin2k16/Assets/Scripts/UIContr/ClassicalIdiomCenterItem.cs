@@ -50,6 +50,7 @@ public class ClassicalIdiomCenterItem : MonoBehaviour {
         openLb.gameObject.SetActive(true);
 
         EventDelegate.Remove(itemBtn.onClick, SelectOpenStory);
+        EventDelegate.Remove(itemBtn.onClick, SelectFreeStory);
         EventDelegate.Add(itemBtn.onClick,SelectStory);
 
         itemBtn.isEnabled = true;

@@ -337,7 +337,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
     {
         Debug.Log(curShowTime_ + "显示时间~~~~~~~~~~~~~~~~~~~~~~~~~~当前时间" + dtNow_);
         bool success = true;
-        if (curShowTime_.Year > dtNow_.Year || curShowTime_.Month > dtNow_.Month || curShowTime_.Day > dtNow_.Day)
+        if (curShowTime_.Date > dtNow_.Date)
         {
             success = false;
         }
