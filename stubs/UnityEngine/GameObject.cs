@@ -220,8 +220,7 @@ namespace UnityEngine
     }
 
     // DESIGN rule 5: null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json
-    // (a string value for a reference field is the child's path, for objects the prefab nests deeper; ".." is the
-    // nearest ancestor carrying the field's type, as a cloned item's reference back to its panel).
+    // (a string value for a reference field is the child's path, for objects the prefab nests deeper).
     static class Inspector
     {
         static Dictionary<string, JsonElement> table;
@@ -281,11 +280,6 @@ namespace UnityEngine
 
         static object MakeRef(GameObject owner, string name, Type t)
         {
-            if (name == "..")
-            {
-                for (var p = owner.transform.parent_; p != null; p = p.parent_) if (p.go.Has(t) is Component up) return up;
-                return null;
-            }
             if (t != typeof(GameObject) && t != typeof(Transform) && (!GameObject.CanMake(t) || making.Contains(t))) return null;
             var child = owner.transform.Find(name).gameObject;
             if (t == typeof(GameObject)) return child;
