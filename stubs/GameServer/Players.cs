@@ -8,6 +8,7 @@ namespace GameServer
     public partial class Server
     {
         const int PROP_PRICE = 20, HEART_PRICE = 20, SCHOOL_COIN = 10;
+        public TimeSpan StoryClockShift; // the idiom school's "now" (20034 timeNow) is the clock moved by this
         static readonly int[] SIGN_IN_COINS = { 20, 30, 50, 80, 120, 170, 250 };
 
         void PlayerHandlers()
@@ -69,7 +70,7 @@ namespace GameServer
                     p.StoryTime = (long?)p.StoryLog?["time"] ?? Now;
                     return new JsonObject();
                 }
-                var reply = new JsonObject { ["timeNow"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
+                var reply = new JsonObject { ["timeNow"] = (DateTime.Now + StoryClockShift).ToString("yyyy-MM-dd HH:mm:ss") };
                 if (p.StoryLog != null && p.StoryTime > long.Parse(Str(r, "time")))
                     reply["idiomStory"] = p.StoryLog.DeepClone();
                 return reply;

@@ -1,0 +1,73 @@
+// Idiom school calendar (today free, a day of last December bought in January) and sharing a story through the QQ SDK.
+using System;
+using System.IO;
+using MiniJson;
+using Xunit;
+
+public class StoriesTests
+{
+    const string Panel = "ClassicalIdiomStoriesPanel(Clone)";
+
+    static int StoryOf(GameHarness game, DateTime day)
+    {
+        return game.Saved("PhraseStoryLog_" + PlayerInfo.GetInstance().GpId).Get("data").Get(day.Year + "" + day.Month).Get(day.Day - 1).GetInt();
+    }
+
+    static string Name(int id)
+    {
+        return HTUtility.LoadJsonConfig("PhraseStory").Get("root").Get(id - 1).Get("name").GetString();
+    }
+
+    static void OpenToday(GameHarness game)
+    {
+        game.Tap("invitationBtn");
+        Assert.Contains("centerLb \"学习\"", game.Show());
+        game.Tap(Panel + "/centerBtn");
+    }
+
+    [Fact]
+    public void TodayOpensFreeAndItsStoryIsShownSavedAndUploaded()
+    {
+        using var game = new GameHarness();
+        OpenToday(game);
+        int id = StoryOf(game, DateTime.Now);
+        Assert.Contains("titleLb \"" + Name(id) + "\"", game.Show());
+        Assert.Contains("\"" + id + "\"", game.Server.Players[PlayerInfo.GetInstance().GpId].StoryLog.ToJsonString());
+    }
+
+    [Fact]
+    public void InJanuaryADayOfLastDecemberIsBoughtWithSchoolCoins()
+    {
+        using var game = new GameHarness();
+        game.Tap("invitationBtn");
+        DateTime december = DateTime.Now.AddMonths(12 - DateTime.Now.Month);
+        game.Server.StoryClockShift = new DateTime(december.Year + 1, 1, 15, 12, 0, 0) - DateTime.Now;
+        game.Boot();
+        game.Tap("invitationBtn");
+        game.Tap(Panel + "/lBtn");
+        Assert.Contains("monthLb \"12月\"", game.Show());
+        int coin = PlayerInfo.GetInstance().Coin;
+        game.Tap(Panel + "/centerBtn");
+        int id = StoryOf(game, new DateTime(december.Year, 12, 1));
+        Assert.Contains("titleLb \"" + Name(id) + "\"", game.Show());
+        Assert.Equal(coin - 10, PlayerInfo.GetInstance().Coin);
+    }
+
+    [Fact]
+    public void AnOpenedStoryIsSharedToQQWithItsText()
+    {
+        using var game = new GameHarness();
+        OpenToday(game);
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            game.Tap(Panel + "/centerBtn");
+            game.Tap("SharePanel(Clone)/qqFriend");
+        }
+        finally { Console.SetOut(console); }
+        Assert.Contains("[ShareManager]{\"summary\":\"来听成语故事吧！\",\"targetUrl\":\"\",\"isImage\":false}", log.ToString());
+        Assert.Contains("[SDK Callback]{\"command\":\"QQShareContent\",\"sc\":\"Success\"", log.ToString());
+    }
+}
