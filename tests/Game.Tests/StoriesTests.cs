@@ -32,7 +32,8 @@ public class StoriesTests
         OpenToday(game);
         int id = StoryOf(game, DateTime.Now);
         Assert.Contains("titleLb \"" + Name(id) + "\"", game.Show());
-        Assert.Contains("\"" + id + "\"", game.Server.Players[PlayerInfo.GetInstance().GpId].StoryLog.ToJsonString());
+        DateTime now = DateTime.Now;
+        Assert.Equal(id, (int)game.Server.Players[PlayerInfo.GetInstance().GpId].StoryLog["data"][now.Year + "" + now.Month][now.Day - 1]);
     }
 
     [Fact]
@@ -59,14 +60,20 @@ public class StoriesTests
         using var game = new GameHarness();
         OpenToday(game);
         TextWriter console = Console.Out;
+        string quiet = Environment.GetEnvironmentVariable("GAME_QUIET");
         StringWriter log = new StringWriter();
         Console.SetOut(log);
+        Environment.SetEnvironmentVariable("GAME_QUIET", null);
         try
         {
             game.Tap(Panel + "/centerBtn");
             game.Tap("SharePanel(Clone)/qqFriend");
         }
-        finally { Console.SetOut(console); }
+        finally
+        {
+            Console.SetOut(console);
+            Environment.SetEnvironmentVariable("GAME_QUIET", quiet);
+        }
         Assert.Contains("[ShareManager]{\"summary\":\"来听成语故事吧！\",\"targetUrl\":\"\",\"isImage\":false}", log.ToString());
         Assert.Contains("[SDK Callback]{\"command\":\"QQShareContent\",\"sc\":\"Success\"", log.ToString());
     }
