@@ -180,6 +180,8 @@ namespace UnityEngine
             try
             {
                 var ps = m.GetParameters();
+                if (arg is string text && ps.Length == 1 && ps[0].ParameterType.IsPrimitive) // a typed "send" argument (slider values...)
+                    arg = Convert.ChangeType(text, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
                 object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
                 if (m.Invoke(c, args) is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
             }
