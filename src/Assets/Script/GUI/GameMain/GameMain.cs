@@ -8,6 +8,8 @@ public class GameMain : MonoBehaviour
     {
         Add<SocketManager>("SocketManager");
         Add<GameManager>("GameManager");
+        Add<CaptureScreen>("CaptureScreen");
+        Add<AdjustScreen>("AdjustScreen");
         Add<GameSettingManager>("GameSettingManager");
         GameObject audio = Add<AudioSource>("AudioManager").gameObject;
         Add<AudioSource>("Music").transform.parent = audio.transform;
