@@ -10,7 +10,8 @@ public class UIWidget : MonoBehaviour
     public Color color { get; set; } = Color.white;
     public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
     public UIDrawCall drawCall { get { return null; } }
-    public virtual Material material { get { return null; } }
+    Material material_;
+    public virtual Material material { get { return material_ ?? (material_ = new Material()); } } // a blank placeholder (DESIGN rule 6)
     public virtual Texture mainTexture { get; set; }
     public virtual void MakePixelPerfect() { }
 }
