@@ -72,6 +72,7 @@ public class ClassicalIdiomCenterItem : MonoBehaviour {
             openLb.color = openColor_;
 
             EventDelegate.Remove(itemBtn.onClick, SelectStory);
+            EventDelegate.Remove(itemBtn.onClick, SelectOpenStory);
             EventDelegate.Add(itemBtn.onClick,SelectFreeStory);
             hotStateCall_ = SelectFreeStory;
         }
@@ -80,6 +81,7 @@ public class ClassicalIdiomCenterItem : MonoBehaviour {
             openLb.color = offColor_;
 
             EventDelegate.Remove(itemBtn.onClick, SelectStory);
+            EventDelegate.Remove(itemBtn.onClick, SelectFreeStory);
             EventDelegate.Add(itemBtn.onClick,SelectOpenStory);
             hotStateCall_ = SelectOpenStory;
         }
