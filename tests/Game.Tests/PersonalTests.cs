@@ -56,7 +56,8 @@ public class PersonalTests
         using var game = new GameHarness();
         string file = Path.Combine(game.DataDir, "head.png");
         File.WriteAllBytes(file, WidgetTests.Png(32, 48));
-        PicDownloadTool.GetInstance().Add("rank_1", new Uri(file).AbsoluteUri, (key, texture) => PlayerInfo.GetInstance().HeadPic = texture, true);
+        PlayerInfo.GetInstance().HeadUrl = new Uri(file).AbsoluteUri;
+        PlayerInfo.GetInstance().DownHeadPic();
         game.Wait(0.5f);
         game.Tap("informationBtn");
         Assert.Equal(48, game.Find("InformationPanel(Clone)/headTexture").GetComponent<UITexture>().mainTexture.height);
