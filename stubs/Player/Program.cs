@@ -7,7 +7,7 @@ static class Program
 {
     static void Main()
     {
-        new GameObject("GameMain").AddComponent("GameMain");
+        new GameObject("GameMain").AddComponent<GameMain>();
         Engine.Wait(2f);
         Console.WriteLine("commands: show | tap PATH | send PATH Method [arg] | type PATH text | wait SECONDS | quit");
         string line;
