@@ -8,18 +8,23 @@ public class GameMain : MonoBehaviour
     {
         Add<SocketManager>("SocketManager");
         Add<GameManager>("GameManager");
+        Add<CaptureScreen>("CaptureScreen");
+        Add<AdjustScreen>("AdjustScreen");
         Add<GameSettingManager>("GameSettingManager");
         GameObject audio = Add<AudioSource>("AudioManager").gameObject;
         Add<AudioSource>("Music").transform.parent = audio.transform;
         audio.AddComponent<AudioManager>();
         Add<PiecesManager>("PiecesManager");
         Add<TranscriptLogManager>("TranscriptLogManager");
+        Add<TranscriptManager>("TranscriptManager");
         Add<TaskManager>("TaskManager");
         Add<BagManager>("BagManager");
         Add<BuildSDKType>("BuildSDKType");
         Add<MoleManager>("MoleManager");
         Add<MoleFactory>("MoleFactory");
-        // FlyBirdManager, BalluteManager, BalluteFactory: their lines go here (modes branch).
+        Add<FlyBirdManager>("FlyBirdManager");
+        Add<BalluteManager>("BalluteManager");
+        Add<BalluteFactory>("BalluteFactory");
         Add<UIManager>("UIManager");
         Add<PlayerInfo>("PlayerInfo");
         Add<LoadPersonDataManager>("LoadPersonDataManager");

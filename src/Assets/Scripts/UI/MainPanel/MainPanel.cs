@@ -69,7 +69,7 @@ public class MainPanel : MonoBehaviour {
 
     private void IntoExperience()
     {
-        ChapterPanel.Create(false);
+        LevelPanel.Create();
     }
 
 	private void IntoDekaron()
@@ -151,7 +151,7 @@ public class MainPanel : MonoBehaviour {
                     () =>
                     {
                         SocketManager.GetInstance().CloseWaitLayer();
-                        MainRankListsPanel.Create();
+                        PKRankListsPanelContr.Create();
                     },
                     () =>
                     {
