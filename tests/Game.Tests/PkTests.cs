@@ -28,7 +28,7 @@ public class PkTests : IDisposable
     // PK opens from chapter 2 on (MainPanel.IntoPK); the server's progress reaches the client on boot.
     internal static void OpenPk(GameHarness h, int tab = 1)
     {
-        Me(h).Chapter = 2;
+        (Me(h).Chapter, Me(h).Story) = (2, 0);
         h.Boot();
         PKPanel.ACTIVE_TAB_NUM = tab;
         h.Tap("pkBtn");
@@ -108,7 +108,7 @@ public class PkTests : IDisposable
     public void TwoPlayers_BFindsAndPlaysAsRoom_BothSeeRecord_ASettles()
     {
         string a = PlayerInfo.GetInstance().GpId;
-        h.Server.Players[a].NickName = "甲";
+        (h.Server.Players[a].NickName, h.Server.Players[a].Chapter, h.Server.Players[a].Story) = ("甲", 2, 0);
         RoomOf(a, 50);
         string b = NewPlayer(h);
         OpenPk(h);
