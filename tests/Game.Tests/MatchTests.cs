@@ -45,7 +45,7 @@ public class MatchTests : IDisposable
         h.Tap("matchRulesContr/registrationBtn");
         h.Wait(1);
         Assert.Equal(coin - Server.MATCH_FEE, PlayerInfo.GetInstance().Coin);
-        Assert.Equal("第3名", Label("grid/unit_0/rankLb"));
+        Assert.Equal("第3名", Label("grid/unit_2/rankLb"));
         Assert.Equal("我的排名：4", Label("MatchPanel(Clone)/infoBoxContr/matchRankLb"));
     }
 
@@ -66,6 +66,7 @@ public class MatchTests : IDisposable
         Challenge("诗人");
         Assert.Equal(4, PkTests.Me(h).Heart("vigor", Server.VIGOR_SECONDS).count);
         h.Wait(2);
+        Assert.Contains(new[] { "FlyBird", "Mole", "Ballute" }, t => h.Find(t + "Panel(Clone)") != null);
         MatchOverPanel.Create(500, GameType.FlyBird, new MatchOpponentInfo("bot3", "诗人", 100, 3, null));
         h.Wait(12);
         Assert.Equal(("ui_win", "排名上升", "500"), (h.Find("MatchOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName, Label("MatchOverPanel(Clone)/rankChgLb"), Label("MatchOverPanel(Clone)/lScore")));
@@ -84,7 +85,7 @@ public class MatchTests : IDisposable
         OpenMatch();
         h.Server.Ladder.Reverse(0, 3);
         Challenge("诗人");
-        Assert.Equal("30秒", Label("grid/unit_0/playBtnLb"));
+        Assert.Equal("诗人", Label("grid/unit_0/nicknameLb"));
         Assert.Null(h.Find("logContr/table/unit_1"));
     }
 

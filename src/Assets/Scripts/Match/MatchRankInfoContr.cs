@@ -19,8 +19,8 @@ public class MatchRankInfoContr : MonoBehaviour
 
             if (rankSprite != null)
             {
-                int rank = int.Parse(ranking.text);
-                if (rank <= 3)
+                int rank;
+                if (int.TryParse(ranking.text, out rank) && rank <= 3)
                 {
                     rankSprite.spriteName = string.Format("match_top_{0}", rank);
                     rankSprite.enabled = true;
