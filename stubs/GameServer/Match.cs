@@ -14,6 +14,7 @@ namespace GameServer
         static readonly string[] Awards = { "实物奖品：成语词典一本,100金币", "60金币", "30金币" };
         static readonly int[] AwardCoins = { 100, 60, 30 };
         public readonly List<string> Ladder = new();
+        public bool MatchOn = true;
         readonly long matchBegin_ = Now - 86400, matchEnd_ = Now + 6 * 86400;
         static readonly JsonArray Library = new(new[] { "一心一意", "三心二意", "画蛇添足", "守株待兔", "亡羊补牢", "对牛弹琴", "井底之蛙", "狐假虎威", "刻舟求剑", "杯弓蛇影" }
             .Select((name, i) => (JsonNode)new JsonObject { ["id"] = i + 1, ["challenge"] = 1, ["difficulty"] = 100, ["name"] = name, ["candidates"] = "天地人和山水风云花月" }).ToArray());
@@ -26,7 +27,7 @@ namespace GameServer
                 var (vigor, remain) = p.Heart(VIGOR, VIGOR_SECONDS);
                 return new JsonObject
                 {
-                    ["hasCurrCompetition"] = true, ["flag"] = p.Registered, ["hasReceived"] = Award(p) != "" && p.AwardState == 0,
+                    ["hasCurrCompetition"] = MatchOn, ["flag"] = p.Registered, ["hasReceived"] = Award(p) != "" && p.AwardState == 0,
                     ["vigor"] = vigor, ["remainTime"] = remain, ["gc"] = Competition(1),
                 };
             });
@@ -76,11 +77,11 @@ namespace GameServer
             On(20045, MatchResult);
             On(20046, (p, r) =>
             {
-                bool current = r["competitionId"] == null || Int(r, "competitionId") == 1;
+                bool current = MatchOn && (r["competitionId"] == null || Int(r, "competitionId") == 1);
                 string award = current ? Award(p) : "";
                 return new JsonObject
                 {
-                    ["hasCurrCompetition"] = true, ["isCurrCompetition"] = current, ["competition"] = Competition(current ? 1 : 0),
+                    ["hasCurrCompetition"] = MatchOn, ["isCurrCompetition"] = current, ["competition"] = Competition(current ? 1 : 0),
                     ["endCompetitions"] = new JsonArray(Competition(0)),
                     ["competitionRanks"] = new JsonArray(current ? Ladder.Select(id => LadderRow(Players[id])).ToArray() : Array.Empty<JsonNode>()),
                     ["rank"] = current ? Rank(p) : 0, ["award"] = award, ["isReceived"] = award == "" ? 3 : p.AwardState,
@@ -99,7 +100,7 @@ namespace GameServer
                 if (!matter)
                 {
                     p.Coin += AwardCoins[Rank(p) - 1];
-                    (p.AwardState, reply["coin"]) = (2, p.Coin);
+                    (p.AwardState, reply["coin"], reply["isReceived"]) = (2, p.Coin, 2);
                 }
                 return reply;
             });

@@ -86,7 +86,7 @@ public class MatchTests : IDisposable
         h.Server.Ladder.Reverse(0, 3);
         Challenge("诗人");
         Assert.Equal("诗人", Label("grid/unit_0/nicknameLb"));
-        Assert.Null(h.Find("logContr/table/unit_1"));
+        Assert.Equal(1, h.Find("logContr/table").transform.childCount);
     }
 
     [Fact]
@@ -145,18 +145,40 @@ public class MatchTests : IDisposable
     }
 
     [Fact]
-    public void Award_ClaimedFromRankPanel()
+    public void Rank_NoCompetitionOneHandlerPerClick()
+    {
+        h.Server.MatchOn = false;
+        OpenMatch(false);
+        h.Tap("infoBoxContr/rankBtn");
+        Assert.Equal("返回本届", Label("matchedRankLb"));
+        Assert.Single(h.Find("MatchRankPanel(Clone)/matchedRankBtn").GetComponent<UIButton>().onClick);
+    }
+
+    [Fact]
+    public void Award_CoinsClaimedFromRankPanel()
     {
         OpenMatch();
-        h.Server.Ladder.Reverse();
+        h.Server.Ladder.Reverse(2, 2);
         h.Tap("infoBoxContr/rankBtn");
-        h.Wait(1);
         Assert.Equal("领取", Label("awardBtnLb"));
+        int coin = PkTests.Me(h).Coin;
         h.Tap("MatchRankPanel(Clone)/awardBtn");
-        Assert.Equal("第1名", Label("MatchAwardsPanel(Clone)/awaRankLb"));
+        Assert.Equal(("第3名", "已领取"), (Label("MatchAwardsPanel(Clone)/awaRankLb"), Label("awardBtnLb")));
+        Assert.Equal(coin + 30, PlayerInfo.GetInstance().Coin);
+    }
+
+    [Fact]
+    public void Award_PrizeFormFromHubHidesTheButton()
+    {
+        PkTests.Me(h).Registered = true;
+        h.Server.Ladder.Insert(0, PkTests.Me(h).GpId);
+        OpenMatch(false);
+        h.Tap("infoBoxContr/receivedBtn");
+        h.Type("MatchAwardsPanel(Clone)/tocNameIp", "张三");
         h.Tap("MatchAwardsPanel(Clone)/submitBtn");
         h.Tap("DialogBoxPanel(Clone)/yesBtn");
-        Assert.Equal("待发放", Label("awardBtnLb"));
+        Assert.Equal("张三", (string)PkTests.Me(h).Contact["name"]);
+        Assert.Null(h.Find("infoBoxContr/receivedBtn"));
     }
 
     [Fact]
