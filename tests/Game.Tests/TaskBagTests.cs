@@ -86,15 +86,13 @@ public class TaskBagTests
     }
 
     [Fact]
-    public void AddTimePropIsUsedFromTheBagThenBoughtWithCoins()
+    public void AnAddTimePropNoLongerOwnedIsBoughtWithCoins()
     {
         using var game = new GameHarness();
         int used = 0;
         PropPanel.Create(5, BagType.AddTime, go => used++, null, 1);
         game.Wait(0.5f);
-        Assert.Contains("lbBtn \"使用\"", game.Show());
         game.Tap("PropPanel(Clone)/btn");
-        Assert.Equal(0, Entry(game.Saved("bagLog_" + GpId(game)).Get("root"), 1).Get("num").GetInt());
         PropPanel.Create(5, BagType.AddTime, go => used++, null, 1);
         game.Wait(0.5f);
         Assert.Contains("lbBtn \"20金币购买\"", game.Show());
@@ -117,7 +115,7 @@ public class TaskBagTests
     }
 
     [Fact]
-    public void AChallengeGameTalksTheFirstTimeAndMovesItsTasks()
+    public void AChallengeGameTalksTheFirstTimeTakesAnAddTimePropAndMovesItsTasks()
     {
         using var game = new GameHarness();
         PlayerInfo me = PlayerInfo.GetInstance();
@@ -133,6 +131,11 @@ public class TaskBagTests
         Assert.Contains("content \"地鼠举着字出来了！\"", game.Show());
         while (game.Find("TalkPanel(Clone)") != null) game.Tap("TalkPanel(Clone)");
         game.Wait(65f);
+        Assert.Contains("lbBtn \"使用\"", game.Show());
+        game.Tap("PropPanel(Clone)/btn");
+        Assert.Equal(0, Entry(game.Saved("bagLog_" + me.GpId).Get("root"), (int)BagType.AddTime).Get("num").GetInt());
+        Assert.Null(game.Find("DekaronTranscriptPanel(Clone)"));
+        game.Wait(20f);
         Assert.NotNull(game.Find("DekaronTranscriptPanel(Clone)"));
         JsonValue log = game.Saved("taskLog_" + me.GpId);
         foreach (TaskType type in new[] { TaskType.OnceDekaron, TaskType.OnceMole, TaskType.DekaronCount })
