@@ -26,6 +26,7 @@ public class BalluteTests
         using (var h = new GameHarness())
         {
             BallutePanel p = BallutePanel.Create(1, ModeType.EASY, null);
+            MoleTests.SkipTalk(h);
             TapFour(h, p, true);
             Assert.InRange(Score(p), 4 * 5 + 20, 4 * 10 + 20);
             h.Wait(60);
@@ -39,6 +40,7 @@ public class BalluteTests
         using (var h = new GameHarness())
         {
             BallutePanel p = BallutePanel.Create(100, ModeType.HARD, null);
+            MoleTests.SkipTalk(h);
             TapFour(h, p, true);
             Assert.Equal("1", h.Find("ComboCount(Clone)").GetComponent<ComboCount>().lbComboCount.text);
             TapFour(h, p, false);
@@ -53,6 +55,7 @@ public class BalluteTests
         using (var h = new GameHarness())
         {
             BallutePanel p = BallutePanel.Create(1, ModeType.EASY, null);
+            MoleTests.SkipTalk(h);
             h.Wait(14);
             Assert.NotNull(h.Find("TranscriptPanel(Clone)"));
         }
@@ -64,6 +67,7 @@ public class BalluteTests
         using (var h = new GameHarness())
         {
             BallutePanel.Create(100, ModeType.HARD, null);
+            MoleTests.SkipTalk(h);
             h.Wait(31);
             h.Tap("PropPanel(Clone)/closeBtn");
             Assert.NotNull(h.Find("DekaronTranscriptPanel(Clone)"));
@@ -76,6 +80,7 @@ public class BalluteTests
         using (var h = new GameHarness())
         {
             BallutePanel p = BallutePanel.Create(100, ModeType.HARD, null);
+            MoleTests.SkipTalk(h);
             for (int i = 0; i < 900 && h.Find("Buff_Frozen") == null; i++) h.Wait(0.03f);
             BalluteItem[] before = Balls(p);
             h.Tap("Buff_Frozen");
@@ -91,6 +96,7 @@ public class BalluteTests
         using (var h = new GameHarness())
         {
             BallutePanel p = BallutePanel.Create(2, ModeType.EASY, null);
+            MoleTests.SkipTalk(h);
             for (int i = 0; i < 900 && h.Find("Buff_Crazy") == null; i++) h.Wait(0.03f);
             h.Tap("Buff_Crazy");
             for (int i = 0; i < 300 && Balls(p).Length == 0; i++) h.Wait(0.03f);

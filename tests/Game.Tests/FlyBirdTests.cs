@@ -36,6 +36,7 @@ public class FlyBirdTests
         using (var h = new GameHarness())
         {
             FlyBirdPanel p = FlyBirdPanel.Create(1, ModeType.EASY, null);
+            MoleTests.SkipTalk(h);
             Fly(h, p, () => h.Find("TranscriptPanel(Clone)") != null);
             Assert.NotNull(h.Find("TranscriptPanel(Clone)"));
             Assert.True(int.Parse(p.lbRemainTime.text) >= 3);
@@ -48,6 +49,7 @@ public class FlyBirdTests
         using (var h = new GameHarness())
         {
             FlyBirdPanel p = FlyBirdPanel.Create(1, ModeType.EASY, null);
+            MoleTests.SkipTalk(h);
             h.Wait(0.5f);
             int blocks = Next(p).GetUpperLayers(-1).Count;
             Fly(h, p, () => p.lbRemainTime.text == "1");
@@ -61,6 +63,7 @@ public class FlyBirdTests
         using (var h = new GameHarness())
         {
             FlyBirdPanel p = FlyBirdPanel.Create(100, ModeType.HARD, null);
+            MoleTests.SkipTalk(h);
             h.Wait(3);
             h.Tap("PropPanel(Clone)/btn");
             Assert.Equal(p.birdFlyCtrler.startPosi, p.birdFlyCtrler.transform.localPosition);

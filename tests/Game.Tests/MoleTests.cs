@@ -36,12 +36,20 @@ public class MoleTests
 
     static int Score(MolePanel p) { return int.Parse(p.lbScore.text); }
 
+    // the first-time talk before a game: tapped through as a player does
+    internal static void SkipTalk(GameHarness h)
+    {
+        h.Wait(0.5f);
+        while (h.Find("TalkPanel(Clone)") != null) h.Tap("TalkPanel(Clone)");
+    }
+
     [Fact]
     public void EasyRoundEndsInTranscriptPanel()
     {
         using (var h = new GameHarness())
         {
             MolePanel p = MolePanel.Create(1, ModeType.EASY, null);
+            SkipTalk(h);
             for (int i = 0; i < 5; i++) TapMole(h, p, true);
             h.Wait(2);
             Assert.Equal(50, Score(p));   // all 5 idioms of the level, 10 each
@@ -57,6 +65,7 @@ public class MoleTests
         using (var h = new GameHarness())
         {
             MolePanel p = MolePanel.Create(100, ModeType.HARD, null);
+            SkipTalk(h);
             int n = DataManager.Instance().GetFourShortDict().Count;
             for (int i = 0; i < n; i++) TapMole(h, p, true);
             h.Wait(2);
@@ -72,6 +81,7 @@ public class MoleTests
         using (var h = new GameHarness())
         {
             MolePanel p = MolePanel.Create(100, ModeType.HARD, null);
+            SkipTalk(h);
             TapMole(h, p, true);
             TapMole(h, p, true);
             Assert.Equal(10 + 10 + 20, Score(p));   // two cell scores, then the first combo level's add
@@ -90,6 +100,7 @@ public class MoleTests
         using (var h = new GameHarness())
         {
             MolePanel p = MolePanel.Create(100, ModeType.HARD, null);
+            SkipTalk(h);
             h.Wait(62);
             h.Tap("PropPanel(Clone)/btn");
             Assert.Null(h.Find("DekaronTranscriptPanel(Clone)"));
@@ -105,6 +116,7 @@ public class MoleTests
         using (var h = new GameHarness())
         {
             MolePanel p = MolePanel.Create(100, ModeType.NET, null);
+            SkipTalk(h);
             h.Wait(62);
             h.Tap("PropPanel(Clone)/closeBtn");
             Assert.NotNull(h.Find("PKCreateOverPanel(Clone)"));
