@@ -66,7 +66,7 @@ public class MoleTests
         {
             MolePanel p = MolePanel.Create(100, ModeType.HARD, null);
             SkipTalk(h);
-            int n = DataManager.Instance().GetFourShortDict().Count;
+            int n = MoleManager.GetInstance().GetMoleLevelConfig(100).TotalPhraseCountInLevel;
             for (int i = 0; i < n; i++) TapMole(h, p, true);
             h.Wait(2);
             DekaronTranscriptPanel over = h.Find("DekaronTranscriptPanel(Clone)").GetComponent<DekaronTranscriptPanel>();
@@ -99,7 +99,7 @@ public class MoleTests
     {
         using (var h = new GameHarness())
         {
-            MolePanel p = MolePanel.Create(100, ModeType.HARD, null);
+            MolePanel p = MolePanel.Create(2, ModeType.HARD, null);
             SkipTalk(h);
             h.Wait(62);
             h.Tap("PropPanel(Clone)/btn");
@@ -117,8 +117,7 @@ public class MoleTests
         {
             MolePanel p = MolePanel.Create(100, ModeType.NET, null);
             SkipTalk(h);
-            h.Wait(62);
-            h.Tap("PropPanel(Clone)/closeBtn");
+            h.Wait(40);
             Assert.NotNull(h.Find("PKCreateOverPanel(Clone)"));
         }
     }
