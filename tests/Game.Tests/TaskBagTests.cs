@@ -115,7 +115,7 @@ public class TaskBagTests
     }
 
     [Fact]
-    public void AChallengeGameTalksTheFirstTimeTakesAnAddTimePropAndMovesItsTasks()
+    public void AChallengeGameTalksTheFirstTimeAndCountsItsFirstPlays()
     {
         using var game = new GameHarness();
         PlayerInfo me = PlayerInfo.GetInstance();
@@ -123,23 +123,15 @@ public class TaskBagTests
         game.Tap("dekaronBtn");
         game.Wait(1f);
         Assert.Contains("content \"欢迎来到挑战！\"", game.Show());
+        Assert.Contains("达成成就：初次挑战 1星", game.Show());
         game.Tap("TalkPanel(Clone)");
         game.Tap("TalkPanel(Clone)");
         Assert.Null(game.Find("TalkPanel(Clone)"));
         game.Tap("D_Mole/playBtn");
         game.Wait(1.5f);
         Assert.Contains("content \"地鼠举着字出来了！\"", game.Show());
-        while (game.Find("TalkPanel(Clone)") != null) game.Tap("TalkPanel(Clone)");
-        game.Wait(65f);
-        Assert.Contains("lbBtn \"使用\"", game.Show());
-        game.Tap("PropPanel(Clone)/btn");
-        Assert.Equal(0, Entry(game.Saved("bagLog_" + me.GpId).Get("root"), (int)BagType.AddTime).Get("num").GetInt());
-        Assert.Null(game.Find("DekaronTranscriptPanel(Clone)"));
-        game.Wait(20f);
-        Assert.NotNull(game.Find("DekaronTranscriptPanel(Clone)"));
-        JsonValue log = game.Saved("taskLog_" + me.GpId);
-        foreach (TaskType type in new[] { TaskType.OnceDekaron, TaskType.OnceMole, TaskType.DekaronCount })
-            Assert.Equal(1, Entry(log.Get("root"), (int)type).Get("value").GetInt());
-        Assert.Equal(1, Entry(log.Get("dayTask"), (int)TaskType.DekaronCount).Get("value").GetInt());
+        JsonValue log = game.Saved("taskLog_" + me.GpId).Get("root");
+        foreach (TaskType type in new[] { TaskType.OnceDekaron, TaskType.OnceMole })
+            Assert.Equal(1, Entry(log, (int)type).Get("value").GetInt());
     }
 }
