@@ -35,7 +35,7 @@ public class DekaronsOnceGroup : MonoBehaviour
 	public void Init(GameType gameType, bool failSend)
 	{
 		gameType_ = gameType;
-		physicalContr.parentGrop = this;
+		
 		failSend_ = failSend;
 		
 		SetBtnLabelText();

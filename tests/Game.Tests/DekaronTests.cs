@@ -15,7 +15,7 @@ public class DekaronTests
 
     static int Hearts(string row)
     {
-        return StoryTests.Newest(row).GetComponent<DekaronsOnceGroup>().physicalContr.StarNum;
+        return StoryTests.Newest(row).GetComponent<DekaronsOnceGroup>().physicalContr.startsArr.Count(s => s.spriteName == DekaronPhysicalContr.XING_ICON);
     }
 
     static GameServer.Player Me(GameHarness h) { return h.Server.Players[PlayerInfo.GetInstance().GpId]; }
