@@ -51,7 +51,7 @@ public class StoryTests
         TranscriptPanel.Create(200, GameType.Mole);
         h.Wait(1f);
         Assert.Equal("B", h.Find("sptGrade").GetComponent<UISprite>().spriteName);
-        Assert.Equal(coin + 20, PlayerInfo.GetInstance().Coin);
+        Assert.Equal(coin + 20, h.Saved("userdata").Get("coin").GetInt());
         Assert.Equal(0, h.Saved("userdata").Get("story").GetInt());
         Assert.Equal(0, h.Server.Players[PlayerInfo.GetInstance().GpId].Story);
         Assert.Equal(0, TranscriptLogManager.GetInstance().GetLog().GetLength());
