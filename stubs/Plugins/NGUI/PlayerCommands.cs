@@ -30,27 +30,20 @@ public static class PlayerCommands
         catch (Exception e) { return "error: " + e.Message; }
     }
 
+    // a touch hits what is drawn on top: of the matching active objects, the last in tree order (the newest panel)
     public static GameObject Find(string path)
     {
-        foreach (GameObject root in Engine.Roots)
-        {
-            GameObject found = Find(root, "", path);
-            if (found != null) return found;
-        }
-        return null;
+        GameObject found = null;
+        foreach (GameObject root in Engine.Roots) Find(root, "", path, ref found);
+        return found;
     }
 
-    static GameObject Find(GameObject go, string parentPath, string path)
+    static void Find(GameObject go, string parentPath, string path, ref GameObject found)
     {
-        if (go == null || !go.activeSelf) return null;
+        if (go == null || !go.activeSelf) return;
         string full = parentPath + go.name;
-        if (full == path || full.EndsWith("/" + path)) return go;
-        foreach (GameObject child in Children(go))
-        {
-            GameObject found = Find(child, full + "/", path);
-            if (found != null) return found;
-        }
-        return null;
+        if (full == path || full.EndsWith("/" + path)) found = go;
+        foreach (GameObject child in Children(go)) Find(child, full + "/", path, ref found);
     }
 
     static IEnumerable<GameObject> Children(GameObject go)
