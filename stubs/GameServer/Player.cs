@@ -47,14 +47,18 @@ namespace GameServer
                 PkStar--;
         }
 
-        // Passed levels reported in "checkPoints" move the stored progress forward.
+        // Passed levels reported in "checkPoints" move the stored progress forward; a first pass earns the coins of
+        // its grade, as the client's result panel adds them (GameConfigTranscript: A 30, Quiz A 20, B 20, C 10).
         public void Progress(JsonArray checkPoints)
         {
             foreach (JsonNode cp in checkPoints ?? new JsonArray())
             {
                 int chapter = (int?)cp?["chapter"] ?? 0, story = (int?)cp?["story"] ?? 0;
-                if (chapter > Chapter || chapter == Chapter && story > Story)
-                    (Chapter, Story) = (chapter, story);
+                if (chapter < Chapter || chapter == Chapter && story <= Story)
+                    continue;
+                (Chapter, Story) = (chapter, story);
+                string grade = (string)cp["evaluate"];
+                Coin += grade == "A" ? ((string)cp["type"] == "Quiz" ? 20 : 30) : grade == "B" ? 20 : grade == "C" ? 10 : 0;
             }
         }
 
