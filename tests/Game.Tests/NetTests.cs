@@ -50,7 +50,6 @@ public class NetTests : IDisposable
     [Fact]
     public void GlobalStatusShowsInfoDialogThenFailCallback()
     {
-        SocketManager.GetInstance().Init();
         JsonValue failed = null;
         Send(new SocketNetCommand(NetProtocol.EVERYDAY_TASK_ACHIEVE, json => Assert.Fail("no success expected"), json => failed = json));
         Assert.Equal(NetStatusCode.PARAM_ERROR, failed.Get("sc").GetInt());

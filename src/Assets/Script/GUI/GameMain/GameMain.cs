@@ -6,7 +6,7 @@ public class GameMain : MonoBehaviour
 {
     void Awake()
     {
-        Add<SocketManager>("SocketManager");
+        Add<SocketManager>("SocketManager").Init();
         Add<GameManager>("GameManager");
         Add<CaptureScreen>("CaptureScreen");
         Add<AdjustScreen>("AdjustScreen");
