@@ -105,12 +105,12 @@ public class PkTests : IDisposable
     }
 
     [Fact]
-    public void TwoPlayers_BFindsAndPlaysAsRoom_BothSeeRecord_ASettles()
+    public void TwoPlayers_BFindsAndPlaysARoom_BothSeeRecord_ASettles()
     {
         string a = PlayerInfo.GetInstance().GpId;
         (h.Server.Players[a].NickName, h.Server.Players[a].Chapter, h.Server.Players[a].Story) = ("甲", 2, 0);
         RoomOf(a, 50);
-        string b = NewPlayer(h);
+        NewPlayer(h);
         OpenPk(h);
         int coin = Me(h).Coin;
         Assert.Equal("甲", Label(h, "opponent0/nickname"));
