@@ -177,10 +177,12 @@ public class PkTests : IDisposable
     [Fact]
     public void RankList_TotalAndWeek()
     {
+        h.Server.Players["bot1"].CrownNum = 2;
         OpenPk(h);
         h.Send("PKPanel(Clone)", "OnPKRankList");
         h.Wait(1);
-        Assert.NotNull(h.Find("PKRankListPanel(Clone)/totalInfinite/item0"));
+        Assert.Equal(("书生", "2"), (Label(h, "totalInfinite/item0/nameLb"), Label(h, "totalInfinite/item0/prestige")));
+        Assert.Equal("2", Label(h, "myInfoTotal/ranking"));
         h.Send("PKRankListPanel(Clone)", "OnRightBtnClick");
         Assert.NotNull(h.Find("PKRankListPanel(Clone)/weekInfinite"));
         Assert.Null(h.Find("PKRankListPanel(Clone)/totalInfinite"));
