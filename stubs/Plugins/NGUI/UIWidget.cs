@@ -14,6 +14,14 @@ public class UIWidget : MonoBehaviour
     public virtual Material material { get { return material_ ?? (material_ = new Material()); } } // a blank placeholder (DESIGN rule 6)
     public virtual Texture mainTexture { get; set; }
     public virtual void MakePixelPerfect() { }
+
+    // as NGUI does, a widget with no panel above it gets one on its top-most parent
+    protected void Awake()
+    {
+        Transform top = transform;
+        while (top.parent != null) top = top.parent;
+        if (NGUITools.FindInParents<UIPanel>(gameObject) == null) top.gameObject.AddComponent<UIPanel>();
+    }
 }
 
 public class UILabel : UIWidget
