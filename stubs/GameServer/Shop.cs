@@ -53,6 +53,8 @@ namespace GameServer
             });
             On(20038, (p, r) =>
             {
+                if (p == null) // asked before the first sync gave the player an id: no sale yet
+                    return new JsonObject { ["flag"] = false, ["remainTime"] = 0 };
                 long remain = p.CreatedAt + NOVICE_SECONDS - Now;
                 return new JsonObject { ["flag"] = remain > 0, ["remainTime"] = remain > 0 ? remain : 0 };
             });
