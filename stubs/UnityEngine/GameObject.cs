@@ -77,9 +77,6 @@ namespace UnityEngine
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (Has(rc.m_Type0) == null && CanMake(rc.m_Type0)) AddComponent(rc.m_Type0);
-            if (prefabMade)
-                foreach (Type more in Inspector.Components(type))
-                    if (Has(more) == null) AddComponent(more);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             comps.Add(c);
@@ -279,13 +276,6 @@ namespace UnityEngine
                     }
             }
             finally { making.RemoveAt(making.Count - 1); }
-        }
-
-        // "Type.components": class names the prefab carries beside that script (as RequireComponent does)
-        internal static IEnumerable<Type> Components(Type type)
-        {
-            if (!Table.TryGetValue(type.Name + ".components", out JsonElement e)) return Array.Empty<Type>();
-            return e.EnumerateArray().Select(n => GameObject.FindType(n.GetString())).ToArray();
         }
 
         internal static GameObject Parts(GameObject prefab, string path)
