@@ -31,7 +31,7 @@ namespace GameServer
                     ["vigor"] = vigor, ["remainTime"] = remain, ["gc"] = Competition(1),
                 };
             });
-            On(20041, (p, r) => new JsonObject { ["isBegin"] = true, ["remainTime"] = matchEnd_ - Now, ["hasReceived"] = Award(p) != "" && p.AwardState == 0 });
+            On(20041, (p, r) => new JsonObject { ["isBegin"] = true, ["remainTime"] = matchEnd_ - Now, ["hasReceived"] = p != null && Award(p) != "" && p.AwardState == 0 }); // the match time is asked before the first sync too
             On(20042, (p, r) =>
             {
                 if (p.Registered)

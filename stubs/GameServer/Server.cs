@@ -102,7 +102,7 @@ namespace GameServer
             lock (lock_)
             {
                 Player p = GetPlayer(Str(req, "gpId"));
-                if (p == null && code != 20004 && code != 20037 && code != 20038)
+                if (p == null && code != 20004 && code != 20037 && code != 20038 && code != 20041)
                     return Fail(-2, "no gpId");
                 p?.Progress(req["checkPoints"] as JsonArray);
                 try
