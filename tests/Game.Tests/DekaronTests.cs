@@ -15,7 +15,7 @@ public class DekaronTests
 
     static int Hearts(string row)
     {
-        return StoryTests.Newest(row).GetComponent<DekaronsOnceGroup>().physicalContr.startsArr.Count(s => s.spriteName == DekaronPhysicalContr.XING_ICON);
+        return PlayerCommands.Find(row).GetComponent<DekaronsOnceGroup>().physicalContr.startsArr.Count(s => s.spriteName == DekaronPhysicalContr.XING_ICON);
     }
 
     static GameServer.Player Me(GameHarness h) { return h.Server.Players[PlayerInfo.GetInstance().GpId]; }
@@ -52,7 +52,7 @@ public class DekaronTests
         DekaronTranscriptPanel.Create(50, 0, GameType.Ballute);
         h.Wait(3f);
         Assert.Equal(100, PlayerInfo.GetInstance().GetDekaronHighest(GameType.Ballute));
-        Assert.Equal("历史最高：100", StoryTests.Newest("theHighest").GetComponent<UILabel>().text);
+        Assert.Equal("历史最高：100", h.Find("theHighest").GetComponent<UILabel>().text);
     }
 
     [Fact]

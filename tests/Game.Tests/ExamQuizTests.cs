@@ -49,7 +49,7 @@ public class ExamQuizTests
         Assert.Equal("考试通过", h.Find("resultLabel").GetComponent<UILabel>().text);
         Assert.Equal(4, h.Saved("userdata").Get("story").GetInt());
         h.Tap("okBtn");
-        Assert.Equal("level_btn_on", StoryTests.Newest("Level_2_0").GetComponent<UIButton>().normalSprite);
+        Assert.Equal("level_btn_on", h.Find("Level_2_0").GetComponent<UIButton>().normalSprite);
     }
 
     [Fact]

@@ -1,5 +1,4 @@
 // Story levels: chapter map, level choice, result panel grading, coins and saved progress.
-using UnityEngine;
 using Xunit;
 
 public class StoryTests
@@ -10,21 +9,6 @@ public class StoryTests
         (p.CurChapterId, p.CurLevelIndex) = (chapter, story);
         p.Save();
         (h.Server.Players[p.GpId].Chapter, h.Server.Players[p.GpId].Story) = (chapter, story);
-    }
-
-    // the newest active object of that name (result panels open a new map over the finished game)
-    public static GameObject Newest(string name)
-    {
-        GameObject found = null;
-        foreach (GameObject root in Engine.Roots) Walk(root.transform, name, ref found);
-        return found;
-    }
-
-    static void Walk(Transform t, string name, ref GameObject found)
-    {
-        if (!t.gameObject.activeSelf) return;
-        if (t.name == name) found = t.gameObject;
-        foreach (Transform c in t) Walk(c, name, ref found);
     }
 
     [Fact]
@@ -61,9 +45,9 @@ public class StoryTests
         TranscriptPanel.Create(300, GameType.Mole);
         h.Wait(1f);
         Assert.Equal(coin + 20, PlayerInfo.GetInstance().Coin);
-        Newest("TranscriptPanel(Clone)").SendMessage("OnNextBtnClicked");
+        h.Find("TranscriptPanel(Clone)").SendMessage("OnNextBtnClicked");
         h.Wait(1f);
-        Assert.Equal("level_btn_on", Newest("Level_1_1").GetComponent<UIButton>().normalSprite);
+        Assert.Equal("level_btn_on", h.Find("Level_1_1").GetComponent<UIButton>().normalSprite);
     }
 
     [Fact]
@@ -91,11 +75,11 @@ public class StoryTests
         using var h = new GameHarness();
         SetProgress(h, 1, 4);
         h.Tap("experienceBtn");
-        Assert.Equal("level_btn_on", Newest("Level_2_0").GetComponent<UIButton>().normalSprite);
+        Assert.Equal("level_btn_on", h.Find("Level_2_0").GetComponent<UIButton>().normalSprite);
         SetProgress(h, 2, 5);
         LevelManager.GetInstance().CreateChapterPanelWithAni(null);
         h.Wait(2f);
-        Assert.True(Newest("Level_2_5").GetComponent<UIButton>().isEnabled);
+        Assert.True(h.Find("Level_2_5").GetComponent<UIButton>().isEnabled);
     }
 
     [Fact]
