@@ -18,9 +18,10 @@ public class UIWidget : MonoBehaviour
     // as NGUI does, a widget with no panel above it gets one on its top-most parent
     protected void Awake()
     {
+        if (NGUITools.FindInParents<UIPanel>(gameObject) != null) return;
         Transform top = transform;
         while (top.parent != null) top = top.parent;
-        if (NGUITools.FindInParents<UIPanel>(gameObject) == null) top.gameObject.AddComponent<UIPanel>();
+        top.gameObject.AddComponent<UIPanel>();
     }
 }
 
