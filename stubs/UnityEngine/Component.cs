@@ -14,7 +14,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool active { get { return go.active; } set { go.active = value; } }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -56,7 +55,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine, methodName);
         }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
     }
 
     public class Transform : Component, IEnumerable

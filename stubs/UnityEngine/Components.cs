@@ -64,10 +64,9 @@ namespace UnityEngine
     {
         string state;
         float entered;
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         public float speed { get; set; } = 1f;
         public void Play(string stateName) { state = stateName; entered = Time.time; }
-        public void SetInteger(string name, int value) { ints[name] = value; }
+        public void SetInteger(string name, int value) { } // no controller: no transition follows a parameter
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo(state, Mathf.Clamp01((Time.time - entered) * speed / 0.5f));
