@@ -62,6 +62,17 @@ namespace GameServer
             }
         }
 
+        // The best dekaron score of a game type: a new score keeps the higher one.
+        public int Best(string type) => (int?)Highest[type] ?? 0;
+        public void KeepBest(string type, int score) => Highest[type] = Math.Max(score, Best(type));
+
+        // A level record the client sends replaces the stored one unless it is empty.
+        public void KeepLevelData(JsonNode data)
+        {
+            if (data != null && data.ToJsonString().Length > 2)
+                LevelData = data.DeepClone();
+        }
+
         // Red hearts of a dekaron game type (or match vigor): +1 every `seconds` up to MAX_HEARTS.
         public (int count, long remainMs) Heart(string type, int seconds = HEART_SECONDS)
         {

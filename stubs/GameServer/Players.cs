@@ -18,15 +18,14 @@ namespace GameServer
             {
                 string type = Str(r, "scoreType");
                 int score = Int(r, "score"), add = Math.Max(0, score / 100);
-                p.Highest[type] = Math.Max(score, (int?)p.Highest[type] ?? 0);
+                p.KeepBest(type, score);
                 p.Coin += add;
                 return new JsonObject { ["addCoin"] = add, ["coin"] = p.Coin, ["redHeart"] = new JsonObject { ["count"] = p.Heart(type).count } };
             });
             On(20007, (p, r) => Ranks(p));
             On(20009, (p, r) =>
             {
-                if (r["levelData"] is JsonNode data && data.ToJsonString().Length > 2)
-                    p.LevelData = data.DeepClone();
+                p.KeepLevelData(r["levelData"]);
                 return new JsonObject();
             });
             On(20011, (p, r) => p.Pay(PROP_PRICE)
@@ -107,9 +106,8 @@ namespace GameServer
             (p.NickName, p.Signature, p.HeadUrl, p.Gender) = (Str(r, "nickName"), Str(r, "signature"), Str(r, "headUrl"), Int(r, "gender"));
             (p.Exp, p.Level) = (Math.Max(p.Exp, Int(r, "exp")), Math.Max(p.Level, Int(r, "level")));
             foreach (var (type, score) in r["highest"] as JsonObject ?? new JsonObject())
-                p.Highest[type] = Math.Max((int?)score ?? 0, (int?)p.Highest[type] ?? 0);
-            if (r["levelData"] is JsonNode data && data.ToJsonString().Length > 2)
-                p.LevelData = data.DeepClone();
+                p.KeepBest(type, (int?)score ?? 0);
+            p.KeepLevelData(r["levelData"]);
             return new JsonObject { ["gameProfile"] = p.Profile() };
         }
 
@@ -140,7 +138,7 @@ namespace GameServer
             Add("Total", x => x.CrownNum, x => x.PkFights == 0 ? 0 : x.PkWins * 100 / x.PkFights);
             Add("Week", x => WeekWins(x.GpId, 0), x => WeekWins(x.GpId, 0));
             foreach (string type in Player.HeartTypes)
-                Add(type, x => (int?)x.Highest[type] ?? 0, x => 0);
+                Add(type, x => x.Best(type), x => 0);
             return new JsonObject { ["rankList"] = lists, ["myRank"] = mine, ["refreshTime"] = 600 };
         }
     }
