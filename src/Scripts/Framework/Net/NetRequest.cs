@@ -5,21 +5,18 @@ public class NetRequest
 	public string IP;
 	public int Port;
 	public bool RequestZip;
-	public bool ResponseZip;
-	public bool Develop;
 
 	public void SetRequestZip(bool value)
 	{
 		RequestZip = value;
 	}
 
+	// the reply's flag byte says whether it is zipped
 	public void SetResponseZip(bool value)
 	{
-		ResponseZip = value;
 	}
 
 	public void SetDevelop(bool value)
 	{
-		Develop = value;
 	}
 }
