@@ -5,10 +5,6 @@ public class Md5Sum
 {
 	public static string Encode(string text)
 	{
-		byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(text));
-		StringBuilder sb = new StringBuilder();
-		foreach (byte b in hash)
-			sb.Append(b.ToString("x2"));
-		return sb.ToString();
+		return System.Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(text)));
 	}
 }
