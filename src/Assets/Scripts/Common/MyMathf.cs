@@ -4,7 +4,7 @@ using MiniJson;
 // List and array helpers (random picks, shuffle).
 public static class MyMathf
 {
-    public static void confuseList<T>(List<T> list)
+    public static void confuseList<T>(IList<T> list)
     {
         for (int i = list.Count - 1; i > 0; i--)
         {

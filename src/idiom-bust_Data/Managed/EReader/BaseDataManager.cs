@@ -28,9 +28,7 @@ public class BaseDataManager
     // shuffles the array in place
     public void UpsetArray(string[] array)
     {
-        List<string> list = new List<string>(array);
-        MyMathf.confuseList(list);
-        list.CopyTo(array);
+        MyMathf.confuseList(array);
     }
 
     // a random question of that difficulty (of any when none has it)
@@ -40,7 +38,8 @@ public class BaseDataManager
         {
             InitDataConfig();
         }
-        List<BaseConfig> list = new List<BaseConfig>(dataConfigs_.Values).FindAll(c => c.Difficulty == difficulty);
-        return MyMathf.GetRandomInList(list.Count > 0 ? list : new List<BaseConfig>(dataConfigs_.Values));
+        List<BaseConfig> all = new List<BaseConfig>(dataConfigs_.Values);
+        List<BaseConfig> list = all.FindAll(c => c.Difficulty == difficulty);
+        return MyMathf.GetRandomInList(list.Count > 0 ? list : all);
     }
 }
