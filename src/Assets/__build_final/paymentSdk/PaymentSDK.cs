@@ -62,6 +62,6 @@ Debug.Log("[PaymentSDK Base]Payment");
     public virtual void Payment(string gpid, string username, string tradeID, float price, int diamondNum, int alias, string description)
     {
 Debug.Log("[PaymentSDK Base]virtual  Payment");
-		SDKCallbackContr.Instance().ProgressCallback(QQSDKLocalReflect.GetInstance().GetCommandLocal(SDKCallbackContr.CommandCode.PayComplete.ToString()));
+		QQSDK.GetInstance().DisposLocalCommand(SDKCallbackContr.CommandCode.PayComplete);
     }
 }
