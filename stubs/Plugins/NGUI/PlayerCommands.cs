@@ -1,6 +1,5 @@
 // Stand-in for the phone's screen and touches (NGUI's UICamera): the typed commands of the text player and the tests.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using UnityEngine;
@@ -43,13 +42,7 @@ public static class PlayerCommands
         if (go == null || !go.activeSelf) return;
         string full = parentPath + go.name;
         if (full == path || full.EndsWith("/" + path)) found = go;
-        foreach (GameObject child in Children(go)) Find(child, full + "/", path, ref found);
-    }
-
-    static IEnumerable<GameObject> Children(GameObject go)
-    {
-        Transform t = go.transform;
-        for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i).gameObject;
+        foreach (Transform child in go.transform) Find(child.gameObject, full + "/", path, ref found);
     }
 
     static GameObject Get(string path)
@@ -111,6 +104,6 @@ public static class PlayerCommands
             else if (c is UIInput) sb.Append(" [input \"").Append(((UIInput)c).value).Append("\"]");
         }
         sb.Append('\n');
-        foreach (GameObject child in Children(go)) Show(child, depth + 1, sb);
+        foreach (Transform child in go.transform) Show(child.gameObject, depth + 1, sb);
     }
 }
