@@ -18,8 +18,6 @@ public class DekaronTests
         return PlayerCommands.Find(row).GetComponent<DekaronsOnceGroup>().physicalContr.startsArr.Count(s => s.spriteName == DekaronPhysicalContr.XING_ICON);
     }
 
-    static GameServer.Player Me(GameHarness h) { return h.Server.Players[PlayerInfo.GetInstance().GpId]; }
-
     [Fact]
     public void ChallengeGameSpendsAHeartAndItsResultPaysAndKeepsTheRecord()
     {
@@ -60,8 +58,8 @@ public class DekaronTests
     {
         using var h = new GameHarness();
         StoryTests.SetProgress(h, 2, 0);
-        Me(h).Hearts["FlyBird"] = (0, GameServer.Server.Now);
-        Me(h).Coin = 100;
+        h.Me.Hearts["FlyBird"] = (0, GameServer.Server.Now);
+        h.Me.Coin = 100;
         PowerDataManager.GetInstance().SendPhysical(() => DekaronPanel.Create(true), null);
         h.Wait(1f);
         string fly = Row(GameType.FlyBird);
@@ -72,7 +70,7 @@ public class DekaronTests
         h.Tap("yesBtn");
         h.Wait(1f);
         Assert.Equal(5, Hearts(fly));
-        Assert.Equal(80, Me(h).Coin);
+        Assert.Equal(80, h.Me.Coin);
         Assert.Null(h.Find("contents"));
         Assert.Single(Engine.Roots.SelectMany(r => r.GetComponentsInChildren<DekaronPanel>()));
     }

@@ -49,6 +49,7 @@ public sealed class GameHarness : IDisposable
     public string Show() { return PlayerCommands.Show(); }
     public GameObject Find(string path) { return PlayerCommands.Find(path); }
     public JsonValue Saved(string name) { return HTUtility.ReadJsonFromFile(name); }
+    public GameServer.Player Me { get { return Server.Players[PlayerInfo.GetInstance().GpId]; } } // the player on the server
 
     public void Dispose()
     {

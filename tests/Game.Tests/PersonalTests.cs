@@ -20,7 +20,7 @@ public class PersonalTests
         game.Wait(1f);
         Assert.Contains("signatureLabel \"一心一意\"", game.Show());
         Assert.Equal("一心一意", game.Saved("userdata").Get("signature").GetString());
-        Assert.Equal("一心一意", game.Server.Players[PlayerInfo.GetInstance().GpId].Signature);
+        Assert.Equal("一心一意", game.Me.Signature);
     }
 
     [Fact]
@@ -68,7 +68,7 @@ public class PersonalTests
     public void RankingButtonShowsThePlayersRow()
     {
         using var game = new GameHarness();
-        GameServer.Player me = game.Server.Players[PlayerInfo.GetInstance().GpId];
+        GameServer.Player me = game.Me;
         (me.Chapter, me.Story) = (2, 0);
         game.Boot();
         game.Tap("rankingBtn");

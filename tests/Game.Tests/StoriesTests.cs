@@ -33,7 +33,7 @@ public class StoriesTests
         int id = StoryOf(game, DateTime.Now);
         Assert.Contains("titleLb \"" + Name(id) + "\"", game.Show());
         DateTime now = DateTime.Now;
-        Assert.Equal(id, (int)game.Server.Players[PlayerInfo.GetInstance().GpId].StoryLog["data"][now.Year + "" + now.Month][now.Day - 1]);
+        Assert.Equal(id, (int)game.Me.StoryLog["data"][now.Year + "" + now.Month][now.Day - 1]);
     }
 
     [Fact]

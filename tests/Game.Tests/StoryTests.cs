@@ -8,7 +8,7 @@ public class StoryTests
         PlayerInfo p = PlayerInfo.GetInstance();
         (p.CurChapterId, p.CurLevelIndex) = (chapter, story);
         p.Save();
-        (h.Server.Players[p.GpId].Chapter, h.Server.Players[p.GpId].Story) = (chapter, story);
+        (h.Me.Chapter, h.Me.Story) = (chapter, story);
     }
 
     [Fact]
@@ -37,7 +37,7 @@ public class StoryTests
         Assert.Equal("B", h.Find("sptGrade").GetComponent<UISprite>().spriteName);
         Assert.Equal(coin + 20, h.Saved("userdata").Get("coin").GetInt());
         Assert.Equal(0, h.Saved("userdata").Get("story").GetInt());
-        Assert.Equal(0, h.Server.Players[PlayerInfo.GetInstance().GpId].Story);
+        Assert.Equal(0, h.Me.Story);
         Assert.Equal(0, TranscriptLogManager.GetInstance().GetLog().GetLength());
         h.Send("TranscriptPanel(Clone)", "OnAgainBtnClicked");
         Assert.Equal(1, LevelManager.GetInstance().CurStoryConfig.Id);
