@@ -9,7 +9,7 @@ static class Program
     {
         new GameObject("GameMain").AddComponent<GameMain>();
         Engine.Wait(2f);
-        Console.WriteLine("commands: show | tap PATH | send PATH Method [arg] | type PATH text | wait SECONDS | quit");
+        Console.WriteLine(PlayerCommands.Run("help"));
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
