@@ -18,7 +18,13 @@ namespace MiniJson
 
         internal JsonValue(Kind k = Kind.Null, string t = null)
         {
-            kind = k; text = t;
+            text = t;
+            Become(k);
+        }
+
+        void Become(Kind k)
+        {
+            kind = k;
             if (k == Kind.Array) items = new List<JsonValue>();
             if (k == Kind.Object) { keys = new List<string>(); map = new Dictionary<string, JsonValue>(); }
         }
@@ -93,7 +99,7 @@ namespace MiniJson
 
         public void Add(string key, JsonValue value)
         {
-            if (kind == Kind.Null) { kind = Kind.Object; keys = new List<string>(); map = new Dictionary<string, JsonValue>(); }
+            if (kind == Kind.Null) Become(Kind.Object);
             if (!map.ContainsKey(key)) keys.Add(key);
             map[key] = value ?? new JsonValue();
         }
@@ -107,7 +113,7 @@ namespace MiniJson
 
         public void Add(JsonValue value)
         {
-            if (kind == Kind.Null) { kind = Kind.Array; items = new List<JsonValue>(); }
+            if (kind == Kind.Null) Become(Kind.Array);
             items.Add(value ?? new JsonValue());
         }
 
