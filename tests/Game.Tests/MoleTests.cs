@@ -55,7 +55,7 @@ public class MoleTests
             Assert.Equal(50, Score(p));   // all 5 idioms of the level, 10 each
             Assert.NotNull(h.Find("TranscriptPanel(Clone)"));
             h.Wait(5);
-            Assert.Single(h.Show().Split('\n').Where(l => l.Trim().StartsWith("TranscriptPanel(Clone)")));
+            Assert.Single(h.Show().Split('\n'), l => l.Trim().StartsWith("TranscriptPanel(Clone)"));
         }
     }
 

@@ -3,7 +3,7 @@ using Xunit;
 
 public class StoryTests
 {
-    public static void SetProgress(GameHarness h, int chapter, int story)
+    internal static void SetProgress(GameHarness h, int chapter, int story)
     {
         PlayerInfo p = PlayerInfo.GetInstance();
         (p.CurChapterId, p.CurLevelIndex) = (chapter, story);
