@@ -110,7 +110,7 @@ public class StartTests
         game.Tap("rankingBtn");
         Assert.Contains("\"到达第二章解锁PK\"", game.Show());
         Assert.Contains("\"到达第一章第10关解锁\"", game.Show());
-        GameServer.Player player = game.Server.Players[game.Saved("userdata").Get("gpId").GetString()];
+        GameServer.Player player = game.Me;
         (player.Chapter, player.Story) = (2, 0);
         game.Boot();
         game.Tap("pkBtn");

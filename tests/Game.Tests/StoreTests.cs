@@ -113,7 +113,7 @@ public class StoreTests
             using var game = new GameHarness();
             for (int i = 0; i < 16; i++) AdSDK.Instance().ShowCoverAD(1, null, null);
             Assert.Equal(2, output.ToString().Split("PlayCoverAD").Length - 1);
-            game.Server.Players[game.Saved("userdata").Get("gpId").GetString()].HasBuyCoin = true;
+            game.Me.HasBuyCoin = true;
             game.Boot();
             output.GetStringBuilder().Clear();
             for (int i = 0; i < 8; i++) AdSDK.Instance().ShowCoverAD(1, null, null);

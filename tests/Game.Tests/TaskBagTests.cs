@@ -55,7 +55,7 @@ public class TaskBagTests
     public void TheServersNewerTaskLogIsMergedAtTheStart()
     {
         using var game = new GameHarness();
-        GameServer.Player me = game.Server.Players[GpId(game)];
+        GameServer.Player me = game.Me;
         me.TaskLog = System.Text.Json.Nodes.JsonNode.Parse("{\"dayNum\":" + DateTime.Now.DayOfYear + ",\"root\":[{\"id\":4,\"value\":7,\"coinStar\":2}]}");
         me.TaskTime = GameServer.Server.Now;
         game.Boot();
@@ -118,8 +118,7 @@ public class TaskBagTests
     public void AChallengeGameTalksTheFirstTimeAndCountsItsFirstPlays()
     {
         using var game = new GameHarness();
-        PlayerInfo me = PlayerInfo.GetInstance();
-        (me.CurChapterId, me.CurLevelIndex, game.Server.Players[me.GpId].Chapter, game.Server.Players[me.GpId].Story) = (2, 0, 2, 0);
+        StoryTests.SetProgress(game, 2, 0);
         game.Tap("dekaronBtn");
         game.Wait(1f);
         Assert.Contains("content \"欢迎来到挑战！\"", game.Show());
@@ -130,7 +129,7 @@ public class TaskBagTests
         game.Tap("D_Mole/playBtn");
         game.Wait(1.5f);
         Assert.Contains("content \"地鼠举着字出来了！\"", game.Show());
-        JsonValue log = game.Saved("taskLog_" + me.GpId).Get("root");
+        JsonValue log = game.Saved("taskLog_" + GpId(game)).Get("root");
         foreach (TaskType type in new[] { TaskType.OnceDekaron, TaskType.OnceMole })
             Assert.Equal(1, Entry(log, (int)type).Get("value").GetInt());
     }
