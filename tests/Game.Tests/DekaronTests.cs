@@ -36,7 +36,7 @@ public class DekaronTests
         DekaronTranscriptPanel.Create(300, 20, GameType.Mole);
         h.Wait(3f);
         Assert.Equal(coin + 3, PlayerInfo.GetInstance().Coin);
-        Assert.Equal("历史最高：320", h.Find("theHighest").GetComponent<UILabel>().text);
+        Assert.Equal("历史最高：320", h.Label("theHighest"));
         Assert.Equal(320, h.Saved("userdata").Get("highest").Get("Mole").GetInt());
         Assert.True(h.Find("againBtn").activeSelf);
     }
@@ -50,7 +50,7 @@ public class DekaronTests
         DekaronTranscriptPanel.Create(50, 0, GameType.Ballute);
         h.Wait(3f);
         Assert.Equal(100, PlayerInfo.GetInstance().GetDekaronHighest(GameType.Ballute));
-        Assert.Equal("历史最高：100", h.Find("theHighest").GetComponent<UILabel>().text);
+        Assert.Equal("历史最高：100", h.Label("theHighest"));
     }
 
     [Fact]

@@ -36,17 +36,12 @@ public class ExamQuizTests
         h.Wait(1.5f);
     }
 
-    static string Question(GameHarness h, string label)
-    {
-        return h.Find(label).GetComponent<UILabel>().text;
-    }
-
     [Fact]
     public void ExamAllRightPassesAndSavesProgress()
     {
         using var h = StartLevel(4);
         foreach (string answer in new[] { "一心一意", "光阴似箭", "守株待兔" }) Answer(h, answer);
-        Assert.Equal("考试通过", h.Find("resultLabel").GetComponent<UILabel>().text);
+        Assert.Equal("考试通过", h.Label("resultLabel"));
         Assert.Equal(4, h.Saved("userdata").Get("story").GetInt());
         h.Tap("okBtn");
         Assert.Equal("level_btn_on", h.Find("Level_2_0").GetComponent<UIButton>().normalSprite);
@@ -60,7 +55,7 @@ public class ExamQuizTests
         Assert.False(h.Find("heartsContr").GetComponent<HeartsContr>().hearts[4].activeSelf);
         Answer(h, "光阴似箭");
         Answer(h, "春夏秋冬");
-        Assert.Equal("考试未通过", h.Find("resultLabel").GetComponent<UILabel>().text);
+        Assert.Equal("考试未通过", h.Label("resultLabel"));
         Assert.Equal(3, h.Saved("userdata").Get("story").GetInt());
     }
 
@@ -81,7 +76,7 @@ public class ExamQuizTests
     public void QuizHintCostsCoinsAndRightAnswerPassesTheStory()
     {
         using var h = StartLevel(3);
-        Assert.Equal("千里之行，始于足下（猜一成语）", Question(h, "riddlesLabel"));
+        Assert.Equal("千里之行，始于足下（猜一成语）", h.Label("riddlesLabel"));
         int coin = PlayerInfo.GetInstance().Coin;
         h.Tap("hintBtn");
         h.Tap("yesBtn");
@@ -98,7 +93,7 @@ public class ExamQuizTests
     {
         using var h = StartLevel(3);
         Answer(h, "天地人和");
-        Assert.Equal("错误次数：1", Question(h, "wrongLabel"));
+        Assert.Equal("错误次数：1", h.Label("wrongLabel"));
         h.Wait(60f);
         Assert.Null(h.Find("riddlesLabel"));
         Assert.Equal(2, h.Saved("userdata").Get("story").GetInt());

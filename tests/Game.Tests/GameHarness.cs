@@ -48,6 +48,7 @@ public sealed class GameHarness : IDisposable
     public void Type(string path, string text) { PlayerCommands.Type(path, text); Wait(0.2f); }
     public string Show() { return PlayerCommands.Show(); }
     public GameObject Find(string path) { return PlayerCommands.Find(path); }
+    public string Label(string path) { return Find(path).GetComponent<UILabel>().text; }
     public JsonValue Saved(string name) { return HTUtility.ReadJsonFromFile(name); }
     public GameServer.Player Me { get { return Server.Players[PlayerInfo.GetInstance().GpId]; } } // the player on the server
 
