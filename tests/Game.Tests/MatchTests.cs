@@ -10,14 +10,12 @@ public class MatchTests : IDisposable
     readonly GameHarness h = new GameHarness();
     public void Dispose() { h.Dispose(); }
 
-    string Label(string path) { return PkTests.Label(h, path); }
-
     // Signed up on the server's ladder (after the three seeded players), then the hub's match button.
     void OpenMatch(bool signedUp = true)
     {
         if (signedUp)
         {
-            GameServer.Player me = PkTests.Me(h);
+            GameServer.Player me = h.Me;
             (me.Registered, me.NickName) = (true, "我");
             h.Server.Ladder.Add(me.GpId);
         }
@@ -28,7 +26,7 @@ public class MatchTests : IDisposable
     // The opponent row of a player, then through the version and idiom-library checks (downloading it) into the game.
     void Challenge(string nick)
     {
-        string unit = new[] { "unit_0", "unit_1", "unit_2" }.First(u => Label("grid/" + u + "/nicknameLb") == nick);
+        string unit = new[] { "unit_0", "unit_1", "unit_2" }.First(u => h.Label("grid/" + u + "/nicknameLb") == nick);
         h.Tap("grid/" + unit + "/playBtn");
         if (h.Find("DialogBoxPanel(Clone)") != null)
             h.Tap("DialogBoxPanel(Clone)/yesBtn");
@@ -39,14 +37,14 @@ public class MatchTests : IDisposable
     public void Hub_RulesThenSignUpShowsOpponents()
     {
         OpenMatch(false);
-        Assert.Equal("第一届成语争霸赛", Label("MatchPanel(Clone)/titleLb"));
+        Assert.Equal("第一届成语争霸赛", h.Label("MatchPanel(Clone)/titleLb"));
         Assert.Equal(Server.MATCH_FEE + "/0|", h.Find("matchRulesContr/registrationFeeLb").GetComponent<BJLabel>().text);
-        int coin = PkTests.Me(h).Coin;
+        int coin = h.Me.Coin;
         h.Tap("matchRulesContr/registrationBtn");
         h.Wait(1);
         Assert.Equal(coin - Server.MATCH_FEE, PlayerInfo.GetInstance().Coin);
-        Assert.Equal("第3名", Label("grid/unit_2/rankLb"));
-        Assert.Equal("我的排名：4", Label("MatchPanel(Clone)/infoBoxContr/matchRankLb"));
+        Assert.Equal("第3名", h.Label("grid/unit_2/rankLb"));
+        Assert.Equal("我的排名：4", h.Label("MatchPanel(Clone)/infoBoxContr/matchRankLb"));
     }
 
     [Fact]
@@ -64,16 +62,16 @@ public class MatchTests : IDisposable
     {
         OpenMatch();
         Challenge("诗人");
-        Assert.Equal(4, PkTests.Me(h).Heart("vigor", Server.VIGOR_SECONDS).count);
+        Assert.Equal(4, h.Me.Heart("vigor", Server.VIGOR_SECONDS).count);
         h.Wait(2);
         Assert.Contains(new[] { "FlyBird", "Mole", "Ballute" }, t => h.Find(t + "Panel(Clone)") != null);
         MatchOverPanel.Create(500, GameType.FlyBird, new MatchOpponentInfo("bot3", "诗人", 100, 3, null));
         h.Wait(12);
-        Assert.Equal(("ui_win", "排名上升", "500"), (h.Find("MatchOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName, Label("MatchOverPanel(Clone)/rankChgLb"), Label("MatchOverPanel(Clone)/lScore")));
-        Assert.Equal(3, h.Server.Ladder.IndexOf(PkTests.Me(h).GpId) + 1);
+        Assert.Equal(("ui_win", "排名上升", "500"), (h.Find("MatchOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName, h.Label("MatchOverPanel(Clone)/rankChgLb"), h.Label("MatchOverPanel(Clone)/lScore")));
+        Assert.Equal(3, h.Server.Ladder.IndexOf(h.Me.GpId) + 1);
         h.Tap("resBtn");
         h.Wait(1);
-        Assert.Equal("我的排名：3", Label("MatchPanel(Clone)/infoBoxContr/matchRankLb"));
+        Assert.Equal("我的排名：3", h.Label("MatchPanel(Clone)/infoBoxContr/matchRankLb"));
         Assert.NotNull(h.Find("logContr/table/unit_0"));
         Assert.Null(h.Find("logContr/table/unit_1"));
     }
@@ -81,11 +79,11 @@ public class MatchTests : IDisposable
     [Fact]
     public void StaleOpponent_RefreshesWithoutDuplicatingLog()
     {
-        PkTests.Me(h).MatchLogs.Add("你挑战书生失败");
+        h.Me.MatchLogs.Add("你挑战书生失败");
         OpenMatch();
         h.Server.Ladder.Reverse(0, 3);
         Challenge("诗人");
-        Assert.Equal("诗人", Label("grid/unit_0/nicknameLb"));
+        Assert.Equal("诗人", h.Label("grid/unit_0/nicknameLb"));
         Assert.Equal(1, h.Find("logContr/table").transform.childCount);
     }
 
@@ -93,8 +91,8 @@ public class MatchTests : IDisposable
     public void NoVigor_RefillForCoins()
     {
         OpenMatch();
-        PkTests.Me(h).Hearts["vigor"] = (0, Server.Now);
-        int coin = PkTests.Me(h).Coin;
+        h.Me.Hearts["vigor"] = (0, Server.Now);
+        int coin = h.Me.Coin;
         Challenge("诗人");
         h.Tap("DialogBoxPanel(Clone)/yesBtn");
         Assert.Equal(coin - Server.VIGOR_COIN, PlayerInfo.GetInstance().Coin);
@@ -106,7 +104,7 @@ public class MatchTests : IDisposable
     {
         MatchOverPanel.Create(50, GameType.FlyBird, new MatchOpponentInfo("nobody", "无名", 80, 1, null));
         h.Wait(8);
-        Assert.Equal(("ui_fail", "排名不变", "50"), (h.Find("MatchOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName, Label("MatchOverPanel(Clone)/rankChgLb"), Label("MatchOverPanel(Clone)/lScore")));
+        Assert.Equal(("ui_fail", "排名不变", "50"), (h.Find("MatchOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName, h.Label("MatchOverPanel(Clone)/rankChgLb"), h.Label("MatchOverPanel(Clone)/lScore")));
     }
 
     [Fact]
@@ -136,12 +134,12 @@ public class MatchTests : IDisposable
         OpenMatch();
         h.Tap("infoBoxContr/rankBtn");
         h.Wait(1);
-        Assert.Equal("诗人", Label("rankInfinite/item2/name"));
-        Assert.Equal("4", Label("myInfoContr/ranking"));
+        Assert.Equal("诗人", h.Label("rankInfinite/item2/name"));
+        Assert.Equal("4", h.Label("myInfoContr/ranking"));
         h.Tap("MatchRankPanel(Clone)/matchedRankBtn");
-        Assert.Equal(("热身赛成语争霸赛", "返回本届"), (Label("MatchRankPanel(Clone)/titleName"), Label("matchedRankLb")));
+        Assert.Equal(("热身赛成语争霸赛", "返回本届"), (h.Label("MatchRankPanel(Clone)/titleName"), h.Label("matchedRankLb")));
         h.Tap("MatchRankPanel(Clone)/matchedRankBtn");
-        Assert.Equal(("第一届成语争霸赛", "查看往届"), (Label("MatchRankPanel(Clone)/titleName"), Label("matchedRankLb")));
+        Assert.Equal(("第一届成语争霸赛", "查看往届"), (h.Label("MatchRankPanel(Clone)/titleName"), h.Label("matchedRankLb")));
     }
 
     [Fact]
@@ -150,7 +148,7 @@ public class MatchTests : IDisposable
         h.Server.MatchOn = false;
         OpenMatch(false);
         h.Tap("infoBoxContr/rankBtn");
-        Assert.Equal("返回本届", Label("matchedRankLb"));
+        Assert.Equal("返回本届", h.Label("matchedRankLb"));
         Assert.Single(h.Find("MatchRankPanel(Clone)/matchedRankBtn").GetComponent<UIButton>().onClick);
     }
 
@@ -160,24 +158,24 @@ public class MatchTests : IDisposable
         OpenMatch();
         h.Server.Ladder.Reverse(2, 2);
         h.Tap("infoBoxContr/rankBtn");
-        Assert.Equal("领取", Label("awardBtnLb"));
-        int coin = PkTests.Me(h).Coin;
+        Assert.Equal("领取", h.Label("awardBtnLb"));
+        int coin = h.Me.Coin;
         h.Tap("MatchRankPanel(Clone)/awardBtn");
-        Assert.Equal(("第3名", "已领取"), (Label("MatchAwardsPanel(Clone)/awaRankLb"), Label("awardBtnLb")));
+        Assert.Equal(("第3名", "已领取"), (h.Label("MatchAwardsPanel(Clone)/awaRankLb"), h.Label("awardBtnLb")));
         Assert.Equal(coin + 30, PlayerInfo.GetInstance().Coin);
     }
 
     [Fact]
     public void Award_PrizeFormFromHubHidesTheButton()
     {
-        PkTests.Me(h).Registered = true;
-        h.Server.Ladder.Insert(0, PkTests.Me(h).GpId);
+        h.Me.Registered = true;
+        h.Server.Ladder.Insert(0, h.Me.GpId);
         OpenMatch(false);
         h.Tap("infoBoxContr/receivedBtn");
         h.Type("MatchAwardsPanel(Clone)/tocNameIp", "张三");
         h.Tap("MatchAwardsPanel(Clone)/submitBtn");
         h.Tap("DialogBoxPanel(Clone)/yesBtn");
-        Assert.Equal("张三", (string)PkTests.Me(h).Contact["name"]);
+        Assert.Equal("张三", (string)h.Me.Contact["name"]);
         Assert.Null(h.Find("infoBoxContr/receivedBtn"));
     }
 

@@ -21,14 +21,10 @@ public class PkTests : IDisposable
         return PlayerInfo.GetInstance().GpId;
     }
 
-    internal static GameServer.Player Me(GameHarness h) { return h.Server.Players[PlayerInfo.GetInstance().GpId]; }
-
-    internal static string Label(GameHarness h, string path) { return h.Find(path).GetComponent<UILabel>().text; }
-
     // PK opens from chapter 2 on (MainPanel.IntoPK); the server's progress reaches the client on boot.
     internal static void OpenPk(GameHarness h, int tab = 1)
     {
-        (Me(h).Chapter, Me(h).Story) = (2, 0);
+        (h.Me.Chapter, h.Me.Story) = (2, 0);
         h.Boot();
         PKPanel.ACTIVE_TAB_NUM = tab;
         h.Tap("pkBtn");
@@ -46,9 +42,9 @@ public class PkTests : IDisposable
     public void Hub_OpensAfterGateWithOpponents()
     {
         OpenPk(h);
-        Assert.Equal(PlayerInfo.GetInstance().Name, Label(h, "PKPanel(Clone)/nickname"));
-        Assert.Equal("+30", Label(h, "challengeView/addCoinNum"));
-        Assert.Equal("书生", Label(h, "opponent0/nickname"));
+        Assert.Equal(PlayerInfo.GetInstance().Name, h.Label("PKPanel(Clone)/nickname"));
+        Assert.Equal("+30", h.Label("challengeView/addCoinNum"));
+        Assert.Equal("书生", h.Label("opponent0/nickname"));
     }
 
     [Fact]
@@ -57,8 +53,8 @@ public class PkTests : IDisposable
         string me = PlayerInfo.GetInstance().GpId;
         h.Server.Logs.Add(new PkLog { GpId = me, BeGpId = "bot1", IsWin = 1, FinishAt = Server.Now - 604800 });
         OpenPk(h);
-        Assert.Equal("恭喜获得上周周榜第1名", Label(h, "PKWeekAwardPanel(Clone)/contentLb"));
-        int coin = Me(h).Coin;
+        Assert.Equal("恭喜获得上周周榜第1名", h.Label("PKWeekAwardPanel(Clone)/contentLb"));
+        int coin = h.Me.Coin;
         h.Tap("PKWeekAwardPanel(Clone)/sureBtn");
         Assert.Equal(coin + 50, PlayerInfo.GetInstance().Coin);
         Assert.Null(h.Find("PKWeekAwardPanel(Clone)"));
@@ -71,7 +67,7 @@ public class PkTests : IDisposable
         Assert.NotNull(h.Find("opponent2/nickname"));
         h.Server.Rooms.RemoveAll(r => r.Owner != "bot1");
         h.Tap("challengeView/recBtn");
-        Assert.Equal("书生", Label(h, "opponent0/nickname"));
+        Assert.Equal("书生", h.Label("opponent0/nickname"));
         Assert.Null(h.Find("opponent1"));
         Assert.False(h.Find("challengeView/recBtn").GetComponent<UIButton>().isEnabled);
     }
@@ -80,7 +76,7 @@ public class PkTests : IDisposable
     public void Create_PaysSpinsPlaysAndSavesRoom()
     {
         OpenPk(h, 2);
-        int coin = Me(h).Coin;
+        int coin = h.Me.Coin;
         h.Tap("createView/creBtn");
         Assert.Equal(coin - Server.COIN_CREATE, PlayerInfo.GetInstance().Coin);
         h.Wait(4);
@@ -97,10 +93,10 @@ public class PkTests : IDisposable
     {
         Room room = RoomOf(PlayerInfo.GetInstance().GpId, 70, 0);
         OpenPk(h, 2);
-        Assert.Equal("70", Label(h, "createView/grid/unit_0/score"));
+        Assert.Equal("70", h.Label("createView/grid/unit_0/score"));
         h.Tap("createView/grid/unit_0/lBtn");
         Assert.Equal((1, 1), (room.IsShow, PlayerInfo.GetInstance().MatchUpNum));
-        Assert.Equal("等待中", Label(h, "createView/grid/unit_0/rBtn/label"));
+        Assert.Equal("等待中", h.Label("createView/grid/unit_0/rBtn/label"));
         Assert.Empty(h.Find("createView/grid/unit_0/rBtn").GetComponent<UIButton>().onClick);
     }
 
@@ -112,8 +108,8 @@ public class PkTests : IDisposable
         RoomOf(a, 50);
         NewPlayer(h);
         OpenPk(h);
-        int coin = Me(h).Coin;
-        Assert.Equal("甲", Label(h, "opponent0/nickname"));
+        int coin = h.Me.Coin;
+        Assert.Equal("甲", h.Label("opponent0/nickname"));
         h.Tap("opponent0/playBtn");
         Assert.Equal(coin - Server.COIN_THREAT, PlayerInfo.GetInstance().Coin);
         h.Wait(1);
@@ -122,13 +118,13 @@ public class PkTests : IDisposable
         PKChallengeOverPanel.Create(30, GameType.Mole, opp);
         h.Wait(4);
         Assert.Equal(("ui_fail", "-1", "+0"), (h.Find("PKChallengeOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName,
-            Label(h, "PKChallengeOverPanel(Clone)/star"), Label(h, "PKChallengeOverPanel(Clone)/coin")));
+            h.Label("PKChallengeOverPanel(Clone)/star"), h.Label("PKChallengeOverPanel(Clone)/coin")));
         h.Tap("PKPanel(Clone)/tab3");
-        Assert.Equal(("甲", "30", "50"), (Label(h, "recordView/grid/unit_0/rNickname"), Label(h, "recordView/grid/unit_0/lScore"), Label(h, "recordView/grid/unit_0/rScore")));
+        Assert.Equal(("甲", "30", "50"), (h.Label("recordView/grid/unit_0/rNickname"), h.Label("recordView/grid/unit_0/lScore"), h.Label("recordView/grid/unit_0/rScore")));
 
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", h.DataDir);
         OpenPk(h, 3);
-        Assert.Equal("防守", Label(h, "recordView/grid/unit_0/activePK"));
+        Assert.Equal("防守", h.Label("recordView/grid/unit_0/activePK"));
         h.Tap("PKPanel(Clone)/tab2");
         h.Tap("createView/grid/unit_0/rBtn");
         Assert.Equal((1, 1), (PlayerInfo.GetInstance().PkStar, PlayerInfo.GetInstance().PkCrownNum));
@@ -141,8 +137,8 @@ public class PkTests : IDisposable
         string me = PlayerInfo.GetInstance().GpId;
         h.Server.Logs.Add(new PkLog { LogId = 900, GpId = me, BeGpId = "bot2", GameType = "Ballute", Score = 10, BeScore = 40, IsWin = 0, Location = 1 });
         OpenPk(h, 3);
-        Assert.Equal("金币" + Server.REVENGE_COIN, Label(h, "recordView/grid/unit_0/revengeBuyCoin"));
-        int coin = Me(h).Coin;
+        Assert.Equal("金币" + Server.REVENGE_COIN, h.Label("recordView/grid/unit_0/revengeBuyCoin"));
+        int coin = h.Me.Coin;
         h.Tap("recordView/grid/unit_0/revengeBtn");
         Assert.Equal(coin - Server.REVENGE_COIN, PlayerInfo.GetInstance().Coin);
         h.Wait(4);
@@ -158,7 +154,7 @@ public class PkTests : IDisposable
     [Fact]
     public void NoCoins_AdTopUpTo50()
     {
-        Me(h).Coin = 0;
+        h.Me.Coin = 0;
         OpenPk(h, 2);
         h.Tap("createView/creBtn");
         h.Tap("DialogBoxPanel(Clone)/yesBtn");
@@ -170,7 +166,7 @@ public class PkTests : IDisposable
     {
         OpenPk(h);
         h.Send("PKPanel(Clone)", "OnHelp");
-        Assert.Equal("段位说明", Label(h, "PKHelpPanel(Clone)/depictTitle"));
+        Assert.Equal("段位说明", h.Label("PKHelpPanel(Clone)/depictTitle"));
         Assert.Equal(3, h.Find("PKHelpPanel(Clone)/parentGridObj").transform.childCount);
     }
 
@@ -181,8 +177,8 @@ public class PkTests : IDisposable
         OpenPk(h);
         h.Send("PKPanel(Clone)", "OnPKRankList");
         h.Wait(1);
-        Assert.Equal(("书生", "2"), (Label(h, "totalInfinite/item0/nameLb"), Label(h, "totalInfinite/item0/prestige")));
-        Assert.Equal("2", Label(h, "myInfoTotal/ranking"));
+        Assert.Equal(("书生", "2"), (h.Label("totalInfinite/item0/nameLb"), h.Label("totalInfinite/item0/prestige")));
+        Assert.Equal("2", h.Label("myInfoTotal/ranking"));
         h.Send("PKRankListPanel(Clone)", "OnRightBtnClick");
         Assert.NotNull(h.Find("PKRankListPanel(Clone)/weekInfinite"));
         Assert.Null(h.Find("PKRankListPanel(Clone)/totalInfinite"));
