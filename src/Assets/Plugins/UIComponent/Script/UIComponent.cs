@@ -18,6 +18,7 @@ public class UIComponent : MonoBehaviour
 
     protected void Start()
     {
+        UIManager.GetInstance().ReplaceRoot(this);
         DispatchEvent("NextFrame");
     }
 

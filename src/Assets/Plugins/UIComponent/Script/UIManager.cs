@@ -49,6 +49,18 @@ public class UIManager : MonoBehaviour
         }
     }
 
+    // a root panel made again replaces its older copy and what was opened between that one and it
+    public void ReplaceRoot(UIComponent panel)
+    {
+        RootIDEnum id = GetRootId(panel);
+        int old = panels_.FindIndex(p => p != null && p != panel && GetRootId(p) == id);
+        if (id == RootIDEnum.None || old < 0)
+        {
+            return;
+        }
+        Close(old, panels_.IndexOf(panel));
+    }
+
     // closes the current root panel, the one below it and all above them; returns that one's id to be made again
     public int GetPreRootIdRemove()
     {
@@ -74,14 +86,19 @@ public class UIManager : MonoBehaviour
 
     private void Close(int index)
     {
-        for (int i = index; i < panels_.Count; i++)
+        Close(index, panels_.Count);
+    }
+
+    private void Close(int index, int end)
+    {
+        for (int i = index; i < end; i++)
         {
             if (panels_[i] != null)
             {
                 Destroy(panels_[i].gameObject);
             }
         }
-        panels_.RemoveRange(index, panels_.Count - index);
+        panels_.RemoveRange(index, end - index);
     }
 
     private static RootIDEnum GetRootId(UIComponent panel)

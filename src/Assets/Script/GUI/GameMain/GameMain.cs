@@ -33,6 +33,9 @@ public class GameMain : MonoBehaviour
         sdk.AddComponent<QQSDKHelper>();
         sdk.AddComponent<PaymentSDKHelper>();
         sdk.AddComponent<AdSDKHelper>();
+        GameObject back = Add<UIButton>("BtnGoBackWidget").gameObject; // the scene's back button (games hide it by its tag)
+        back.tag = "BtnGoBackWidget";
+        EventDelegate.Add(back.GetComponent<UIButton>().onClick, RootIDCtrler.GoBackPreviousRoot);
     }
 
     T Add<T>(string name) where T : Component

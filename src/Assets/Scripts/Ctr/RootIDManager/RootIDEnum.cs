@@ -14,5 +14,7 @@ public enum RootIDEnum
     GuessPanel,
     FlyBirdPanel,
     MolePanel,
-    BallutePanel
+    BallutePanel,
+    PKRankListsPanelContr,
+    PKRankListPanel
 }
