@@ -45,6 +45,8 @@ public class ExamQuizTests
         Assert.Equal(4, h.Saved("userdata").Get("story").GetInt());
         h.Tap("okBtn");
         Assert.Equal("level_btn_on", h.Find("Level_2_0").GetComponent<UIButton>().normalSprite);
+        h.Boot(); // the server's profile sync keeps the pass (20009 carried it)
+        Assert.Equal((4, 4), (h.Saved("userdata").Get("story").GetInt(), h.Me.Story));
     }
 
     [Fact]

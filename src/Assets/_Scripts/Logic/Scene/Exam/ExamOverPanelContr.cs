@@ -16,7 +16,9 @@ public class ExamOverPanelContr : MonoBehaviour
 		GameObject obj = (GameObject)Instantiate(Resources.Load(PANEL_PATH));
 		ExamOverPanelContr contr = obj.GetComponent<ExamOverPanelContr>();
 		contr.resultLabel.text = passed ? "考试通过" : "考试未通过";
-		contr.next_ = passed ? LevelManager.GetInstance().PassStoryAndGetNext() : LevelManager.GetInstance().CurStoryConfig;
+		StoryConfig cur = LevelManager.GetInstance().CurStoryConfig;
+		if (passed) TranscriptLogManager.GetInstance().LoadLog(GameType.Exam, string.Empty, cur.CharpterId, cur.Id, cur.Difficulty);
+		contr.next_ = passed ? LevelManager.GetInstance().PassStoryAndGetNext() : cur;
 		EventDelegate.Add(contr.okBtn.onClick, contr.OnOkBtn);
 	}
 
