@@ -54,7 +54,7 @@ namespace GameServer
             On(20017, (p, r) => new JsonObject
             {
                 ["ptList"] = new JsonArray(Rooms.Where(x => x.Owner != p.GpId && x.IsShow == 1 && x.IsPk == 0 && x.Challenger == null)
-                    .Take(6).Select(PtUnit).ToArray()),
+                    .OrderBy(x => x.Owner.StartsWith("bot")).Take(6).Select(PtUnit).ToArray()),
                 ["coinThreat"] = COIN_THREAT, ["winCoin"] = WIN_COIN, ["coinCreate"] = COIN_CREATE, ["awardCoin"] = 0,
             });
             On(20019, (p, r) => MyRooms(p, new JsonObject()));

@@ -34,7 +34,7 @@ public class PkTests : IDisposable
     Room RoomOf(string gpId, int score, int isShow = 1)
     {
         var room = new Room { PtId = "pt" + (100 + h.Server.Rooms.Count), Owner = gpId, GameType = "Mole", Score = score, IsShow = isShow };
-        h.Server.Rooms.Insert(0, room);
+        h.Server.Rooms.Add(room);
         return room;
     }
 
