@@ -136,7 +136,11 @@ namespace GameServer
                     mine[key] = rows[sorted.IndexOf(me)].DeepClone();
             }
             Add("Total", x => x.CrownNum, x => x.PkFights == 0 ? 0 : x.PkWins * 100 / x.PkFights);
-            Add("Week", x => WeekWins(x.GpId, 0), x => WeekWins(x.GpId, 0));
+            Add("Week", x => WeekWins(x.GpId, 0), x =>
+            {
+                int fights = Logs.Count(l => l.GpId == x.GpId && l.FinishAt / 604800 == Now / 604800);
+                return fights == 0 ? 0 : WeekWins(x.GpId, 0) * 100 / fights;
+            });
             foreach (string type in Player.HeartTypes)
                 Add(type, x => x.Best(type), x => 0);
             return new JsonObject { ["rankList"] = lists, ["myRank"] = mine, ["refreshTime"] = 600 };
