@@ -48,6 +48,8 @@ public class PersonalTests
         game.Send(Settings, "OnFeedbackClicked");
         Assert.Null(game.Find("AboutUsPanel(Clone)"));
         Assert.NotNull(game.Find("FeedbackPanel(Clone)"));
+        game.Send("FeedbackPanel(Clone)", "End");
+        Assert.Null(game.Find("FeedbackPanel(Clone)"));
     }
 
     [Fact]

@@ -34,6 +34,8 @@ public class StoriesTests
         Assert.Contains("titleLb \"" + Name(id) + "\"", game.Show());
         DateTime now = DateTime.Now;
         Assert.Equal(id, (int)game.Me.StoryLog["data"][now.Year + "" + now.Month][now.Day - 1]);
+        game.Tap("BtnGoBackWidget");
+        Assert.Null(game.Find(Panel));
     }
 
     [Fact]
