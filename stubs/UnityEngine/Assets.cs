@@ -167,6 +167,7 @@ namespace UnityEngine
             string ext = Path.GetExtension(e.Key).ToLowerInvariant();
             Object o;
             if (ext == ".png" || ext == ".jpg" || ext == ".jpeg") { var t = new Texture2D(2, 2); t.LoadImage(e.Value); o = t; }
+            else if (ext == ".prefab") o = new GameObject(Path.GetFileNameWithoutExtension(e.Key), null, true) { asset = true };
             else o = new TextAsset(e.Value);
             o.name = Path.GetFileNameWithoutExtension(e.Key);
             return o;
