@@ -77,6 +77,7 @@ public class StoreTests
             game.Wait(0.5f);
         }
         Assert.Equal(coin + 100, Coin(game));
+        Assert.Equal("" + (coin + 100), game.Label("CoinBtnWidget(Clone)/num"));
         JsonValue bag = game.Saved("bagLog_" + game.Saved("userdata").Get("gpId").GetString()).Get("root");
         Assert.Equal(3, bag.Get(0).Get("num").GetInt());
         game.Tap("CDKeyPanel(Clone)/sureBtn");

@@ -100,6 +100,7 @@ public class TaskBagTests
         game.Wait(0.5f);
         Assert.Equal(2, used);
         Assert.Equal(30, PlayerInfo.GetInstance().Coin);
+        Assert.Equal("30", game.Label("CoinBtnWidget(Clone)/num"));
         Assert.Null(game.Find("PropPanel(Clone)"));
     }
 

@@ -1,4 +1,5 @@
-// Rules of shared widgets and example scripts: the combo bar in fever, asset bundles from the writable path and WWW.
+// Rules of shared widgets and example scripts: the combo bar in fever, asset bundles from the writable path and WWW,
+// the scene's coin widget.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,6 +40,15 @@ public class WidgetTests
         }
         Assert.Equal(2, bar.GetCurLevel());
         Assert.Equal(1f, bar.uislider.sliderValue);
+    }
+
+    [Fact]
+    public void TheScenesCoinWidgetShowsTheCoinsAndOpensTheStore()
+    {
+        using var game = new GameHarness();
+        Assert.Equal("" + PlayerInfo.GetInstance().Coin, game.Label("CoinBtnWidget(Clone)/num"));
+        game.Tap("CoinBtnWidget(Clone)/coinBtn");
+        Assert.NotNull(game.Find("StorePanel(Clone)"));
     }
 
     [Fact]

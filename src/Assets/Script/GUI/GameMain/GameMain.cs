@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 // The first scene: its Awake adds the boot objects the scene held, in the order their Awake/Start need
 // (PlayerInfo sets its instance in Start, before LevelManager opens the hub and the SDK sends 20037).
@@ -36,6 +37,14 @@ public class GameMain : MonoBehaviour
         GameObject back = Add<UIButton>("BtnGoBackWidget").gameObject; // the scene's back button (games hide it by its tag)
         back.tag = "BtnGoBackWidget";
         EventDelegate.Add(back.GetComponent<UIButton>().onClick, RootIDCtrler.GoBackPreviousRoot);
+    }
+
+    // the scene's coin widget beside the back button (games hide it by its tag); its Awake reads PlayerInfo's coins
+    IEnumerator Start()
+    {
+        while (PlayerInfo.GetInstance() == null) yield return null;
+        GameObject coin = NGUITools.AddChild(gameObject, Resources.Load("Widgets/CoinBtnWidget") as GameObject);
+        coin.GetComponent<CoinBtnWidget>().gameObject.tag = "CoinBtnWidget";
     }
 
     T Add<T>(string name) where T : Component
