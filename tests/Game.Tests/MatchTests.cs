@@ -65,6 +65,7 @@ public class MatchTests : IDisposable
         Assert.Equal(4, h.Me.Heart("vigor", Server.VIGOR_SECONDS).count);
         h.Wait(2);
         Assert.Contains(new[] { "FlyBird", "Mole", "Ballute" }, t => h.Find(t + "Panel(Clone)") != null);
+        Assert.Null(h.Find("BtnGoBackWidget") ?? h.Find("CoinBtnWidget(Clone)"));
         MatchOverPanel.Create(500, GameType.FlyBird, new MatchOpponentInfo("bot3", "诗人", 100, 3, null));
         h.Wait(12);
         Assert.Equal(("ui_win", "排名上升", "500"), (h.Find("MatchOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName, h.Label("MatchOverPanel(Clone)/rankChgLb"), h.Label("MatchOverPanel(Clone)/lScore")));
@@ -74,6 +75,9 @@ public class MatchTests : IDisposable
         Assert.Equal("我的排名：3", h.Label("MatchPanel(Clone)/infoBoxContr/matchRankLb"));
         Assert.NotNull(h.Find("logContr/table/unit_0"));
         Assert.Null(h.Find("logContr/table/unit_1"));
+        Assert.NotNull(h.Find("CoinBtnWidget(Clone)"));
+        h.Tap("BtnGoBackWidget");
+        Assert.Null(h.Find("MatchPanel(Clone)"));
     }
 
     [Fact]

@@ -82,10 +82,15 @@ public class PkTests : IDisposable
         h.Wait(4);
         Assert.Null(h.Find("RanLookPanel(Clone)"));
         GameType type = new[] { GameType.FlyBird, GameType.Mole, GameType.Ballute }.First(t => h.Find(t + "Panel(Clone)") != null);
+        Assert.Null(h.Find("BtnGoBackWidget") ?? h.Find("CoinBtnWidget(Clone)"));
         PKCreateOverPanel.Create(120, type);
         h.Wait(1);
         Room room = h.Server.Rooms.Single(r => r.Owner == PlayerInfo.GetInstance().GpId);
         Assert.Equal((type.ToString(), 120, 0), (room.GameType, room.Score, room.IsShow));
+        h.Tap("resBtn");
+        Assert.Equal("" + PlayerInfo.GetInstance().Coin, h.Label("CoinBtnWidget(Clone)/num"));
+        h.Tap("BtnGoBackWidget");
+        Assert.Null(h.Find("PKPanel(Clone)"));
     }
 
     [Fact]

@@ -222,7 +222,14 @@ public class FlyBirdPanel : MonoBehaviour
             {
                 goBackBtnObj.SetActive(false);
             }
+            hiddenWidgets_ = new GameObject[] { coinBtnObj, goBackBtnObj };
         }
+    }
+
+    private GameObject[] hiddenWidgets_ = new GameObject[0];
+    private void OnDestroy() // the game is over: the scene's widgets it hid come back
+    {
+        foreach (GameObject widget in hiddenWidgets_) if (widget != null) widget.SetActive(true);
     }
 
     private void Awake()

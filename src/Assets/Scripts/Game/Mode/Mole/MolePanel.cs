@@ -214,7 +214,14 @@ public class MolePanel : MonoBehaviour
             GameObject btnBackWidget = GameObject.FindWithTag("BtnGoBackWidget");
             if (coinWidget != null) coinWidget.SetActive(false);
             if (btnBackWidget != null) btnBackWidget.SetActive(false);
+            hiddenWidgets_ = new GameObject[] { coinWidget, btnBackWidget };
         }
+    }
+
+    GameObject[] hiddenWidgets_ = new GameObject[0];
+    void OnDestroy() // the game is over: the scene's widgets it hid come back
+    {
+        foreach (GameObject widget in hiddenWidgets_) if (widget != null) widget.SetActive(true);
     }
 
     // Use this for initialization

@@ -296,7 +296,14 @@ public class BallutePanel : MonoBehaviour
             {
                 goBackWidgetObj.SetActive(false);
             }
+            hiddenWidgets_ = new GameObject[] { coinWidgetObj, goBackWidgetObj };
         }
+    }
+
+    GameObject[] hiddenWidgets_ = new GameObject[0];
+    void OnDestroy() // the game is over: the scene's widgets it hid come back
+    {
+        foreach (GameObject widget in hiddenWidgets_) if (widget != null) widget.SetActive(true);
     }
 
     void ReadyTalk()
