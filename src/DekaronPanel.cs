@@ -48,7 +48,7 @@ public class DekaronPanel : MonoBehaviour
 		group.gameObject.active = true;
 		foreach( GameType gameType in  Enum.GetValues(typeof(GameType))){
 			
-			if( gameType == GameType.ImageGuess  || gameType ==  GameType.None){
+			if( gameType == GameType.ImageGuess  || gameType ==  GameType.None || gameType == GameType.Exam){
 				continue;
 			}
 			

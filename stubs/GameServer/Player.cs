@@ -7,7 +7,7 @@ namespace GameServer
 {
     public class Player
     {
-        public static readonly string[] HeartTypes = { "Quiz", "Link", "FlyBird", "Mole", "Ballute", "Exam" };
+        public static readonly string[] HeartTypes = { "Quiz", "Link", "FlyBird", "Mole", "Ballute" };
         public const int MAX_HEARTS = 5, HEART_SECONDS = 600;
         public string GpId, LoginId = "", LoginType = "", NickName = "", Signature = "", HeadUrl = "";
         public int Gender, Coin = 50, Exp, Level, Chapter = 1, Story = -1;

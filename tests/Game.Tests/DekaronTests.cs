@@ -25,6 +25,7 @@ public class DekaronTests
         StoryTests.SetProgress(h, 2, 0);
         h.Tap("dekaronBtn");
         h.Wait(1f);
+        Assert.Null(h.Find("F_Exam")); // Exam is a story mode only: no challenge row
         string mole = Row(GameType.Mole);
         Assert.Equal(5, Hearts(mole));
         h.Tap(mole + "/playBtn");
