@@ -35,10 +35,14 @@ public class FlyBirdTests
     {
         using (var h = new GameHarness())
         {
-            FlyBirdPanel p = FlyBirdPanel.Create(1, ModeType.EASY, null);
+            StoryTests.SetProgress(h, 1, 0);
+            h.Tap("experienceBtn");
+            h.Tap("Level_1_1"); // the story's FlyBird level, so its result panel is the level's
+            FlyBirdPanel p = LevelManager.GetInstance().CurGamePanel.GetComponent<FlyBirdPanel>();
             MoleTests.SkipTalk(h);
             Fly(h, p, () => h.Find("TranscriptPanel(Clone)") != null);
             Assert.NotNull(h.Find("TranscriptPanel(Clone)"));
+            Assert.Equal("得分：" + p.lbScore.text, h.Label("TranscriptPanel(Clone)/rightNum")); // the last pass is in the result
             Assert.True(int.Parse(p.lbRemainTime.text) >= 3);
         }
     }

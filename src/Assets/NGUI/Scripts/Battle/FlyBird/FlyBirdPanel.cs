@@ -601,10 +601,10 @@ public class FlyBirdPanel : MonoBehaviour
 
             StartCoroutine(DelayShowNextWord(dt));
 
-            NextPhrase();
             ChgScore(lvConfig_.CellScore);
 
             passSuccessCount_++;
+            NextPhrase();
 
             return true;
         }
