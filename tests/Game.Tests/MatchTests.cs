@@ -184,6 +184,9 @@ public class MatchTests : IDisposable
     {
         OpenMatch();
         MatchHeartContr hearts = h.Find("MatchPanel(Clone)/heartContr").GetComponent<MatchHeartContr>();
+        hearts.SetHeartInfo(4, 1000);
+        h.Wait(2);
+        Assert.Equal(5, hearts.StarNum); // refilled by time: the next loss starts the timer again
         hearts.SetHeartInfo(3, 1000);
         h.Wait(2);
         Assert.Equal(4, hearts.StarNum);

@@ -103,6 +103,7 @@ public class MatchHeartContr : MonoBehaviour
         if (starNum_ >= 5)
         {
             starNum_ = 5;
+            bStart = true;
         }
         else
         {
