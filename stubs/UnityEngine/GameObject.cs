@@ -222,7 +222,7 @@ namespace UnityEngine
     // DESIGN rule 5: null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json
     // (a string value for a reference field is the child's path, for objects the prefab nests deeper; ".." climbs to the
     // parent, whose own component is used only if it has one; a prefab path as key lists the scripts that prefab held
-    // though no code names them).
+    // though no code names them, and "child:inactive" for a child it held inactive).
     static class Inspector
     {
         static Dictionary<string, JsonElement> table;
@@ -284,7 +284,8 @@ namespace UnityEngine
                 foreach (var p in e.EnumerateArray())
                 {
                     string[] s = p.GetString().Split(':');
-                    (s.Length > 1 ? prefab.transform.Find(s[0]).gameObject : prefab).AddComponent(s[s.Length - 1]);
+                    GameObject at = s.Length > 1 ? prefab.transform.Find(s[0]).gameObject : prefab;
+                    if (s[s.Length - 1] == "inactive") at.SetActive(false); else at.AddComponent(s[s.Length - 1]);
                 }
             return prefab;
         }

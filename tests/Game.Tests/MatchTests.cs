@@ -69,9 +69,11 @@ public class MatchTests : IDisposable
         h.Wait(12);
         Assert.Equal(("ui_win", "排名上升", "500"), (h.Find("MatchOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName, h.Label("MatchOverPanel(Clone)/rankChgLb"), h.Label("MatchOverPanel(Clone)/lScore")));
         Assert.Equal(3, h.Server.Ladder.IndexOf(h.Me.GpId) + 1);
-        h.Tap("resBtn");
+        PlayerCommands.Tap("resBtn");
+        Assert.Null(h.Find("MatchPanel(Clone)/matchOpponentContr")); // the opponents view waits for the competition info
         h.Wait(1);
         Assert.Equal("我的排名：3", h.Label("MatchPanel(Clone)/infoBoxContr/matchRankLb"));
+        Assert.NotNull(h.Find("grid/unit_1"));
         Assert.NotNull(h.Find("logContr/table/unit_0"));
         Assert.Null(h.Find("logContr/table/unit_1"));
     }
