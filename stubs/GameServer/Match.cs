@@ -15,7 +15,8 @@ namespace GameServer
         static readonly int[] AwardCoins = { 100, 60, 30 };
         public readonly List<string> Ladder = new();
         public bool MatchOn = true;
-        readonly long matchBegin_ = Now - 86400, matchEnd_ = Now + 6 * 86400;
+        public long MatchBegin = Now - 86400;
+        readonly long matchEnd_ = Now + 6 * 86400;
         static readonly JsonArray Library = new(new[] { "一心一意", "三心二意", "画蛇添足", "守株待兔", "亡羊补牢", "对牛弹琴", "井底之蛙", "狐假虎威", "刻舟求剑", "杯弓蛇影" }
             .Select((name, i) => (JsonNode)new JsonObject { ["id"] = i + 1, ["challenge"] = 1, ["difficulty"] = 100, ["name"] = name, ["candidates"] = "天地人和山水风云花月" }).ToArray());
         static readonly string LibraryMd5 = Md5(Library.ToJsonString());
@@ -31,7 +32,7 @@ namespace GameServer
                     ["vigor"] = vigor, ["remainTime"] = remain, ["gc"] = Competition(1),
                 };
             });
-            On(20041, (p, r) => new JsonObject { ["isBegin"] = true, ["remainTime"] = matchEnd_ - Now, ["hasReceived"] = p != null && Award(p) != "" && p.AwardState == 0 }); // the match time is asked before the first sync too
+            On(20041, (p, r) => new JsonObject { ["isBegin"] = MatchOn && Now >= MatchBegin, ["remainTime"] = !MatchOn ? -1 : Now >= MatchBegin ? matchEnd_ - Now : MatchBegin - Now, ["hasReceived"] = p != null && Award(p) != "" && p.AwardState == 0 }); // the match time is asked before the first sync too
             On(20042, (p, r) =>
             {
                 if (p.Registered)
@@ -154,8 +155,8 @@ namespace GameServer
             ["id"] = id, ["title"] = id == 1 ? "第一届" : "热身赛",
             ["awardStrs"] = new JsonArray(Awards.Select((a, i) => (JsonNode)$"第{i + 1}名：{a}").ToArray()),
             ["restriction"] = RESTRICTION, ["fees"] = MATCH_FEE,
-            ["beginTime"] = DateTimeOffset.FromUnixTimeSeconds(id == 1 ? matchBegin_ : matchBegin_ - 7 * 86400).LocalDateTime.ToString("yyyy-MM-dd"),
-            ["endTime"] = DateTimeOffset.FromUnixTimeSeconds(id == 1 ? matchEnd_ : matchBegin_).LocalDateTime.ToString("yyyy-MM-dd"),
+            ["beginTime"] = DateTimeOffset.FromUnixTimeSeconds(id == 1 ? MatchBegin : MatchBegin - 7 * 86400).LocalDateTime.ToString("yyyy-MM-dd"),
+            ["endTime"] = DateTimeOffset.FromUnixTimeSeconds(id == 1 ? matchEnd_ : MatchBegin).LocalDateTime.ToString("yyyy-MM-dd"),
             ["gameTypes"] = new JsonArray("FlyBird", "Mole", "Ballute"),
             ["rule"] = "挑战排名在你之前的选手，得分超过对手即可交换排名。",
         };

@@ -222,7 +222,8 @@ namespace UnityEngine
     // DESIGN rule 5: null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json
     // (a string value for a reference field is the child's path, for objects the prefab nests deeper; ".." climbs to the
     // parent, whose own component is used only if it has one; a prefab path as key lists the scripts that prefab held
-    // though no code names them, and "child:inactive" for a child it held inactive).
+    // though no code names them, and "child:inactive" for a child it held inactive; a key "object/type.field" is a value
+    // for that script on an object of that name only).
     static class Inspector
     {
         static Dictionary<string, JsonElement> table;
@@ -254,7 +255,7 @@ namespace UnityEngine
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                     {
                         if (f.IsInitOnly) continue;
-                        bool known = Table.TryGetValue(type.Name + "." + f.Name, out JsonElement e) || Table.TryGetValue(t.Name + "." + f.Name, out e);
+                        bool known = Table.TryGetValue(c.gameObject.name + "/" + type.Name + "." + f.Name, out JsonElement e) || Table.TryGetValue(type.Name + "." + f.Name, out e) || Table.TryGetValue(t.Name + "." + f.Name, out e);
                         Type ft = f.FieldType;
                         object cur = f.GetValue(c);
                         if (ft.IsArray)

@@ -128,6 +128,10 @@ public class MatchTests : IDisposable
         go.AddComponent<MatchRemainTimeContr>();
         h.Wait(1);
         Assert.EndsWith("秒后结束", go.GetComponent<MatchRemainTimeContr>().matchTime.text);
+        h.Server.MatchBegin = Server.Now + 3600; // not begun: the match panel's rules view counts down to the start
+        OpenMatch(false);
+        Assert.EndsWith("秒后开始", h.Label("MatchPanel(Clone)/matchRulesContr"));
+        Assert.Null(h.Find("matchRulesContr/registrationBtn"));
     }
 
     [Fact]
@@ -149,6 +153,7 @@ public class MatchTests : IDisposable
     {
         h.Server.MatchOn = false;
         OpenMatch(false);
+        Assert.NotNull(h.Find("matchRulesContr/NoMatchLb"));
         h.Tap("infoBoxContr/rankBtn");
         Assert.Equal("返回本届", h.Label("matchedRankLb"));
         Assert.Single(h.Find("MatchRankPanel(Clone)/matchedRankBtn").GetComponent<UIButton>().onClick);
