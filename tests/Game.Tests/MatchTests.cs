@@ -70,9 +70,11 @@ public class MatchTests : IDisposable
         h.Wait(12);
         Assert.Equal(("ui_win", "排名上升", "500"), (h.Find("MatchOverPanel(Clone)/signet").GetComponent<UISprite>().spriteName, h.Label("MatchOverPanel(Clone)/rankChgLb"), h.Label("MatchOverPanel(Clone)/lScore")));
         Assert.Equal(3, h.Server.Ladder.IndexOf(h.Me.GpId) + 1);
-        h.Tap("resBtn");
+        PlayerCommands.Tap("resBtn");
+        Assert.Null(h.Find("MatchPanel(Clone)/matchOpponentContr")); // the opponents view waits for the competition info
         h.Wait(1);
         Assert.Equal("我的排名：3", h.Label("MatchPanel(Clone)/infoBoxContr/matchRankLb"));
+        Assert.NotNull(h.Find("grid/unit_1"));
         Assert.NotNull(h.Find("logContr/table/unit_0"));
         Assert.Null(h.Find("logContr/table/unit_1"));
         Assert.NotNull(h.Find("CoinBtnWidget(Clone)"));
@@ -130,6 +132,10 @@ public class MatchTests : IDisposable
         go.AddComponent<MatchRemainTimeContr>();
         h.Wait(1);
         Assert.EndsWith("秒后结束", go.GetComponent<MatchRemainTimeContr>().matchTime.text);
+        h.Server.MatchBegin = Server.Now + 3600; // not begun: the match panel's rules view counts down to the start
+        OpenMatch(false);
+        Assert.EndsWith("秒后开始", h.Label("MatchPanel(Clone)/matchRulesContr"));
+        Assert.Null(h.Find("matchRulesContr/registrationBtn"));
     }
 
     [Fact]
@@ -151,6 +157,7 @@ public class MatchTests : IDisposable
     {
         h.Server.MatchOn = false;
         OpenMatch(false);
+        Assert.NotNull(h.Find("matchRulesContr/NoMatchLb"));
         h.Tap("infoBoxContr/rankBtn");
         Assert.Equal("返回本届", h.Label("matchedRankLb"));
         Assert.Single(h.Find("MatchRankPanel(Clone)/matchedRankBtn").GetComponent<UIButton>().onClick);
@@ -188,6 +195,9 @@ public class MatchTests : IDisposable
     {
         OpenMatch();
         MatchHeartContr hearts = h.Find("MatchPanel(Clone)/heartContr").GetComponent<MatchHeartContr>();
+        hearts.SetHeartInfo(4, 1000);
+        h.Wait(2);
+        Assert.Equal(5, hearts.StarNum); // refilled by time: the next loss starts the timer again
         hearts.SetHeartInfo(3, 1000);
         h.Wait(2);
         Assert.Equal(4, hearts.StarNum);
