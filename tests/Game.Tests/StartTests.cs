@@ -88,6 +88,8 @@ public class StartTests
         JsonValue saved = game.Saved("userdata");
         Assert.Equal("", saved.Get("loginId").GetString());
         Assert.DoesNotContain(saved.Get("gpId").GetString(), new[] { guest, account });
+        Assert.Null(game.Find("InformationPanel(Clone)"));
+        Assert.NotNull(game.Find("accountLoginBtn"));
     }
 
     static string LoginThenLogout(GameHarness game)

@@ -227,7 +227,7 @@ public class PlayerInfo : MonoBehaviour
             if (cacheData == null || cacheData.IsNull())
             {
                 this.EmptyLoginData();
-                LoadPersonDataManager.GetInstance().OnStart();
+                LoadPersonDataManager.GetInstance().OnStart(callFun);
             }
             else
             {

@@ -18,7 +18,8 @@ public class LoadPersonDataManager : MonoBehaviour {
         return instance_;
     }
 
-    public void OnStart() {
+    public void OnStart(SDKCallbackContr.SuccessDelegate loginSuccess = null) {
+        loginSuccess_ = loginSuccess;
         StartCoroutine(Load());
     }
 
@@ -37,7 +38,7 @@ public class LoadPersonDataManager : MonoBehaviour {
 
     void FinishLoad() {
         preGpId_ = PlayerInfo.GetInstance().GpId;
-        NetSync(false, true);
+        NetSync(false, true, loginSuccess_);
     }
 
     public void NetSync(bool bSendAgain, bool isBootFirsetSync = false, SDKCallbackContr.SuccessDelegate loginSuccess = null) {
