@@ -99,7 +99,7 @@ namespace GameServer
                 p = Players.Values.FirstOrDefault(x => x.LoginId == loginId && x.LoginType == Str(r, "loginType"));
             if (p == null)
             {
-                p = GetPlayer((100001 + Players.Count).ToString());
+                p = GetPlayer(Enumerable.Range(100001, Players.Count + 1).Select(i => i.ToString()).First(id => !Players.ContainsKey(id)));
                 (p.LoginId, p.LoginType) = (loginId, Str(r, "loginType"));
                 p.Progress(r["checkPoints"] as JsonArray);
             }

@@ -82,12 +82,14 @@ public class StartTests
     public void LogoutWithoutCacheStartsANewGuest()
     {
         using var game = new GameHarness();
+        game.Server.Players["100006"] = new GameServer.Player("100006"); // a record made from a gpId a client sent
         string guest = game.Saved("userdata").Get("gpId").GetString();
         File.Delete(Path.Combine(game.DataDir, "userdataCache.bjs"));
         string account = LoginThenLogout(game);
         JsonValue saved = game.Saved("userdata");
         Assert.Equal("", saved.Get("loginId").GetString());
         Assert.DoesNotContain(saved.Get("gpId").GetString(), new[] { guest, account });
+        Assert.Equal(("qq_10001", 70), (game.Server.Players[account].LoginId, game.Server.Players[account].Coin));
         Assert.Null(game.Find("InformationPanel(Clone)"));
         Assert.NotNull(game.Find("accountLoginBtn"));
     }
