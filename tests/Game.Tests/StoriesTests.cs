@@ -1,6 +1,7 @@
-// Idiom school calendar (today free, a day of last December bought in January) and sharing a story through the QQ SDK.
+// Idiom school calendar (today free, the days of last December bought in January, each with its own story) and sharing a story through the QQ SDK.
 using System;
 using System.IO;
+using System.Linq;
 using MiniJson;
 using Xunit;
 
@@ -45,6 +46,7 @@ public class StoriesTests
         game.Tap("invitationBtn");
         DateTime december = DateTime.Now.AddMonths(12 - DateTime.Now.Month);
         game.Server.StoryClockShift = new DateTime(december.Year + 1, 1, 15, 12, 0, 0) - DateTime.Now;
+        game.Me.Coin = 400;
         game.Boot();
         game.Tap("invitationBtn");
         game.Tap(Panel + "/lBtn");
@@ -54,6 +56,12 @@ public class StoriesTests
         int id = StoryOf(game, new DateTime(december.Year, 12, 1));
         Assert.Contains("titleLb \"" + Name(id) + "\"", game.Show());
         Assert.Equal(coin - 10, PlayerInfo.GetInstance().Coin);
+        for (int day = 2; day <= 31; day++) // every day of the month gets a story not shown before
+        {
+            game.Tap(Panel + "/centerGrid/Item_" + ((int)new DateTime(december.Year, 12, 1).DayOfWeek + day - 1) + "/itemBtn");
+            game.Tap(Panel + "/centerBtn");
+        }
+        Assert.Equal(31, Enumerable.Range(1, 31).Select(day => StoryOf(game, new DateTime(december.Year, 12, day))).Where(id => id > 0).Distinct().Count());
     }
 
     [Fact]
