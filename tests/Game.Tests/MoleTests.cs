@@ -48,7 +48,9 @@ public class MoleTests
     {
         using (var h = new GameHarness())
         {
-            MolePanel p = MolePanel.Create(1, ModeType.EASY, null);
+            h.Tap("experienceBtn");
+            h.Tap("Level_1_0");   // the first story level: Mole level 1
+            MolePanel p = LevelManager.GetInstance().CurGamePanel.GetComponent<MolePanel>();
             SkipTalk(h);
             for (int i = 0; i < 5; i++) TapMole(h, p, true);
             h.Wait(2);
@@ -56,6 +58,11 @@ public class MoleTests
             Assert.NotNull(h.Find("TranscriptPanel(Clone)"));
             h.Wait(5);
             Assert.Single(h.Show().Split('\n'), l => l.Trim().StartsWith("TranscriptPanel(Clone)"));
+            Assert.Equal("A", h.Find("sptGrade").GetComponent<UISprite>().spriteName);   // flawless
+            h.Send("TranscriptPanel(Clone)", "OnAgainBtnClicked");
+            SkipTalk(h);
+            h.Wait(62);   // idle until the time is up
+            Assert.Equal("F", h.Find("sptGrade").GetComponent<UISprite>().spriteName);
         }
     }
 

@@ -32,7 +32,7 @@ public class StoryTests
         h.Tap("experienceBtn");
         h.Tap("Level_1_0");
         int coin = PlayerInfo.GetInstance().Coin;
-        TranscriptPanel.Create(200, GameType.Mole);
+        TranscriptPanel.Create(30, GameType.Mole);
         h.Wait(1f);
         Assert.Equal("B", h.Find("sptGrade").GetComponent<UISprite>().spriteName);
         Assert.Equal(coin + 20, h.Saved("userdata").Get("coin").GetInt());
@@ -42,7 +42,7 @@ public class StoryTests
         h.Send("TranscriptPanel(Clone)", "OnAgainBtnClicked");
         Assert.Equal(1, LevelManager.GetInstance().CurStoryConfig.Id);
         LevelManager.GetInstance().PlayGame(LevelManager.GetInstance().GetEasyStory(1, 0));
-        TranscriptPanel.Create(300, GameType.Mole);
+        TranscriptPanel.Create(50, GameType.Mole);
         h.Wait(1f);
         Assert.Equal(coin + 20, PlayerInfo.GetInstance().Coin);
         h.Find("TranscriptPanel(Clone)").SendMessage("OnNextBtnClicked");
@@ -88,10 +88,13 @@ public class StoryTests
         using var h = new GameHarness();
         TranscriptContrastConfig mole = TranscriptManager.GetInstance().GetConfig(GameType.Mole);
         Assert.Equal("F", mole.GetRangeValue(0).Evaluate);
-        Assert.Equal(0, mole.GetRangeValue(49).RewardCoin);
-        Assert.Equal("C", mole.GetRangeValue(50).Evaluate);
-        Assert.Equal("B", mole.GetRangeValue(299).Evaluate);
-        Assert.Equal("A", mole.GetRangeValue(300).Evaluate);
+        Assert.Equal(0, mole.GetRangeValue(19).RewardCoin);
+        Assert.Equal("C", mole.GetRangeValue(20).Evaluate);
+        Assert.Equal("B", mole.GetRangeValue(49).Evaluate);
+        Assert.Equal("A", mole.GetRangeValue(50).Evaluate);   // flawless level 1: 5 idioms x 10
+        TranscriptContrastConfig bird = TranscriptManager.GetInstance().GetConfig(GameType.FlyBird), ballute = TranscriptManager.GetInstance().GetConfig(GameType.Ballute);
+        Assert.Equal(("F", "A"), (bird.GetRangeValue(0).Evaluate, bird.GetRangeValue(500).Evaluate));   // flawless: 5 passes x 100 at least
+        Assert.Equal(("F", "A"), (ballute.GetRangeValue(0).Evaluate, ballute.GetRangeValue(120).Evaluate));   // flawless level 1: 3 x (4 balloons x 5 + 20) at least
         Assert.Equal("A", TranscriptManager.GetInstance().GetConfig(GameType.Quiz).GetRangeValue(1).Evaluate);
     }
 }
