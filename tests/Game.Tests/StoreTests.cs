@@ -23,6 +23,7 @@ public class StoreTests
     public void SaleBannerCountsDownAndOpensTheDiscountedStore()
     {
         using var game = new GameHarness();
+        Assert.Null(game.Find("noviceDiscountBtn")); // no sale yet: the banner and its button stay hidden
         game.Boot();
         Assert.Matches("discountTime \"2d:23h:59m:[0-9]+s\"", game.Show());
         game.Tap("noviceDiscountBtn");
