@@ -23,6 +23,8 @@ public class StoryTests
         h.Tap("Level_1_3");
         Assert.IsType<IdiomRiddlesPanelContr>(LevelManager.GetInstance().CurGamePanel.GetComponent<IdiomRiddlesPanelContr>());
         Assert.Equal(GameType.Quiz, LevelManager.GetInstance().CurStoryConfig.Type);
+        h.Tap("BtnGoBackWidget");   // back from the Quiz goes to the map, as from the other games
+        Assert.NotNull(h.Find("Level_1_3"));
     }
 
     [Fact]
@@ -41,6 +43,8 @@ public class StoryTests
         Assert.Equal(0, TranscriptLogManager.GetInstance().GetLog().GetLength());
         h.Send("TranscriptPanel(Clone)", "OnAgainBtnClicked");
         Assert.Equal(1, LevelManager.GetInstance().CurStoryConfig.Id);
+        Assert.Null(h.Find("TranscriptPanel(Clone)"));   // the FlyBird game replaced the Mole game and its result
+        Assert.Null(h.Find("MolePanel(Clone)"));
         LevelManager.GetInstance().PlayGame(LevelManager.GetInstance().GetEasyStory(1, 0));
         TranscriptPanel.Create(50, GameType.Mole);
         h.Wait(1f);

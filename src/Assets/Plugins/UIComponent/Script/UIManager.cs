@@ -49,11 +49,12 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    // a root panel made again replaces its older copy and what was opened between that one and it
+    // a root panel made again replaces its older copy and what was opened between that one and it;
+    // a game (QuizPanel .. BallutePanel) replaces the game it was started from (a result panel's again)
     public void ReplaceRoot(UIComponent panel)
     {
         RootIDEnum id = GetRootId(panel);
-        int old = panels_.FindIndex(p => p != null && p != panel && GetRootId(p) == id);
+        int old = panels_.FindIndex(p => p != null && p != panel && (GetRootId(p) == id || IsGame(id) && IsGame(GetRootId(p))));
         if (id == RootIDEnum.None || old < 0)
         {
             return;
@@ -101,10 +102,16 @@ public class UIManager : MonoBehaviour
         panels_.RemoveRange(index, end - index);
     }
 
+    private static bool IsGame(RootIDEnum id)
+    {
+        return id >= RootIDEnum.QuizPanel && id <= RootIDEnum.BallutePanel;
+    }
+
     private static RootIDEnum GetRootId(UIComponent panel)
     {
         foreach (MonoBehaviour script in panel.gameObject.GetComponents<MonoBehaviour>())
         {
+            if (script is IdiomRiddlesPanelContr) return RootIDEnum.QuizPanel;   // the Quiz/QuizPanel prefab's script
             if (Enum.IsDefined(typeof(RootIDEnum), script.GetType().Name))
             {
                 return (RootIDEnum)Enum.Parse(typeof(RootIDEnum), script.GetType().Name);
