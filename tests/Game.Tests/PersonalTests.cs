@@ -71,11 +71,15 @@ public class PersonalTests
     {
         using var game = new GameHarness();
         GameServer.Player me = game.Me;
-        (me.Chapter, me.Story) = (2, 0);
+        (me.Chapter, me.Story, me.PkWins) = (2, 0, 7); // 7 wins in all, 1 this week
+        game.Server.Logs.Add(new GameServer.PkLog { GpId = me.GpId, IsWin = 1 });
         game.Boot();
         game.Tap("rankingBtn");
         game.Wait(1f);
         Assert.Contains("nameLb \"" + me.NickName + "\"", game.Show());
         Assert.NotNull(game.Find("PKRankListsPanel(Clone)/tableTotal/1"));
+        game.Send("PKRankListsPanel(Clone)", "OnRightBtnClick");
+        Assert.Equal("本周胜场：1", game.Label("tableWeek/1/winTotal"));
+        Assert.Equal("本周胜场：1", game.Label("myInfoWeek/winTotal"));
     }
 }

@@ -162,7 +162,7 @@ public class PKRankListsPanelContr : MonoBehaviour {
             myInfo_.WinTotal = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_total_grade.ToString()), item.PKWinCount);
             myInfo_.WinRate = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_total_winrate.ToString()), item.RankByVice);
         } else if (type == PKRanklistType.Week) {
-            myInfo_.WinTotal = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_week_grade.ToString()), item.PKWinCount);
+            myInfo_.WinTotal = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_week_grade.ToString()), item.RankBy);
             myInfo_.WinRate = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_week_winrate.ToString()), item.RankByVice);
         } else {
             Debug.LogError("please add other pkRanklistType processing method");
