@@ -97,7 +97,7 @@ namespace GameServer
         }
 
         // Daily sign-in state as the client keeps it (PlayerInfo.SignInJsonObject).
-        public JsonObject SignIn() => new() { ["dayNum"] = SignInDay, ["isTodaySignIn"] = SignInDay == DateTime.Now.DayOfYear, ["signInNum"] = SignInNum };
+        public JsonObject SignIn() => new() { ["dayNum"] = SignInDay, ["isTodaySignIn"] = SignInDay == DateTime.Now.Ticks / TimeSpan.TicksPerDay, ["signInNum"] = SignInNum };
 
         public JsonObject Profile() => new()
         {
