@@ -21,6 +21,7 @@ namespace GameServer
         public bool Registered, HasBuyCoin;
         public int MatchScore, AwardState;
         public int SignInDay, SignInNum;
+        public static int Today => (int)(DateTime.Now.Ticks / TimeSpan.TicksPerDay); // a count of days, so a sign-in run goes on over the new year
         public JsonObject Contact = new() { ["name"] = "", ["phone"] = "", ["qq"] = "", ["city"] = "", ["address"] = "" };
         public readonly List<string> MatchLogs = new();
 
@@ -97,7 +98,7 @@ namespace GameServer
         }
 
         // Daily sign-in state as the client keeps it (PlayerInfo.SignInJsonObject).
-        public JsonObject SignIn() => new() { ["dayNum"] = SignInDay, ["isTodaySignIn"] = SignInDay == DateTime.Now.Ticks / TimeSpan.TicksPerDay, ["signInNum"] = SignInNum };
+        public JsonObject SignIn() => new() { ["dayNum"] = SignInDay, ["isTodaySignIn"] = SignInDay == Today, ["signInNum"] = SignInNum };
 
         public JsonObject Profile() => new()
         {

@@ -79,7 +79,7 @@ namespace GameServer
             On(20037, (p, r) => new JsonObject { ["flag"] = true });
             On(20008, (p, r) =>
             {
-                int day = (int)(DateTime.Now.Ticks / TimeSpan.TicksPerDay); // days, so a run goes on over the new year
+                int day = Player.Today;
                 if (p.SignInDay == day)
                     return Fail(1009, "今天已签到");
                 p.SignInNum = p.SignInDay == day - 1 ? p.SignInNum + 1 : 1;
