@@ -37,7 +37,12 @@ public class DekaronPhysicalContr : MonoBehaviour {
 		if (bStart)
 		{
 			bStart = false;
-		    StartCoroutine(RunTime());
+		    StartCoroutine("RunTime");
+		}
+		else
+		{
+			StopCoroutine("RunTime"); // the countdown goes on from the new time
+			StartCoroutine("RunTime");
 		}
 	}
 	
@@ -94,10 +99,10 @@ public class DekaronPhysicalContr : MonoBehaviour {
 		SetStarts();
 		if (starNum_ >= 5){
 			starNum_ = 5;
-			
+			bStart = true;
 		}else{
 			secondTime_ = 600;
-			StartCoroutine(RunTime());
+			StartCoroutine("RunTime");
 		}
 	}
 	

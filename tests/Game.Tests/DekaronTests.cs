@@ -43,6 +43,22 @@ public class DekaronTests
     }
 
     [Fact]
+    public void AHeartBackByTimeThenASpentOneStartsTheTimerAgain()
+    {
+        using var h = new GameHarness();
+        StoryTests.SetProgress(h, 2, 0);
+        h.Tap("dekaronBtn");
+        h.Wait(1f);
+        DekaronPhysicalContr hearts = PlayerCommands.Find(Row(GameType.Mole)).GetComponent<DekaronsOnceGroup>().physicalContr;
+        hearts.SetPhysicalInfo(4, 1000);
+        h.Wait(2);
+        Assert.Equal(5, hearts.StarNum);
+        hearts.SetPhysicalInfo(4, 600000);
+        h.Wait(2);
+        Assert.StartsWith("9:5", hearts.time.text);
+    }
+
+    [Fact]
     public void HighScoreOnlyRises()
     {
         using var h = new GameHarness();

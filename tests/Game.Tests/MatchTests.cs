@@ -114,6 +114,23 @@ public class MatchTests : IDisposable
     }
 
     [Fact]
+    public void Games_WithoutAnOpponentStartClean()
+    {
+        OpenMatch();
+        Challenge("诗人"); // the idiom library is there
+        string output = GameHarness.Output(() =>
+        {
+            MolePanel.Create(100);
+            h.Wait(1);
+            BallutePanel.Create(100);
+            h.Wait(1);
+            FlyBirdPanel.Create(100);
+            h.Wait(1);
+        });
+        Assert.DoesNotContain("NullReferenceException", output);
+    }
+
+    [Fact]
     public void OverPanel_ScoreRules()
     {
         PlayerInfo.GetInstance().PkLevel = 11;
@@ -180,13 +197,14 @@ public class MatchTests : IDisposable
     public void Award_PrizeFormFromHubHidesTheButton()
     {
         h.Me.Registered = true;
+        h.Me.Contact["phone"] = "13800000000";
         h.Server.Ladder.Insert(0, h.Me.GpId);
         OpenMatch(false);
         h.Tap("infoBoxContr/receivedBtn");
         h.Type("MatchAwardsPanel(Clone)/tocNameIp", "张三");
         h.Tap("MatchAwardsPanel(Clone)/submitBtn");
         h.Tap("DialogBoxPanel(Clone)/yesBtn");
-        Assert.Equal("张三", (string)h.Me.Contact["name"]);
+        Assert.Equal(("张三", "13800000000"), ((string)h.Me.Contact["name"], (string)h.Me.Contact["phone"])); // the saved phone is kept
         Assert.Null(h.Find("infoBoxContr/receivedBtn"));
     }
 

@@ -67,6 +67,25 @@ public class MoleTests
     }
 
     [Fact]
+    public void MissInTheFeverEndsItsGlowAndItsTimer()
+    {
+        using (var h = new GameHarness())
+        {
+            MolePanel p = MolePanel.Create(100, ModeType.HARD, null);
+            SkipTalk(h);
+            h.Wait(2);
+            for (int i = 0; i < 5; i++) p.bar.UpdateBar(true); // both combo levels: the fever
+            h.Wait(0.7f); // the bar is full, its border plays
+            p.bar.UpdateBar(false);
+            h.Wait(1);
+            Assert.False(p.bar.comboFerverPar.gameObject.activeSelf);
+            for (int i = 0; i < 2; i++) p.bar.UpdateBar(true);
+            h.Wait(10); // the first fever's ten seconds are over
+            Assert.Equal(1, p.bar.GetCurLevel());
+        }
+    }
+
+    [Fact]
     public void HardRoundGivesComboCoinBonus()
     {
         using (var h = new GameHarness())

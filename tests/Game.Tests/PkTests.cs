@@ -180,13 +180,17 @@ public class PkTests : IDisposable
     {
         h.Server.Players["bot1"].CrownNum = 2;
         OpenPk(h);
-        h.Send("PKPanel(Clone)", "OnPKRankList");
+        lock (typeof(Server).GetField("lock_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(h.Server))
+        {
+            PlayerCommands.Send("PKPanel(Clone)", "OnPKRankList");
+            PlayerCommands.Send("PKRankListPanel(Clone)", "OnRightBtnClick"); // the week tab before the lists arrive
+        }
         h.Wait(1);
-        Assert.Equal(("书生", "2"), (h.Label("totalInfinite/item0/nameLb"), h.Label("totalInfinite/item0/prestige")));
-        Assert.Equal("2", h.Label("myInfoTotal/ranking"));
-        h.Send("PKRankListPanel(Clone)", "OnRightBtnClick");
         Assert.NotNull(h.Find("PKRankListPanel(Clone)/weekInfinite"));
         Assert.Null(h.Find("PKRankListPanel(Clone)/totalInfinite"));
+        h.Send("PKRankListPanel(Clone)", "OnLeftBtnClick");
+        Assert.Equal(("书生", "2"), (h.Label("totalInfinite/item0/nameLb"), h.Label("totalInfinite/item0/prestige")));
+        Assert.Equal("2", h.Label("myInfoTotal/ranking"));
     }
 
     [Fact]

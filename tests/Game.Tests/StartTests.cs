@@ -74,8 +74,21 @@ public class StartTests
         JsonValue saved = game.Saved("userdata");
         Assert.Equal(guest, saved.Get("gpId").GetString());
         Assert.Equal("", saved.Get("loginId").GetString());
+        Assert.False(PlayerInfo.GetInstance().LoginState); // the guest's syncs send its level data again
         Assert.Null(game.Find("InformationPanel(Clone)"));
         Assert.NotNull(game.Find("accountLoginBtn"));
+    }
+
+    [Fact]
+    public void AndroidLogoutCallsTheSdksLogout()
+    {
+        StoreTests.OnAndroid(output =>
+        {
+            using var game = new GameHarness();
+            PlayerInfo.GetInstance().PlatformLogout(null);
+            game.Wait(1f);
+            Assert.Contains("Call(DoLogout, False)", output.ToString());
+        });
     }
 
     [Fact]

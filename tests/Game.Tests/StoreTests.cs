@@ -90,7 +90,7 @@ public class StoreTests
     }
 
     // GAME_PLATFORM=Android: the SDK code takes its Android path and the Java calls are printed
-    static void OnAndroid(Action<StringWriter> test)
+    internal static void OnAndroid(Action<StringWriter> test)
     {
         var output = new StringWriter();
         TextWriter console = Console.Out;

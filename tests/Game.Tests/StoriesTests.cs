@@ -40,6 +40,19 @@ public class StoriesTests
     }
 
     [Fact]
+    public void WhenEveryStoryWasShownTheyAreShownAgain()
+    {
+        using var game = new GameHarness();
+        DateTime now = DateTime.Now;
+        int stories = HTUtility.LoadJsonConfig("PhraseStory").Get("root").GetLength();
+        game.Me.StoryLog = System.Text.Json.Nodes.JsonNode.Parse("{\"data\":{\"" + now.Year + now.Month + "\":[" + string.Join(",", Enumerable.Repeat(-1, DateTime.DaysInMonth(now.Year, now.Month)))
+            + "]},\"used\":[" + string.Join(",", Enumerable.Range(1, stories)) + "],\"createTime\":\"" + now.Year + "_" + now.Month + "\",\"time\":" + GameServer.Server.Now + "}");
+        game.Me.StoryTime = GameServer.Server.Now;
+        OpenToday(game);
+        Assert.Contains("titleLb \"" + Name(StoryOf(game, now)) + "\"", game.Show());
+    }
+
+    [Fact]
     public void InJanuaryADayOfLastDecemberIsBoughtWithSchoolCoins()
     {
         using var game = new GameHarness();

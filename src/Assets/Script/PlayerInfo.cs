@@ -212,7 +212,7 @@ public class PlayerInfo : MonoBehaviour
     {
         SocketNetCommand socketNetCommand = new SocketNetCommand(20009, (JsonValue json) =>
         {
-            this.loginState_ = true;
+            this.loginState_ = false;
             this.platformLoginInfo_ = null;
             this.platformUserInfo_ = null;
             this.headPic_ = null;

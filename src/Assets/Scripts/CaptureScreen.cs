@@ -88,7 +88,7 @@ public class CaptureScreen : MonoBehaviour {
 
 
 		//将摄像头输出与纹理进行绑定
-		RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 0);
+		RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 0);
 		camera.targetTexture = rt;
 
 		//执行摄像机渲染
@@ -167,7 +167,7 @@ public class CaptureScreen : MonoBehaviour {
 		
 		
 		//将摄像头输出与纹理进行绑定
-		RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 0);
+		RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 0);
 		camera.targetTexture = rt;
 		
 		//执行摄像机渲染

@@ -110,7 +110,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 		int addNum = 0;
 		if (delayTime <= Time.deltaTime)
 		{
-			addNum = (int)((float)this.scoreValue_ * 0.05f / this.totalTime);
+			addNum = Mathf.Max(1, (int)((float)this.scoreValue_ * 0.05f / this.totalTime));
 			delayTime = this.totalTime * (float)addNum / (float)this.scoreValue_;
 		}
 		else

@@ -203,7 +203,7 @@ public class MatchOverPanel : MonoBehaviour
 
         if (delayTime <= Time.deltaTime)
         {
-            addNum = (int)(scoreValue_ * 0.05f / totalTime);
+            addNum = Mathf.Max(1, (int)(scoreValue_ * 0.05f / totalTime));
             delayTime = totalTime * addNum / scoreValue_;
         }
         else

@@ -25,6 +25,10 @@ public class MatchRankInfoContr : MonoBehaviour
                     rankSprite.spriteName = string.Format("match_top_{0}", rank);
                     rankSprite.enabled = true;
                 }
+                else
+                {
+                    rankSprite.enabled = false;
+                }
             }
         }
     }

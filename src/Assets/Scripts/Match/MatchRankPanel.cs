@@ -261,6 +261,7 @@ public class MatchRankPanel : MonoBehaviour
         config.Init(json);
 
         MatchRankInfoContr nodeContr = itemObj.GetComponent<MatchRankInfoContr>();
+        foreach (string gpId in new List<string>(infoTotalMap_.Keys)) if (infoTotalMap_[gpId] == nodeContr) infoTotalMap_.Remove(gpId);
         infoTotalMap_[config.GpId] = nodeContr;
 
         nodeContr.Ranking = config.Rank.ToString();
@@ -271,6 +272,9 @@ public class MatchRankPanel : MonoBehaviour
         {
             if (!FindSetRankUserHead(config.GpId))
             {
+                nodeContr.headBG.SetActive(false);
+                nodeContr.headSprite.gameObject.SetActive(true);
+                nodeContr.headSprite.spriteName = ExperienceTitleManager.Instance().GetConfigForId(config.Chapter).Head;
                 PicDownloadTool.GetInstance().Add("pk_" + config.GpId, config.HeadUrl, SetRankUserHead, false);
             }
         }
@@ -364,6 +368,7 @@ public class MatchRankPanel : MonoBehaviour
             awardObj.SetActive(false);
             awardBtn.gameObject.SetActive(false);
         }
+        EventDelegate.Remove(awardBtn.onClick, OnReceivedBtn);
         switch (isReceived)
         {
             case 0:

@@ -39,7 +39,7 @@ public class ParticlePlayer : MonoBehaviour
         {   
             GameObject childTarget;
 
-            if(par.GetComponent<ParticleSystem>() == null)
+            if(par.GetComponent<ParticleSystem>() == null && par.GetComponentInChildren<ParticleSystem>() != null)
                 childTarget =  par.GetComponentInChildren<ParticleSystem>().gameObject;
             else
                 childTarget = par;

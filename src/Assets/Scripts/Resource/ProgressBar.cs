@@ -315,8 +315,9 @@ public class ProgressBar : MonoBehaviour
         if ( manpinPlayer_ != null )
         {
             manpinPlayer_.Stop();
-            StopCoroutine("FerverState");
         }
+        StopCoroutine("FerverState");
+        StopCoroutine("OnFerverPars");
 
         IsFerverState_ = false;
 
@@ -356,7 +357,7 @@ public class ProgressBar : MonoBehaviour
         {
             ferverDelegate_();
         }
-        StartCoroutine(OnFerverPars());
+        StartCoroutine("OnFerverPars");
     }
 
     IEnumerator OnFerverPars()

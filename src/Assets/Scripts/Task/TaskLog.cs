@@ -289,6 +289,10 @@ public class TaskLog
         }, delegate(MiniJson.JsonValue json)
         {
             UnityEngine.Debug.Log("下载成就数据失败：" + MiniJson.JsonUtility.ToString(json));
+            if (downFailFun != null)
+            {
+                downFailFun(json);
+            }
         });
 
         cmd.IsSendAgain = bSendAgain;
@@ -329,6 +333,10 @@ public class TaskLog
         }, delegate(MiniJson.JsonValue json2)
         {
             UnityEngine.Debug.Log("上传失败返回数据：" + MiniJson.JsonUtility.ToString(json2));
+            if (upFailFun != null)
+            {
+                upFailFun(json2);
+            }
         });
 
         cmd.IsSendAgain = bSendAgain;

@@ -63,7 +63,7 @@ Debug.Log("[QQSDK Android]DoLogin");
 	
 	public override void DoLogout(bool value){
 Debug.Log("[QQSDK Android]DoLogout");
-		Call("DoLogin", value);
+		Call("DoLogout", value);
 	}
 	
 	public override void Appraise(){

@@ -71,8 +71,8 @@ Debug.Log("[QQSDK Base]DoLogin");
 	/// 退出登录
 	/// </summary>
 	public void DoLogout(bool value, SDKCallbackContr.SuccessDelegate func, SDKCallbackContr.ErrorDelegate errorFunc){
-		successDict_[SDKCallbackContr.CommandCode.Login.ToString()] = func;
-        errorDict_[SDKCallbackContr.CommandCode.Login.ToString()] = errorFunc;
+		successDict_[SDKCallbackContr.CommandCode.Logout.ToString()] = func;
+        errorDict_[SDKCallbackContr.CommandCode.Logout.ToString()] = errorFunc;
 		
 		DoLogout(value);
 	}

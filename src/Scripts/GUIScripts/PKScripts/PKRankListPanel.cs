@@ -43,7 +43,7 @@ public class PKRankListPanel : MonoBehaviour
 	bool weekRepBool = true;
 	void SetWeekRankItemInfo (GameObject itemObj, int index)
 	{
-		List<RankDataConfig> rankList = RankDataManager.Instance ().GetRankListForKey (pkRanklistType_.ToString ());
+		List<RankDataConfig> rankList = RankDataManager.Instance ().GetRankListForKey (PKRanklistType.Week.ToString ());
 		RankDataConfig config = rankList [index];
 		
 		if (config == null) {
@@ -51,6 +51,7 @@ public class PKRankListPanel : MonoBehaviour
 		}
 		PKRanklistInfoContr infoContr = itemObj.GetComponent <PKRanklistInfoContr> ();
 		
+		foreach (string gpId in new List<string> (infoWeekMap_.Keys)) if (infoWeekMap_ [gpId] == infoContr) infoWeekMap_.Remove (gpId);
 		infoWeekMap_ [config.GpId] = infoContr;
 		
 		int id = int.Parse (config.Chapter);
@@ -64,6 +65,9 @@ public class PKRankListPanel : MonoBehaviour
 		if (config.HeadUrl != string.Empty) {
 			
 			if (!FindSetRankUserHead (config.GpId)) {
+				infoContr.headBG.SetActive (false);
+				infoContr.headSprite.gameObject.SetActive (true);
+				infoContr.HeadSprite = titleConfig.Head;
 				PicDownloadTool.GetInstance ().Add ("pk_" + config.GpId, config.HeadUrl, SetWeekRankUserHead, false);
 			}
 		
@@ -76,7 +80,7 @@ public class PKRankListPanel : MonoBehaviour
 	
 	void SetTotalRankItemInfo (GameObject itemObj, int index)
 	{
-		List<RankDataConfig> rankList = RankDataManager.Instance ().GetRankListForKey (pkRanklistType_.ToString ());
+		List<RankDataConfig> rankList = RankDataManager.Instance ().GetRankListForKey (PKRanklistType.Total.ToString ());
 		
 		RankDataConfig config = rankList [index];
 		
@@ -85,6 +89,7 @@ public class PKRankListPanel : MonoBehaviour
 		}
 		PKRanklistInfoContr infoContr = itemObj.GetComponent <PKRanklistInfoContr> ();
 		
+		foreach (string gpId in new List<string> (infoTotalMap_.Keys)) if (infoTotalMap_ [gpId] == infoContr) infoTotalMap_.Remove (gpId);
 		infoTotalMap_ [config.GpId] = infoContr;
 		int id = int.Parse (config.Chapter);
 		ExperienceTitleConfig titleConfig = ExperienceTitleManager.Instance ().GetConfigForId (id);
@@ -97,6 +102,9 @@ public class PKRankListPanel : MonoBehaviour
 		
 		if (config.HeadUrl != string.Empty) {
 			if (!FindSetRankUserHead (config.GpId)) {
+				infoContr.headBG.SetActive (false);
+				infoContr.headSprite.gameObject.SetActive (true);
+				infoContr.HeadSprite = titleConfig.Head;
 				PicDownloadTool.GetInstance ().Add ("pk_" + config.GpId, config.HeadUrl, SetTotalRankUserHead, false);
 			}
 		

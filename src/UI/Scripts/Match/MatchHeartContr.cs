@@ -32,6 +32,11 @@ public class MatchHeartContr : MonoBehaviour
             bStart = false;
             StartCoroutine("RunTime");
         }
+        else
+        {
+            StopCoroutine("RunTime"); // the countdown goes on from the new time
+            StartCoroutine("RunTime");
+        }
       
     }
 
@@ -108,7 +113,7 @@ public class MatchHeartContr : MonoBehaviour
         else
         {
             secondTime_ = 1200;
-            StartCoroutine(RunTime());
+            StartCoroutine("RunTime");
         }
     }
 }

@@ -74,6 +74,7 @@ public class MatchDataManager
             return;
         }
 
+        matchData_.Clear();
         for (int i = 0; i < jsonValue.GetLength(); i++)
         {
             FourShortConfig config = new FourShortConfig();

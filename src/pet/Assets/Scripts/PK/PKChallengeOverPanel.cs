@@ -164,7 +164,7 @@ public class PKChallengeOverPanel : MonoBehaviour
 		float delayTime =  totalTime / scoreValue_;
 		int addNum = 0;
 		if(delayTime <= Time.deltaTime){
-			addNum = (int)(scoreValue_ * 0.05f / totalTime);
+			addNum = Mathf.Max(1, (int)(scoreValue_ * 0.05f / totalTime));
 			delayTime = totalTime * addNum / scoreValue_;
 		}else{
 			addNum = 1;

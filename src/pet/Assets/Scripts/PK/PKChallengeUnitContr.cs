@@ -71,6 +71,7 @@ public class PKChallengeUnitContr : MonoBehaviour
 	}
 	
 	void SetHead(){
+		headTex_ = null;
 		if(headUrl_ == string.Empty){
 			headSpr.gameObject.SetActive(true);
 			headBG.SetActive(false);

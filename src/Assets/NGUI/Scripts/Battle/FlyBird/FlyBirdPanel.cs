@@ -129,7 +129,7 @@ public class FlyBirdPanel : MonoBehaviour
 
     private void StartHeartbeatComponent()
     {
-        if (curModule_ == ModeType.MATCH && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
+        if (curModule_ == ModeType.MATCH && matchOpponentInfo_ != null && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
         {
             heartbeat_ = gameObject.AddComponent<MatchHeartbeatManager>();
             heartbeat_.StartHeartbeat(PlayerInfo.GetInstance().GpId, PlayerInfo.GetInstance().MatchRank, matchOpponentInfo_.gpId, matchOpponentInfo_.rank, (bool bl) =>

@@ -102,6 +102,7 @@ public class FlyBirdPillar : MonoBehaviour
 	{
 		MoleItemInfo info = new MoleItemInfo();
         blankObj_ = NGUITools.AddChild(uiTable.gameObject, preItem);
+        blankObj_.active = true;
         blankObj_.GetComponent<FlyBirdPillarItem>().Init(info, 200);
         blankObj_.name = "1" + blankObj_.name;
 	}

@@ -136,7 +136,7 @@ public class MolePanel : MonoBehaviour
 
     private void StartHeartbeatComponent()
     {
-        if (curModule_ == ModeType.MATCH && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
+        if (curModule_ == ModeType.MATCH && matchOpponentInfo_ != null && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
         {
             heartbeat_ = this.gameObject.AddComponent<MatchHeartbeatManager>();
             heartbeat_.StartHeartbeat(PlayerInfo.GetInstance().GpId, PlayerInfo.GetInstance().MatchRank, matchOpponentInfo_.gpId, matchOpponentInfo_.rank,

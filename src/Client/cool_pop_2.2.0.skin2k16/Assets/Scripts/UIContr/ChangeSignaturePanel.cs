@@ -43,7 +43,7 @@ public class ChangeSignaturePanel : MonoBehaviour
     {
         if (yesFun_ != null && UIButton.current == yesBtn)
         {
-            yesFun_(content.text);
+            yesFun_(input.value);
         }
         component_.End();
     }

@@ -273,7 +273,12 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
     private ClassicalIdiomStoryConfig GetRemainingConfig()
     {
         ClassicalIdiomStoryConfig storyConfig = null;
-        //从剩余的ConfigId中随机获取一个
+        //从剩余的ConfigId中随机获取一个（都显示过了就重新开始）
+        if (remainingConfigIdList_.Count == 0)
+        {
+            usedConfigIdList_.Clear();
+            SetConfigIdArray();
+        }
         int randomIndex = UnityEngine.Random.Range(0, remainingConfigIdList_.Count);
         int configId = remainingConfigIdList_[randomIndex];
 

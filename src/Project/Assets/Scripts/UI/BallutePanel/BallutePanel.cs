@@ -366,7 +366,7 @@ public class BallutePanel : MonoBehaviour
 
     private void StartHeartbeatComponent()
     {
-        if ((ModeType)curModule_ == ModeType.MATCH && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
+        if ((ModeType)curModule_ == ModeType.MATCH && matchOpponentInfo_ != null && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
         {
             heartbeat_ = gameObject.AddComponent<MatchHeartbeatManager>();
             heartbeat_.StartHeartbeat(PlayerInfo.GetInstance().GpId, PlayerInfo.GetInstance().MatchRank, matchOpponentInfo_.gpId, matchOpponentInfo_.rank, 
