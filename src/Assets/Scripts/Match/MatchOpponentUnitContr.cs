@@ -104,6 +104,7 @@ public class MatchOpponentUnitContr : MonoBehaviour
             headBG.SetActive(true);
             headSpr.gameObject.SetActive(false);
         }
+        www.Dispose();
     }
     #endregion
 
