@@ -118,7 +118,7 @@ public class MatchTests : IDisposable
     {
         OpenMatch();
         Challenge("诗人"); // the idiom library is there
-        string output = GameHarness.Output(() =>
+        string output = GameHarness.Output(_ =>
         {
             MolePanel.Create(100);
             h.Wait(1);

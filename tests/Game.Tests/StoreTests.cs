@@ -92,19 +92,9 @@ public class StoreTests
     // GAME_PLATFORM=Android: the SDK code takes its Android path and the Java calls are printed
     internal static void OnAndroid(Action<StringWriter> test)
     {
-        var output = new StringWriter();
-        TextWriter console = Console.Out;
         Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
-        try
-        {
-            Console.SetOut(output);
-            test(output);
-        }
-        finally
-        {
-            Console.SetOut(console);
-            Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
-        }
+        try { GameHarness.Output(test); }
+        finally { Environment.SetEnvironmentVariable("GAME_PLATFORM", null); }
     }
 
     [Fact]
