@@ -9,6 +9,7 @@ namespace GameServer
     {
         const int PROP_PRICE = 20, HEART_PRICE = 20, SCHOOL_COIN = 10;
         public TimeSpan StoryClockShift; // the idiom school's "now" (20034 timeNow) is the clock moved by this
+        public bool ShareOn = true; // 20037's flag: false switches sharing (and ads) off
         static readonly int[] SIGN_IN_COINS = { 20, 30, 50, 80, 120, 170, 250 };
 
         void PlayerHandlers()
@@ -76,7 +77,7 @@ namespace GameServer
             });
             On(20035, (p, r) => Int(r, "type") == 1 ? new JsonObject { ["idiomSchoolCoin"] = SCHOOL_COIN }
                 : p.Pay(SCHOOL_COIN) ? new JsonObject { ["coin"] = p.Coin } : Fail(1000, "金币不足"));
-            On(20037, (p, r) => new JsonObject { ["flag"] = true });
+            On(20037, (p, r) => new JsonObject { ["flag"] = ShareOn });
             On(20008, (p, r) =>
             {
                 int day = Player.Today;

@@ -18,10 +18,11 @@ namespace GameServer
         public const int DRAW_COIN = 10, DRAW_SECONDS = 1800, NOVICE_SECONDS = 3 * 86400;
         static readonly Dictionary<string, int> CdKeys = new() { ["IDIOM2016"] = 100, ["CHENGYU"] = 50, ["DAOJU"] = 0 };
         public readonly List<Order> Orders = new();
+        public double Discount = 8.0; // today's store discount (10 = none)
 
         void ShopHandlers()
         {
-            On(20025, (p, r) => new JsonObject { ["title"] = "今日八折", ["remainTimes"] = 86400 - Now % 86400, ["discount"] = 8.0 });
+            On(20025, (p, r) => new JsonObject { ["title"] = "今日八折", ["remainTimes"] = 86400 - Now % 86400, ["discount"] = Discount });
             On(20027, (p, r) =>
             {
                 string code = Str(r, "exchangeCode").ToUpperInvariant();

@@ -35,6 +35,21 @@ public class BalluteTests
     }
 
     [Fact]
+    public void ABalloonTappedAsTheNextBatchAppearsStaysSelected()
+    {
+        using (var h = new GameHarness())
+        {
+            BallutePanel p = BallutePanel.Create(1, ModeType.EASY, null);
+            MoleTests.SkipTalk(h);
+            TapFour(h, p, true); // the screen is empty until the next batch
+            for (int i = 0; i < 300 && Balls(p).Length == 0; i++) h.Wait(0.03f);
+            h.Tap(Balls(p)[0].name);
+            h.Wait(0.6f);
+            Assert.NotNull(p.wordItems[0].GetComponent<BalluteWordItem>().GetInfo());
+        }
+    }
+
+    [Fact]
     public void HardRightFourCountsComboWrongFourCostsTime()
     {
         using (var h = new GameHarness())

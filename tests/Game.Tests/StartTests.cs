@@ -129,10 +129,15 @@ public class StartTests
         Assert.Contains("\"到达第一章第10关解锁\"", game.Show());
         GameServer.Player player = game.Me;
         (player.Chapter, player.Story) = (2, 0);
+        game.Server.ShareOn = false;
         game.Boot();
         game.Tap("pkBtn");
         game.Tap("rankingBtn");
         Assert.DoesNotContain("\"到达第二章解锁PK\"", game.Show());
         Assert.DoesNotContain("\"到达第一章第10关解锁\"", game.Show());
+        game.Tap("settingsBtn"); // sharing switched off: no share or CD-key button
+        Assert.NotNull(game.Find("GameSettingPanel(Clone)"));
+        Assert.DoesNotContain("shareBtn", game.Show());
+        Assert.DoesNotContain("keyExchangeBtn", game.Show());
     }
 }

@@ -33,6 +33,12 @@ public class StoreTests
         Assert.Contains("priceLb \"￥22.4\"", screen);
         game.Tap("StorePanel(Clone)/btnClose");
         Assert.Null(game.Find("StorePanel(Clone)"));
+        game.Server.Discount = 8.8; // a discount a float can't hold exactly: the price is still to the fen
+        game.Tap("noviceDiscountBtn");
+        Assert.Contains("priceLb \"￥24.64\"", game.Show());
+        game.Tap("preItem(Clone)1/buyBtn");
+        game.Wait(0.5f);
+        Assert.Equal(24.64, game.Server.Orders.Single().Cost);
     }
 
     [Fact]

@@ -36,9 +36,11 @@ public class PicDownloadTool : MonoBehaviour
 		if (www.error != null)
 		{
 			Debug.Log("[PicDownloadTool] " + key + " " + www.error);
+			www.Dispose();
 			yield break;
 		}
 		Texture2D texture = www.texture;
+		www.Dispose();
 		if (cache)
 		{
 			cache_[key] = texture;

@@ -152,7 +152,8 @@ public class PropPanel : MonoBehaviour
 
     void ReqFail(JsonValue json)
     {
-
+        this.sc_ = json.Get("sc").GetInt();
+        NetSendFailManager.Instance().DisposeFailInfo(this.sc_, json.Get("er").GetString());
     }
 
     public int GetSc()

@@ -3,7 +3,7 @@ using System.Collections;
 
 public class GoPanel : MonoBehaviour {
 	private static string GUI_GO_PATH = "Widgets/GoPanel";
-	private static UIComponent component_;
+	private UIComponent component_;
 	private Animation animation_;
 	private UIEventListener.VoidDelegate goFunc_;
 	

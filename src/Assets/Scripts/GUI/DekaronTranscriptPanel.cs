@@ -57,6 +57,8 @@ public class DekaronTranscriptPanel : MonoBehaviour
 
 	private bool record_;
 
+	private bool scoreShown_;
+
 	public static DekaronTranscriptPanel Create(int gameScore, int comboScore, GameType type)
 	{
 		TaskManager.GetInstance().UpdateTaskAdd(TaskType.DekaronCount, 1);
@@ -139,6 +141,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 		{
 			this.score.text = this.scoreValue_.ToString();
 			this.addFactor.GoToItemForIndex(this.addFactor.itemArr.Length - 1);
+			this.ShowRecord();
 			yield break;
 		}
 		this.addFactor.NextItem();
@@ -176,6 +179,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 
 	private void ShowRecord()
 	{
+		this.scoreShown_ = true;
 		if (this.record_)
 		{
 			this.recordAni.SetInteger("itSt", 5);
@@ -208,6 +212,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 			PlayerInfo.GetInstance().SetDekaronHighest(this.scoreValue_, this.type_);
 			PlayerInfo.GetInstance().Save();
 			this.highest_ = PlayerInfo.GetInstance().GetDekaronHighest(this.type_);
+			if (this.scoreShown_) this.ShowRecord(); // the score had shown before the reply came
 		}
 		if (this.type_ != GameType.FlyBird)
 		{

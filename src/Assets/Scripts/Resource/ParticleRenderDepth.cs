@@ -130,4 +130,14 @@ public class ParticleRenderDepth : MonoBehaviour
             this.enabled = false;
         }
     }
+
+    // the materials cloned above (DontSave) go with the effect
+    void OnDestroy()
+    {
+        if (!Application.isPlaying || all_ == null) return;
+        foreach (ParticleSystem p in all_)
+        {
+            if (p != null && p.renderer != null) Destroy(p.renderer.material);
+        }
+    }
 }

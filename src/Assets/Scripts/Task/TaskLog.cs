@@ -232,8 +232,8 @@ public class TaskLog
                 TaskLogConfig localTask = totalTaskData_[task.ID];
                 if (task.CoinStar > localTask.CoinStar || task.Value > localTask.Value)
                 {
-                    localTask.CoinStar = task.CoinStar;
-                    localTask.Value = task.Value;
+                    localTask.CoinStar = Math.Max(task.CoinStar, localTask.CoinStar);
+                    localTask.Value = Math.Max(task.Value, localTask.Value);
                 }
             }
         }
@@ -250,8 +250,8 @@ public class TaskLog
                 TaskLogConfig localTask = dayTaskData_[task.ID];
                 if (task.CoinStar > localTask.CoinStar || task.Value > localTask.Value)
                 {
-                    localTask.CoinStar = task.CoinStar;
-                    localTask.Value = task.Value;
+                    localTask.CoinStar = Math.Max(task.CoinStar, localTask.CoinStar);
+                    localTask.Value = Math.Max(task.Value, localTask.Value);
                 }
             }
         }

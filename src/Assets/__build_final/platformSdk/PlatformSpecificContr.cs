@@ -57,6 +57,7 @@ Debug.Log("~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~[PlatformSpecificContr Setting]");
 		SocketNetCommand cmd = new SocketNetCommand(20037,
 		                                            new NetCallbackFun.NetDelegate((JsonValue json) => {
 														bool result = json.Get("flag").GetBoolean();
+														shareOff_ = !result;
 														adShowOff_ = !result;
 														Debug.Log("社交功能设置成功：" + JsonUtility.ToString(json));
 													}), new NetCallbackFun.NetDelegate( (JsonValue json)=> {

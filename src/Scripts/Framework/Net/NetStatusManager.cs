@@ -62,7 +62,10 @@ public class NetSendFailManager
 				{
 					Debug.Log("无对应提示~~~~~~~~~");
 				}
-				WeakTipController.Create(er);
+				else
+				{
+					WeakTipController.Create(er);
+				}
 				break;
 		}		
 	}

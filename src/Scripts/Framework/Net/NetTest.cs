@@ -13,7 +13,7 @@ public class NetTest : MonoBehaviour {
 		SocketManager.GetInstance().Send(command);
 		
 		SocketNetCommand rankCommand = new SocketNetCommand (20007,  new NetCallbackFun(RankCallBack));
-		command.IsSendAgain = true;
+		rankCommand.IsSendAgain = true;
 		rankCommand.Add("loginId", "10001");
 		rankCommand.Add("loginType", "7");
 		rankCommand.Add("rankType", "all");

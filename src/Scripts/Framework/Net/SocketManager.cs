@@ -212,8 +212,8 @@ public class SocketManager : MonoBehaviour
     private void InitGlobalStatusHandler()
     {
         globalHandler_.AddItemHandler(new NetStatusItemHandler(NetStatusCode.UNKNOW_ERROR, true, GetLocalText("NET_UNKNOW_ERROR"), new NetCallbackFun(ServerBreak)));
-        globalHandler_.AddItemHandler(new NetStatusItemHandler(NetStatusCode.PARAM_ERROR, true, GetLocalText("LanguageConstant.NET_PARAM_ERROR"), new NetCallbackFun(null)));
-        globalHandler_.AddItemHandler(new NetStatusItemHandler(NetStatusCode.COMMAND_SIGN_ERROR, true, GetLocalText("LanguageConstant.COMMAND_SIGN_ERROR"), new NetCallbackFun(null)));
+        globalHandler_.AddItemHandler(new NetStatusItemHandler(NetStatusCode.PARAM_ERROR, true, GetLocalText("NET_PARAM_ERROR"), new NetCallbackFun(null)));
+        globalHandler_.AddItemHandler(new NetStatusItemHandler(NetStatusCode.COMMAND_SIGN_ERROR, true, GetLocalText("COMMAND_SIGN_ERROR"), new NetCallbackFun(null)));
     }
 
     private string GetLocalText(string text)

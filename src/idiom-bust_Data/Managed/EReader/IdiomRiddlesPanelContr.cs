@@ -243,6 +243,7 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
     {
         int coin = PlayerInfo.GetInstance().Coin;
         if (coin < spendCoin) return;
+        if (Array.IndexOf(selectBtnS_, null) < 0) return; //四个字都已选满，没有可提示的位置
         PlayerInfo.GetInstance().DecCoin(spendCoin, false);
         SaveRefreshCoinText();
         SelectBtn sbt = null;
@@ -265,7 +266,10 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
                 {
                     sbt = candidates_[i];
                     if (sbt.GameObjectIsActive)
+                    {
                         OnSelectBtnClickHandler(sbt);
+                        break; //只提示一个字
+                    }
                 }
             }
         }

@@ -13,7 +13,7 @@ public class StoreItemCtrle : MonoBehaviour
     public void Init(StoreConfig config, float discount)
     {
         config_ = config;
-        cost_ = config.IconSpend * discount / 10;
+        cost_ = System.Math.Round(config.IconSpend * discount / 10, 2); // to the fen: a float discount is not exact
         countLb.text = config.Description;
         priceLb.text = "￥" + cost_;
         EventDelegate.Add(buyBtn.onClick, OnBuy);

@@ -337,6 +337,7 @@ public class FlyBirdPanel : MonoBehaviour
                         SetIsStop(true);
                         Reset();
                         birdFlyCtrler.SetIsStop2(true);
+                        if (infoQueue_.Count == 0) return; // Reset ended the game: no go
                         GoPanel.Create((GameObject ths) =>
                         {
                             SetIsStop(false);
@@ -455,7 +456,10 @@ public class FlyBirdPanel : MonoBehaviour
         if (curInfo_.IsPass || pillarCtrler.IsHasHittedTag())
         {
             NextPhrase();
-            wordsCtrler.Init(infoQueue_.Peek().GetSureWords());
+            if (infoQueue_.Count > 0) // none left when the skipped idiom was the last: the game is over
+            {
+                wordsCtrler.Init(infoQueue_.Peek().GetSureWords());
+            }
         }
         birdFlyCtrler.Reset();
         pillarCtrler.Reset();

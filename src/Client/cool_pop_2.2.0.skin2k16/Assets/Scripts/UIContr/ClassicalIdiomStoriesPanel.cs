@@ -232,6 +232,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
             }
 
             JsonValue usedJson = dataJson.Get("used");
+            usedConfigIdList_.Clear();
             for (int i = 0; i < usedJson.GetLength(); i++)
             {
                 usedConfigIdList_.Add(usedJson.Get(i).GetInt());
@@ -379,6 +380,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
         }, (json) =>
         {
             int sc = json.Get("sc").GetInt();
+            NetSendFailManager.Instance().DisposeFailInfo(sc, json.Get("er").GetString());
         });
         cmd.IsSendAgain = true;
         cmd.Add("gpId", PlayerInfo.GetInstance().GpId);

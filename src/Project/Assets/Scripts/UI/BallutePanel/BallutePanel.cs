@@ -505,6 +505,7 @@ public class BallutePanel : MonoBehaviour
         if (crazyBuff.Time > 0)
         {
            int randomTime = UnityEngine.Random.Range(5, minTime);
+           while (taskDict_.ContainsKey(randomTime)) randomTime++; //与结冰buff同一时间时顺延
            int intervalTimeBack = 0;
            int phraseCountInSceneBack = 0;
            taskDict_[randomTime] = new KeyValuePair<bool, SecondTaskFuncDelegate>(true, delegate()
@@ -628,6 +629,7 @@ public class BallutePanel : MonoBehaviour
             for (int j = 0; j < otherConfig_.phraseAppearCount; j++)
             {
                 List<MoleInfo> tempList = listlist[i % otherConfig_.phraseAppearCount];
+                if (tempList.Count == 0) tempList = listlist.Find(l => l.Count > 0) ?? tempList; //词语数不是出现次数的整数倍时，取还有剩余的队列
                 if (tempList.Count == 0)
                 {
                     continue;
@@ -1115,8 +1117,9 @@ public class BallutePanel : MonoBehaviour
             }
         }
 
-        if (CalcuCategoryInItemList())
+        if (CalcuCategoryInItemList() && isOverBorder_)    //羽毛球飞出顶部后清一次选中的字
         {
+            isOverBorder_ = false;
             StartCoroutine(ClearWordItems());
         }
     }
