@@ -134,7 +134,7 @@ public class ParticleRenderDepth : MonoBehaviour
     // the materials cloned above (DontSave) go with the effect
     void OnDestroy()
     {
-        if (!Application.isPlaying || all_ == null) return;
+        if (!Application.isPlaying) return;
         foreach (ParticleSystem p in all_)
         {
             if (p != null && p.renderer != null) Destroy(p.renderer.material);
