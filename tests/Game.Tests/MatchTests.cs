@@ -1,4 +1,4 @@
-// Match jobs (notes/area-C-pk-match.md J15-J22) against the in-process server stand-in.
+// Match against the in-process server stand-in.
 using System;
 using System.Linq;
 using GameServer;

@@ -1,4 +1,4 @@
-// PK jobs (notes/area-C-pk-match.md J1-J13): players against one in-process server stand-in.
+// PK: players against one in-process server stand-in.
 using System;
 using System.IO;
 using System.Linq;
