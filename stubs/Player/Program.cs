@@ -1,5 +1,5 @@
 // Start for a person: plays the part of the Unity player. It loads the first scene's start object (GameMain),
-// runs frames and reads the typed commands of DESIGN rule 7 from standard input until `quit` or its end. A script's
+// runs frames and reads the typed commands (see README) from standard input until `quit` or its end. A script's
 // name as argument (`-- NetTest`) loads it as its test scene held it: on an object made as a prefab's (its inspector
 // values from InspectorValues.json), after GameMain's boot objects.
 using System;

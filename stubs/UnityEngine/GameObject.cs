@@ -129,7 +129,7 @@ namespace UnityEngine
         {
             var list = new List<T>();
             if (activeInHierarchy) Collect(list, false, true);
-            return list.Count == 0 && prefabMade ? GetComponent<T>() : list.FirstOrDefault(); // rule 4: a prefab child carries it
+            return list.Count == 0 && prefabMade ? GetComponent<T>() : list.FirstOrDefault(); // a prefab child carries it
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -219,7 +219,7 @@ namespace UnityEngine
         }
     }
 
-    // DESIGN rule 5: null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json
+    // Null inspector references of prefab-made objects get children; sizes/values from InspectorValues.json
     // (a string value for a reference field is the child's path, for objects the prefab nests deeper; ".." climbs to the
     // parent, whose own component is used only if it has one; a prefab path as key lists the scripts that prefab held
     // though no code names them, and "child:inactive" for a child it held inactive; a key "object/type.field" is a value

@@ -11,7 +11,7 @@ public class UIWidget : MonoBehaviour
     public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
     public UIDrawCall drawCall { get { return null; } }
     Material material_;
-    public virtual Material material { get { return material_ ?? (material_ = new Material()); } } // a blank placeholder (DESIGN rule 6)
+    public virtual Material material { get { return material_ ?? (material_ = new Material()); } } // a blank placeholder
     public virtual Texture mainTexture { get; set; }
     public virtual void MakePixelPerfect() { }
 
