@@ -29,7 +29,7 @@ namespace UnityEngine
         {
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is GameObject g) return Cloner.Clone(g, g);
-            if (original is Component c) return (Object)Cloner.Clone(c.gameObject, c);
+            if (original is Component c) return Cloner.Clone(c.gameObject, c);
             var copy = (Object)original.MemberwiseClone();
             copy.id = Interlocked.Increment(ref nextId);
             copy.name = original.name + "(Clone)";
