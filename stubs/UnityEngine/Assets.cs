@@ -91,18 +91,18 @@ namespace UnityEngine
             data = bytes;
             if (bytes.Length > 24 && bytes[0] == 0x89 && bytes[1] == 'P')
             {
-                width = Be(bytes, 16, 4); height = Be(bytes, 20, 4);
+                width = BigEndian(bytes, 16, 4); height = BigEndian(bytes, 20, 4);
             }
             else if (bytes[0] == 0xFF && bytes[1] == 0xD8)
-                for (int i = 2; i + 9 < bytes.Length && bytes[i] == 0xFF; i += 2 + Be(bytes, i + 2, 2))
+                for (int i = 2; i + 9 < bytes.Length && bytes[i] == 0xFF; i += 2 + BigEndian(bytes, i + 2, 2))
                 {
                     byte m = bytes[i + 1];
-                    if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC) { height = Be(bytes, i + 5, 2); width = Be(bytes, i + 7, 2); break; }
+                    if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC) { height = BigEndian(bytes, i + 5, 2); width = BigEndian(bytes, i + 7, 2); break; }
                 }
             return true;
         }
 
-        static int Be(byte[] b, int at, int n) { int v = 0; for (int i = 0; i < n; i++) v = (v << 8) | b[at + i]; return v; }
+        static int BigEndian(byte[] b, int at, int n) { int v = 0; for (int i = 0; i < n; i++) v = (v << 8) | b[at + i]; return v; }
     }
 
     public class RenderTexture : Texture
