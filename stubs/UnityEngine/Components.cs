@@ -47,7 +47,7 @@ namespace UnityEngine
         public bool Play() { return Play(clip.name); }
         public bool Play(string animation) { return this[animation] != null; }
         public void Stop() { }
-        public IEnumerator GetEnumerator() { var c = clip; return states.Values.ToArray().GetEnumerator(); }
+        public IEnumerator GetEnumerator() { _ = clip; return states.Values.ToArray().GetEnumerator(); } // reading clip lists the default clip's state too
     }
 
     public struct AnimatorStateInfo
