@@ -50,13 +50,13 @@ public sealed class GameHarness : IDisposable
     public GameObject Find(string path) { return PlayerCommands.Find(path); }
     public string Label(string path) { return Find(path).GetComponent<UILabel>().text; }
     public JsonValue Saved(string name) { return HTUtility.ReadJsonFromFile(name); }
-    // what the game prints (Debug.LogError among it) while a runs; a sees it as it grows
-    public static string Output(Action<StringWriter> a)
+    // what the game prints (Debug.LogError among it) while action runs; action sees it as it grows
+    public static string Output(Action<StringWriter> action)
     {
         TextWriter console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
-        try { a(output); } finally { Console.SetOut(console); }
+        try { action(output); } finally { Console.SetOut(console); }
         return output.ToString();
     }
     public GameServer.Player Me { get { return Server.Players[PlayerInfo.GetInstance().GpId]; } } // the player on the server
