@@ -86,7 +86,7 @@ public class DekaronTests
         Assert.Equal("无可用生命数,是否补满?", h.Find("contents").GetComponent<BJLabel>().text);
         h.Tap("yesBtn");
         h.Wait(1f);
-        Assert.Equal(5, Hearts(fly));
+        Assert.Equal(GameServer.Player.MAX_HEARTS, Hearts(fly));
         Assert.Equal(80, h.Me.Coin);
         Assert.Null(h.Find("contents"));
         Assert.Single(Engine.Roots.SelectMany(r => r.GetComponentsInChildren<DekaronPanel>()));

@@ -102,7 +102,7 @@ public class MatchTests : IDisposable
         Challenge("诗人");
         h.Tap("DialogBoxPanel(Clone)/yesBtn");
         Assert.Equal(coin - Server.VIGOR_COIN, PlayerInfo.GetInstance().Coin);
-        Assert.Equal(5, h.Find("MatchPanel(Clone)/heartContr").GetComponent<MatchHeartContr>().StarNum);
+        Assert.Equal(GameServer.Player.MAX_HEARTS, h.Find("MatchPanel(Clone)/heartContr").GetComponent<MatchHeartContr>().StarNum);
     }
 
     [Fact]
