@@ -193,7 +193,7 @@ public class MatchRankPanel : MonoBehaviour
 	// 获取排行榜信息
     private void RankDataFull(int competitionId = -1)
     {
-        SocketNetCommand sendpacket = new SocketNetCommand(20046, (jd) =>
+        SocketNetCommand sendpacket = new SocketNetCommand(SocketCommand.QCS_COMPETITION_RANK, (jd) =>
         {
             Debug.Log("获取排行榜信息成功：" + MiniJson.JsonUtility.ToString(jd));
 
@@ -402,7 +402,7 @@ public class MatchRankPanel : MonoBehaviour
 	// 领取奖励按钮
     private void OnReceivedBtn()
     {
-        SocketNetCommand sendpacket = new SocketNetCommand(20047, (jd) =>
+        SocketNetCommand sendpacket = new SocketNetCommand(SocketCommand.QCS_GET_AWARDS, (jd) =>
         {
             Debug.Log("获取领奖信息成功：" + MiniJson.JsonUtility.ToString(jd));
             MatchAwardsPanel.Create(jd, SetReceivedBtn);

@@ -36,7 +36,7 @@ public class MatchRemainTimeContr : MonoBehaviour
 
     private void GetMatchTime()
     {
-        SocketNetCommand sendpacket = new SocketNetCommand(20041, (jd) =>
+        SocketNetCommand sendpacket = new SocketNetCommand(NetProtocol.MATCH_REMAIN_TIME, (jd) =>
         {
             Debug.Log("获取赛事时间成功：" + MiniJson.JsonUtility.ToString(jd));
             isBegin_ = jd.Get("isBegin").GetBoolean();

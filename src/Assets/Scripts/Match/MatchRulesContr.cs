@@ -103,7 +103,7 @@ public class MatchRulesContr : MonoBehaviour
 
     private void OnRegistrationBtn()
     {
-        SocketNetCommand sendpacket = new SocketNetCommand(20042, (jd) =>
+        SocketNetCommand sendpacket = new SocketNetCommand(NetProtocol.MATCH_FEES, (jd) =>
         {
             Debug.Log("报名成功：" + MiniJson.JsonUtility.ToString(jd));
             int fee = jd.Get("fee").GetInt();

@@ -216,7 +216,7 @@ public class PKChallengeOverPanel : MonoBehaviour
 	}
 
 	void LinkedServer(){
-		SocketNetCommand sendData = new SocketNetCommand(20020,new NetCallbackFun(ReqSuccess),new NetCallbackFun(ReqFail));
+		SocketNetCommand sendData = new SocketNetCommand(NetProtocol.PK_FIGHT,new NetCallbackFun(ReqSuccess),new NetCallbackFun(ReqFail));
 		sendData.IsSendAgain = true;
 		sendData.Add("gpId",PlayerInfo.GetInstance().GpId);
 		sendData.Add("ptId",opponentInfo_.ptId);

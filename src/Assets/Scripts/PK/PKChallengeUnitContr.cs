@@ -95,7 +95,7 @@ public class PKChallengeUnitContr : MonoBehaviour
 	}
 
 	void PlayPK(){
-        SocketNetCommand sendData = new SocketNetCommand(20023,new NetCallbackFun(ReqSuccess),new NetCallbackFun(ReqFail));
+        SocketNetCommand sendData = new SocketNetCommand(NetProtocol.PK_FIGHT_COIN,new NetCallbackFun(ReqSuccess),new NetCallbackFun(ReqFail));
 		sendData.IsSendAgain = true;
 		sendData.Add("gpId",PlayerInfo.GetInstance().GpId);
 		sendData.Add("ptId",ptId_);
@@ -112,7 +112,7 @@ public class PKChallengeUnitContr : MonoBehaviour
 	
 	void ReqFail(MiniJson.JsonValue json){
 		int sc = json.Get("sc").GetInt();
-		if(sc == 1000){
+		if(sc == NetSendFailManager.NO_COIN){
 			PKCoinAdd.Instance().TipADAddCoin();
 
 		} else {

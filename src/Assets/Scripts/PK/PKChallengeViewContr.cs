@@ -76,7 +76,7 @@ public class PKChallengeViewContr : MonoBehaviour
 
 	void RefreshPK(){
 		Debug.Log ("查找刷新挑战信息！");
-		SocketNetCommand sendData = new SocketNetCommand (20017, new NetCallbackFun (RefreshSuccess), new NetCallbackFun (RefreshFail));
+		SocketNetCommand sendData = new SocketNetCommand (NetProtocol.PK_FIND_OPPONENT, new NetCallbackFun (RefreshSuccess), new NetCallbackFun (RefreshFail));
 		sendData.IsSendAgain = true;
 		sendData.Add ("gpId", PlayerInfo.GetInstance ().GpId);
         sendData.Add ("isAutoGrantAward", false);

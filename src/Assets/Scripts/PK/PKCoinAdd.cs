@@ -28,7 +28,7 @@ public class PKCoinAdd
     }
     private void CoinAdd()
     {
-        SocketNetCommand sendData = new SocketNetCommand(20053,
+        SocketNetCommand sendData = new SocketNetCommand(NetProtocol.PK_COIN_ADD,
                                               (MiniJson.JsonValue json) => {
 		                                         NetUtility.ProgressCurrency(json, true);
                                                  AdSDK.Instance().ShowCoverAD(1);

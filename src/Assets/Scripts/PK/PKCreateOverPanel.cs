@@ -153,7 +153,7 @@ public class PKCreateOverPanel : MonoBehaviour {
 	}
 
 	void LinkedServer(){
-		SocketNetCommand sendData = new SocketNetCommand(20015,new NetCallbackFun(ReqSuccess),new NetCallbackFun(ReqFail));
+		SocketNetCommand sendData = new SocketNetCommand(NetProtocol.PK_CREATE_ROOM,new NetCallbackFun(ReqSuccess),new NetCallbackFun(ReqFail));
 		sendData.IsSendAgain = true;
 		sendData.Add("gpId",PlayerInfo.GetInstance().GpId);
 		sendData.Add("gameType",type_.ToString());

@@ -49,7 +49,7 @@ public class PKPanel : MonoBehaviour {
 
 	//判断上周领奖情况：获取领奖信息
 	void SelWeekAward() {
-		SocketNetCommand selcommand = new SocketNetCommand(20054,
+		SocketNetCommand selcommand = new SocketNetCommand(NetProtocol.PK_WEEK_AWARD,
 			json => {
 				bool flag = json.Get("flag").GetBoolean();
 				int awardCoin = json.Get("awardCoin").GetInt();
@@ -74,7 +74,7 @@ public class PKPanel : MonoBehaviour {
 
 	//判断上周领奖情况：领取奖励
 	void DrawWeekAward() {
-		SocketNetCommand drawcommand = new SocketNetCommand(20054,
+		SocketNetCommand drawcommand = new SocketNetCommand(NetProtocol.PK_WEEK_AWARD,
 		json => {
 			int awardCoin = json.Get("awardCoin").GetInt();
 			if (awardCoin > 0) {
@@ -168,7 +168,7 @@ public class PKPanel : MonoBehaviour {
     }
 
     void ChallengeInfo() {
-        SocketNetCommand command = new SocketNetCommand(20017,
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.PK_FIND_OPPONENT,
             new NetCallbackFun(ChallengeInfoReqSuccess), new NetCallbackFun(ReqFail));
         command.IsSendAgain = true;
         command.Add("gpId", PlayerInfo.GetInstance().GpId);
@@ -182,7 +182,7 @@ public class PKPanel : MonoBehaviour {
     }
 
     void CreateInfo() {
-        SocketNetCommand command = new SocketNetCommand(20019,
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.PK_MY_CREATE,
             new NetCallbackFun(CreateInfoReqSuccess), new NetCallbackFun(ReqFail));
         command.IsSendAgain = true;
         command.Add("gpId", PlayerInfo.GetInstance().GpId);
@@ -195,7 +195,7 @@ public class PKPanel : MonoBehaviour {
     }
 
     void RecordInfo() {
-        SocketNetCommand command = new SocketNetCommand(20022,
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.PK_RECORD,
             new NetCallbackFun(RecordInfoReqSuccess), new NetCallbackFun(ReqFail));
         command.IsSendAgain = true;
         command.Add("gpId", PlayerInfo.GetInstance().GpId);

@@ -249,7 +249,7 @@ public class PKRecordUnitContr : MonoBehaviour {
 	
 	
 	private void FindAvengeInfo() {
-		SocketNetCommand command = new SocketNetCommand(20021, new NetCallbackFun(FindAvengeInfoSuccess), new NetCallbackFun(FindAvengeInfoFail));
+		SocketNetCommand command = new SocketNetCommand(NetProtocol.PK_AVENGE, new NetCallbackFun(FindAvengeInfoSuccess), new NetCallbackFun(FindAvengeInfoFail));
 		command.IsSendAgain = true;
 		command.Add("logId", logId_);
 		SocketManager.GetInstance().Send(command);

@@ -106,7 +106,7 @@ public class PKCreateUnitContr : MonoBehaviour {
     }
 
     void YesAnswer() {  //应战
-        SocketNetCommand command = new SocketNetCommand(20024,
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.PK_YES_ANSWER,
             new NetCallbackFun(AnsSuccess), new NetCallbackFun(AnsFail));
         command.IsSendAgain = true;
         command.Add("ptId", ptId_);
@@ -140,7 +140,7 @@ public class PKCreateUnitContr : MonoBehaviour {
 
     void UpLoadScore() {
         //action代替回调
-        SocketNetCommand command = new SocketNetCommand(20016, (json) => {
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.PK_UPLOAD_SCORE, (json) => {
             PlayerInfo.GetInstance().MatchUpNum = json.Get("contribution").GetInt();
             pkPanel.bellAni.Play("BellAni");
             NameHelper.SetMatchUpNum(myBellNum);
@@ -155,7 +155,7 @@ public class PKCreateUnitContr : MonoBehaviour {
     }
 
     void RemoveScore() {    //撤销积分
-        SocketNetCommand command = new SocketNetCommand(20016,
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.PK_UPLOAD_SCORE,
             new NetCallbackFun(ReqSuccess), new NetCallbackFun(ReqFail));
         command.IsSendAgain = true;
         command.Add("gpId", PlayerInfo.GetInstance().GpId);

@@ -110,7 +110,7 @@ public class PKCreateViewContr : MonoBehaviour
     void CreatePK() {
         Debug.Log("创建游戏记录，扣除对应金币！");
         //金币数量变化
-        SocketNetCommand command = new SocketNetCommand(20014,
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.PK_CREATE_ROOM_COIN,
             new NetCallbackFun(BeginGame), new NetCallbackFun(ReqFail));
         command.IsSendAgain = true;
         command.Add("gpId", PlayerInfo.GetInstance().GpId);
@@ -126,7 +126,7 @@ public class PKCreateViewContr : MonoBehaviour
     void ReqFail(JsonValue json) {
         int noticeCode = json.Get("sc").GetInt();
         string noticeStr = json.Get("er").GetString();
-        if (noticeCode == 1000) {
+        if (noticeCode == NetSendFailManager.NO_COIN) {
             //观看广告增加金币
             PKCoinAdd.Instance().TipADAddCoin();
             return;
