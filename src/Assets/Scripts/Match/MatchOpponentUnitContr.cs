@@ -306,7 +306,7 @@ public class MatchOpponentUnitContr : MonoBehaviour
         {
             if (typeStr == gameType_)
             {
-                index_ = (int)System.Array.IndexOf(pkTypeArr_, typeStr);
+                index_ = System.Array.IndexOf(pkTypeArr_, typeStr);
                 break;
             }
         }

@@ -145,7 +145,7 @@ public class PKRankListPanel : MonoBehaviour
 			weekInfinite.gameObject.SetActive (false);
 			myInfoWeek.gameObject.SetActive (false);
 			
-			titleName.Refresh (0);
+			titleName.Refresh ((int)PKRanklistType.Total);
 			
 		} else if (pkRanklistType_ == PKRanklistType.Week) {
 			
@@ -154,7 +154,7 @@ public class PKRankListPanel : MonoBehaviour
 			weekInfinite.gameObject.SetActive (true);
 			myInfoWeek.gameObject.SetActive (true);
 			
-			titleName.Refresh (1);
+			titleName.Refresh ((int)PKRanklistType.Week);
 			if (weekRepBool) {
 			
 				weekInfinite.Reposition ();
