@@ -151,12 +151,12 @@ public class FourShortConfig
         int[] asArr = new int[asList.Count];
 
         int j = 0;
-        foreach (string ss in asList)
+        foreach (string word in asList)
         {
-            int sss = name_.IndexOf(ss);
-            if (sss > 0)
+            int index = name_.IndexOf(word);
+            if (index > 0)
             { 
-                asArr[j] = sss;
+                asArr[j] = index;
                 j++;
             }
         }
@@ -179,10 +179,10 @@ public class FourShortConfig
     public List<string> GetSureWords()
     {
         List<string> sureStrs = new List<string>();
-        List<string> namwWords = GetNameWords();
+        List<string> nameWords = GetNameWords();
         int[] arr = GetShortIndexs();
 
-        for(int i = 0 ; i < namwWords.Count; i++)
+        for(int i = 0 ; i < nameWords.Count; i++)
         {
             bool bo = false;
             foreach(int j in arr)
@@ -198,7 +198,7 @@ public class FourShortConfig
             {
                 continue;
             }
-            sureStrs.Add(namwWords[i]);
+            sureStrs.Add(nameWords[i]);
         }
 
         return sureStrs;

@@ -26,8 +26,8 @@ public class PKCreateGameManager
 		//随机选择游戏模式
 		if(gameType == null){
 			int count = pkTypeArr.Length;
-			int rom = Random.Range(0,count);
-			gameType = pkTypeArr[rom];
+			int index = Random.Range(0,count);
+			gameType = pkTypeArr[index];
 		}
 		switch(gameType){
 		case "FlyBird":

@@ -32,9 +32,9 @@ public class PKPanel : MonoBehaviour {
 
 	public static PKPanel Create() {
 		GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load(GUI_PATH));
-		PKPanel rankPanel = obj.GetComponent<PKPanel>();
-		rankPanel.Init();
-		return rankPanel;
+		PKPanel panel = obj.GetComponent<PKPanel>();
+		panel.Init();
+		return panel;
 	}
 
 	void Init() {

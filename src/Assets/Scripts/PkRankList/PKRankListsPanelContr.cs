@@ -153,30 +153,30 @@ public class PKRankListsPanelContr : MonoBehaviour {
             return;
         }
         // 空数据保护 结束
-        PKRanklistInfoContr myInfo_ = (type == PKRanklistType.Total) ? myInfoTotal : myInfoWeek;
-        myInfo_.Ranking = item.Rank.ToString();
-        myInfo_.Name = item.NickName;
+        PKRanklistInfoContr myInfo = (type == PKRanklistType.Total) ? myInfoTotal : myInfoWeek;
+        myInfo.Ranking = item.Rank.ToString();
+        myInfo.Name = item.NickName;
         if (type == PKRanklistType.Total) {
-            myInfo_.SetPKInfo(-1, null);
-            myInfo_.Prestige = item.RankBy;
-            myInfo_.WinTotal = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_total_grade.ToString()), item.PKWinCount);
-            myInfo_.WinRate = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_total_winrate.ToString()), item.RankByVice);
+            myInfo.SetPKInfo(-1, null);
+            myInfo.Prestige = item.RankBy;
+            myInfo.WinTotal = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_total_grade.ToString()), item.PKWinCount);
+            myInfo.WinRate = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_total_winrate.ToString()), item.RankByVice);
         } else if (type == PKRanklistType.Week) {
-            myInfo_.WinTotal = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_week_grade.ToString()), item.RankBy);
-            myInfo_.WinRate = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_week_winrate.ToString()), item.RankByVice);
+            myInfo.WinTotal = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_week_grade.ToString()), item.RankBy);
+            myInfo.WinRate = string.Format(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_rank_week_winrate.ToString()), item.RankByVice);
         } else {
             Debug.LogError("please add other pkRanklistType processing method");
         }
         // 设置头像
         if (PlayerInfo.GetInstance().HeadPic != null) {
-            myInfo_.HeadTexture = PlayerInfo.GetInstance().HeadPic;
-            myInfo_.headBG.active = true;
-            myInfo_.headSprite.gameObject.active = false;
+            myInfo.HeadTexture = PlayerInfo.GetInstance().HeadPic;
+            myInfo.headBG.active = true;
+            myInfo.headSprite.gameObject.active = false;
         } else {
             // 使用本地的称号图片资源
             int expLv = PlayerInfo.GetInstance().CurChapterId;
             ExperienceTitleConfig cfg = ExperienceTitleManager.Instance().GetConfigForId(expLv);
-            myInfo_.HeadSprite = cfg.Head;
+            myInfo.HeadSprite = cfg.Head;
         }
     }
 
@@ -206,11 +206,11 @@ public class PKRankListsPanelContr : MonoBehaviour {
     public void SetWeekRankUserHead(string key, Texture2D texture) {
         this.SetRankUserHead(key, texture, infoWeekMap_);
     }
-    private void SetRankUserHead(string key, Texture2D texture, Dictionary<string, PKRanklistInfoContr> infoMap_) {
+    private void SetRankUserHead(string key, Texture2D texture, Dictionary<string, PKRanklistInfoContr> infoMap) {
         string[] keys = key.Split('_');
-        if (infoMap_.ContainsKey(keys[1]) && texture != null) {
+        if (infoMap.ContainsKey(keys[1]) && texture != null) {
             Debug.Log("SetPKRanklistTable" + key);
-            PKRanklistInfoContr infoContr = infoMap_[keys[1]];
+            PKRanklistInfoContr infoContr = infoMap[keys[1]];
             if (infoContr.headTexture == null) return;
             Debug.Log("   " + key);
             infoContr.HeadTexture = texture;

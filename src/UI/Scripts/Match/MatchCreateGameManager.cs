@@ -25,8 +25,8 @@ public class MatchCreateGameManager
         if (gameType == null)
         {
             int len = pkTypeArr.Length;
-            int temp = Random.Range(0, len);
-            gameType = pkTypeArr[temp];
+            int index = Random.Range(0, len);
+            gameType = pkTypeArr[index];
         }
 
         switch (gameType)

@@ -134,8 +134,8 @@ public class MatchInfoBoxContr : MonoBehaviour
             MatchAwardsPanel.Create(json,delegate(JsonValue json2)
            {
                //设置领奖按钮是否被点击过了
-               int aContentsStr = json2.Get("isReceived").GetInt();
-                if (aContentsStr != 0)
+               int isReceived = json2.Get("isReceived").GetInt();
+                if (isReceived != 0)
                 {
                     SetReceivedBtn(false);
                 }

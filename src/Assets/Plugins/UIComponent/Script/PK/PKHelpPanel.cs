@@ -31,9 +31,9 @@ public class PKHelpPanel : MonoBehaviour
 
 	public static PKHelpPanel Create() {
 		GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load(GUI_PATH));
-		PKHelpPanel rankPanel = obj.GetComponent<PKHelpPanel>();
-		rankPanel.Init();
-		return rankPanel;
+		PKHelpPanel panel = obj.GetComponent<PKHelpPanel>();
+		panel.Init();
+		return panel;
 	}
 
 	void Init() {
