@@ -19,7 +19,7 @@ public class MatchRemainTimeContr : MonoBehaviour
     public UIButton registrationBtn;
 
     private bool bAward_;
-    private string ttStr_;
+    private string tailStr_;
     private bool isBegin_;
     private int matchTime_ = 0;
 
@@ -45,7 +45,7 @@ public class MatchRemainTimeContr : MonoBehaviour
              matchTime_ = jd.Get("remainTime").GetInt();
             bAward_ = jd.Get("hasReceived").GetBoolean();
             SetAwardTip();
-            SetTTStr();
+            SetTailStr();
         }, (jd) =>
         {
             Debug.Log("获取赛事时间失败：" + MiniJson.JsonUtility.ToString(jd));
@@ -66,14 +66,14 @@ public class MatchRemainTimeContr : MonoBehaviour
             awardTipObj.SetActive(true);
         }
     }
-    private void SetTTStr()
+    private void SetTailStr()
     {
         //比赛已开始
         if (isBegin_)
         {
             if (bMain)
             {
-                ttStr_ = "后结束";
+                tailStr_ = "后结束";
                 StartCoroutine(MatchRunTime());
             }
         }
@@ -94,10 +94,10 @@ public class MatchRemainTimeContr : MonoBehaviour
             }
             else
             {
-                ttStr_ = "后开始";
+                tailStr_ = "后开始";
                 if(bNoTail)
                 {
-                    ttStr_ = string.Empty;
+                    tailStr_ = string.Empty;
                 }
                 StartCoroutine(MatchRunTime());
                 if (!bMain)
@@ -114,15 +114,15 @@ public class MatchRemainTimeContr : MonoBehaviour
         int day = (int)(time.TotalDays);
         if (isBegin_ && day > 0 && bOnlyDayShow)  //比赛已开始,并且暂时只显示天数
         {
-            matchTime.text = day + "天" + ttStr_;
+            matchTime.text = day + "天" + tailStr_;
         }
         else
         {
-            int huor = (int)(time.TotalHours);
-            string hStr = huor + "时";
+            int hour = (int)(time.TotalHours);
+            string hStr = hour + "时";
             string mStr = time.Minutes + "分";
             string sStr = time.Seconds + "秒";
-            if (huor <= 0)
+            if (hour <= 0)
             {
                 hStr = string.Empty;
                 if (time.Minutes <= 0)
@@ -131,7 +131,7 @@ public class MatchRemainTimeContr : MonoBehaviour
                 }
             }
 
-            matchTime.text = hStr + mStr + sStr + ttStr_;
+            matchTime.text = hStr + mStr + sStr + tailStr_;
         }      
     }
     private IEnumerator MatchRunTime()
