@@ -313,8 +313,7 @@ public class MatchRankPanel : MonoBehaviour
             curCompetition_ = endCompetitionsJsonArr_.Get(curMatchIndex_);
         }
       
-        string titleStr = string.Format(titleFormat_, curCompetition_.Get("title").GetString());
-        titleName.text = titleStr;
+        titleName.text = string.Format(titleFormat_, curCompetition_.Get("title").GetString());
     }
 
 	// 设置玩家自己的排名

@@ -78,8 +78,7 @@ public class PKChallengeOverPanel : MonoBehaviour
 	}
 	//判断是否开启分享功能,开启为0.未开启为1（需要隐藏分享按钮）
 	void SetShareBtnActive(){
-		bool isActive = PlatformSpecificContr.Instance().ShareOff;
-		if(isActive){
+		if(PlatformSpecificContr.Instance().ShareOff){
 			shareBtn.gameObject.SetActive(false);
 		}
 	

@@ -25,8 +25,7 @@ public class PKCreateGameManager
 	public void CreateGame(string gameType = null,OpponentInfo opponentInfo = null){
 		//随机选择游戏模式
 		if(gameType == null){
-			int count = pkTypeArr.Length;
-			int index = Random.Range(0,count);
+			int index = Random.Range(0,pkTypeArr.Length);
 			gameType = pkTypeArr[index];
 		}
 		switch(gameType){

@@ -40,9 +40,7 @@ public class UnixTimeToDeltaTime  {
 	{
 		DateTime time = GetTime(timeStamp);
 		
-		var nowTime = DateTime.Now;
-		TimeSpan ts = nowTime - time;
-		return ts;
+		return DateTime.Now - time;
 	}
 	
 	public string GetDeltaStr(string timeStamp) {

@@ -24,8 +24,7 @@ public class MatchCreateGameManager
     {
         if (gameType == null)
         {
-            int len = pkTypeArr.Length;
-            int index = Random.Range(0, len);
+            int index = Random.Range(0, pkTypeArr.Length);
             gameType = pkTypeArr[index];
         }
 

@@ -39,7 +39,6 @@ public class PKLevelColorConfig {
     }
 
     Vector4 JsonArrToVector4(JsonValue json) {
-        Vector4 vector4 = new Vector4(json.Get(0).GetInt() / 255f, json.Get(1).GetInt() / 255f, json.Get(2).GetInt() / 255f, 1);
-        return vector4;
+        return new Vector4(json.Get(0).GetInt() / 255f, json.Get(1).GetInt() / 255f, json.Get(2).GetInt() / 255f, 1);
     }
 }
