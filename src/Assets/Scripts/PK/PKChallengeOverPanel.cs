@@ -78,8 +78,7 @@ public class PKChallengeOverPanel : MonoBehaviour
 	}
 	//判断是否开启分享功能,开启为0.未开启为1（需要隐藏分享按钮）
 	void SetShareBtnActive(){
-		bool isActive = PlatformSpecificContr.Instance().ShareOff;
-		if(isActive){
+		if(PlatformSpecificContr.Instance().ShareOff){
 			shareBtn.gameObject.SetActive(false);
 		}
 	
@@ -216,7 +215,7 @@ public class PKChallengeOverPanel : MonoBehaviour
 	}
 
 	void LinkedServer(){
-		SocketNetCommand sendData = new SocketNetCommand(20020,new NetCallbackFun(ReqSuccess),new NetCallbackFun(ReqFail));
+		SocketNetCommand sendData = new SocketNetCommand(NetProtocol.PK_FIGHT,new NetCallbackFun(ReqSuccess),new NetCallbackFun(ReqFail));
 		sendData.IsSendAgain = true;
 		sendData.Add("gpId",PlayerInfo.GetInstance().GpId);
 		sendData.Add("ptId",opponentInfo_.ptId);
