@@ -104,7 +104,7 @@ public class NetStatusItemHandler
 	
 	private void FindSetCoin(JsonValue json)
 	{
-		object obj = null;
+		JsonValue obj = null;
 		if(json.IsObject())
 		{
 			string[] keys = json.GetKeys();
@@ -122,11 +122,9 @@ public class NetStatusItemHandler
 				}
 				else
 				{					
-					JsonValue jso = ((JsonValue)obj);
-					
-					if(jso.IsObject())
+					if(obj.IsObject())
 					{
-						FindSetCoin((JsonValue)obj);
+						FindSetCoin(obj);
 					}
 				}
 			}
