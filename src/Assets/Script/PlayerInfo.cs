@@ -210,7 +210,7 @@ public class PlayerInfo : MonoBehaviour
     /// </summary>
     public void PlatformLogout(SDKCallbackContr.SuccessDelegate callFun)
     {
-        SocketNetCommand socketNetCommand = new SocketNetCommand(20009, (JsonValue json) =>
+        SocketNetCommand socketNetCommand = new SocketNetCommand(NetProtocol.EXPERIENCE_PROGRESS, (JsonValue json) =>
         {
             this.loginState_ = false;
             this.platformLoginInfo_ = null;

@@ -4,7 +4,7 @@ public class NetTest : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		SocketNetCommand command = new SocketNetCommand(20006, new NetCallbackFun(ReqSuccess), new NetCallbackFun(ReqFail));
+		SocketNetCommand command = new SocketNetCommand(NetProtocol.SAVE_CHALLENGE_SCORE, new NetCallbackFun(ReqSuccess), new NetCallbackFun(ReqFail));
 		command.IsSendAgain = true;
 		command.Add("loginId", "10001");
 		command.Add("loginType", "7");
@@ -12,7 +12,7 @@ public class NetTest : MonoBehaviour {
 		command.Add("scoreType", "quiz");
 		SocketManager.GetInstance().Send(command);
 		
-		SocketNetCommand rankCommand = new SocketNetCommand (20007,  new NetCallbackFun(RankCallBack));
+		SocketNetCommand rankCommand = new SocketNetCommand (NetProtocol.SELECT_CHALLENGE_RANK,  new NetCallbackFun(RankCallBack));
 		rankCommand.IsSendAgain = true;
 		rankCommand.Add("loginId", "10001");
 		rankCommand.Add("loginType", "7");

@@ -62,7 +62,7 @@ public class SocketCallableHandler : NetCallableHandler
         {
             command_.Response(response.Body);
         }
-        else if (response.Code == -1)
+        else if (response.Code == NetProtocol.ON_MAINTAIN)
         {
             Error(ErrorStatus.ON_SERVER_MAINTAIN);
         }

@@ -18,11 +18,11 @@ public class SocketManager : MonoBehaviour
     private NetStatusHandler globalHandler_ = new NetStatusHandler();
 
     public static HashSet<short> ZIP_REQUEST_COMMAND = new HashSet<short>{ 
-        20002
+        NetProtocol.ON_SYNC_CONFIG
     };
 
     public static HashSet<short> ZIP_RESPONSE_COMMAND = new HashSet<short>{ 
-        20002
+        NetProtocol.ON_SYNC_CONFIG
     };
     private Dictionary<short, string> signBucket_ = new Dictionary<short, string>();
     private int day_ = -1;

@@ -45,7 +45,7 @@ public class LoadPersonDataManager : MonoBehaviour {
         loginSuccess_ = loginSuccess;
         isBootFirsetSync_ = isBootFirsetSync;
 
-        SocketNetCommand cmd = new SocketNetCommand(20004, NetSyncRequestSuccess);
+        SocketNetCommand cmd = new SocketNetCommand(NetProtocol.ON_SYNC, NetSyncRequestSuccess);
         cmd.IsSendAgain = bSendAgain;
         cmd.UnAddGID();
         cmd.SetJson(PlayerInfo.GetInstance().GetConfigForNetSync());

@@ -54,7 +54,7 @@ Debug.Log("~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~[PlatformSpecificContr Setting]");
 	}
 	
 	private void SetShareOff(){
-		SocketNetCommand cmd = new SocketNetCommand(20037,
+		SocketNetCommand cmd = new SocketNetCommand(NetProtocol.SHARE_ON_OFF,
 		                                            new NetCallbackFun.NetDelegate((JsonValue json) => {
 														bool result = json.Get("flag").GetBoolean();
 														shareOff_ = !result;
