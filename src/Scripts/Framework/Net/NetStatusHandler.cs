@@ -21,7 +21,7 @@ public class NetStatusHandler
 		int statusCode = 0;
 		try 
 		{
-			statusCode = json.Get("sc").GetInt();
+			statusCode = json.Get(NetStatus.ON_STATUS_CODE).GetInt();
 		}
 		catch(System.Exception)
 		{

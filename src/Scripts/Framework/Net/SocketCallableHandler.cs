@@ -88,8 +88,8 @@ public class SocketCallableHandler : NetCallableHandler
 	private void Error(string errorStr)
 	{
         JsonValue json = new JsonValue();
-        json.Add("errorMsg", LanguageManager.GetInstance().GetText(errorStr));
-        json.Add("sc", NetStatusCode.NET_ERROR);
+        json.Add(NetStatus.ON_ERROR_MSG, LanguageManager.GetInstance().GetText(errorStr));
+        json.Add(NetStatus.ON_STATUS_CODE, NetStatusCode.NET_ERROR);
         command_.Response(JsonUtility.ToString(json));
         
 		Debug.Log("[SocketCallableHandler] net has a error: " + errorStr);

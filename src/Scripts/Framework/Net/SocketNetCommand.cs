@@ -265,15 +265,15 @@ public class SocketNetCommand : NetCommand
     public void UseSign()
     {
         isSign_ = true;
-        Add("sign", SocketManager.GetInstance().GetSign(GetCommandCode()));
+        Add(NetStatus.ON_SIGN, SocketManager.GetInstance().GetSign(GetCommandCode()));
         AddItemHandler(NetStatusCode.DATA_IS_NEW, new NetCallbackFun(OnDataNew));
     }
 
     public void OnDataNew(JsonValue jsonData)
     {
-        if (isSign_ && !jsonData.Get("sign").IsNull())
+        if (isSign_ && !jsonData.Get(NetStatus.ON_SIGN).IsNull())
         {
-            SocketManager.GetInstance().AddSign(GetCommandCode(), jsonData.Get("sign").GetString());
+            SocketManager.GetInstance().AddSign(GetCommandCode(), jsonData.Get(NetStatus.ON_SIGN).GetString());
         }
 
         if (defaultFailFunc_ != null)
