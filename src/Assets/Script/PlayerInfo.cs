@@ -239,8 +239,7 @@ public class PlayerInfo : MonoBehaviour
         }, null);
         socketNetCommand.IsSendAgain = true;
         //关卡数据
-        JsonValue SendlevelData = LevelDataLogManager.Instance().ReadCacheFileToJson();
-        socketNetCommand.Add("levelData", SendlevelData);
+        socketNetCommand.Add("levelData", LevelDataLogManager.Instance().ReadCacheFileToJson());
 
         SocketManager.GetInstance().Send(socketNetCommand);
     }
@@ -505,8 +504,7 @@ public class PlayerInfo : MonoBehaviour
         Debug.Log("~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~" + loginState_);
         if (loginState_ == true)//是否是平台登陆，金币数更平台数据对齐
         {
-            JsonValue coinService = JsonValue.Object();
-            jsonValue.Add("levelData", coinService);
+            jsonValue.Add("levelData", JsonValue.Object());
         }
         else
         {
@@ -576,8 +574,8 @@ public class PlayerInfo : MonoBehaviour
         this.signature_ = userData.Get("signature").TryGetString(this.signature_);
         this.headUrl_ = userData.Get("headUrl").TryGetString(this.headUrl_);
         this.gender_ = userData.Get("gender").TryGetBoolean(this.gender_);
-        JsonValue SendlevelData = userData.Get("levelData");
-        if (SendlevelData.GetLength() > 0)
+        JsonValue levelData = userData.Get("levelData");
+        if (levelData.GetLength() > 0)
         {
             LevelDataLogManager.Instance().WriteJsonToFile(userData.Get("levelData"));
         }
@@ -857,9 +855,9 @@ public class PlayerInfo : MonoBehaviour
     /// <summary>
     /// 添加经验值
     /// </summary>
-    public void AddExp(int how)
+    public void AddExp(int value)
     {
-        this.exp_ += how;
+        this.exp_ += value;
     }
 
     #endregion
