@@ -58,8 +58,7 @@ public class LoadPersonDataManager : MonoBehaviour {
         var profile = json.Get("gameProfile");
         string oldLoginID = PlayerInfo.GetInstance().LoginIdCatch;
         string loginID = profile.Get("userId").GetString();
-        string gpIdcur = PlayerInfo.GetInstance().GpId;
-        string oldgpID = gpIdcur;
+        string oldgpID = PlayerInfo.GetInstance().GpId;
 
         PlayerInfo.GetInstance().Load(profile);
 
@@ -70,16 +69,15 @@ public class LoadPersonDataManager : MonoBehaviour {
         if (PlayerInfo.USER_LOGIN && oldLoginID == string.Empty && loginID != string.Empty && gpID == oldgpID)//游客账号第一次在云服务器登陆时
         {
             PlayerInfo.USER_LOGIN = false;
-            string str = ".bjs";
-            string cacheurl = PlayerInfo.USER_DATA_CACHE_PATH + str;
+            string cacheurl = PlayerInfo.USER_DATA_CACHE_PATH + ".bjs";
             string cachePath = HTUtility.GetWritablePath(cacheurl);
             Debug.Log(cachePath + "文件存在否？" + File.Exists(cachePath));
             JsonValue cacheJson = HTUtility.ReadJsonFromFile(PlayerInfo.USER_DATA_CACHE_PATH);
             if(cacheJson !=null && !cacheJson.IsNull() && cacheJson.GetLength() !=0)
             {
-                string cGPID = cacheJson.Get("gpId").GetString();
-                Debug.Log("(cacheGPID == gpIDCur): " + (cGPID == gpID));
-                if (cGPID == gpID)//检验cache是不是本机的
+                string cacheGpId = cacheJson.Get("gpId").GetString();
+                Debug.Log("(cacheGPID == gpIDCur): " + (cacheGpId == gpID));
+                if (cacheGpId == gpID)//检验cache是不是本机的
                 {
                     HTUtility.RemoveFile(cachePath);
                 }
@@ -121,12 +119,12 @@ public class LoadPersonDataManager : MonoBehaviour {
     }
 
     void SwitchLog() {
-        string allMatch0 = "*Log_.bjs";
+        string logFilePattern = "*Log_.bjs";
         string postStr = ".bjs";
         if (preGpId_ != PlayerInfo.GetInstance().GpId) {
             if (string.IsNullOrEmpty(preGpId_)) {
                 DirectoryInfo root = new DirectoryInfo( HTUtility.GetWritablePath(string.Empty) );
-                foreach (var file in root.GetFiles(allMatch0)) {
+                foreach (var file in root.GetFiles(logFilePattern)) {
                     var fileName = file.Name;
                     var pIndex = fileName.LastIndexOf(".");
                     string postName = fileName.Substring(pIndex);
