@@ -4,22 +4,22 @@ public class MashTest : MonoBehaviour {
 
 	public UITexture tt;
 
-	private float ati_ = 0;
+	private float timer_ = 0;
  
-	private float v_ = 0;
+	private float progress_ = 0;
 
 	// Update is called once per frame
 	void Update () {
 
-		ati_ += Time.deltaTime;
+		timer_ += Time.deltaTime;
 
-		Debug.Log(ati_ + "         " + v_);
+		Debug.Log(timer_ + "         " + progress_);
 
-		if (ati_ >= 1) {
-			ati_ = 0;
-			v_ += 0.1f;
-			v_ = v_ > 1 ? 0 : v_;
-			tt.material.SetFloat("_Progress" , v_);
+		if (timer_ >= 1) {
+			timer_ = 0;
+			progress_ += 0.1f;
+			progress_ = progress_ > 1 ? 0 : progress_;
+			tt.material.SetFloat("_Progress" , progress_);
 		}
 	}
 }
