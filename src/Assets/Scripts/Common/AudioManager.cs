@@ -83,16 +83,14 @@ public class AudioManager : MonoBehaviour {
 
     public void PlayClipAtCamera(string name, AudioDelegate func = null) {
 
-        string path = AUDIO_PATH_FORMAT;
-		
-        AudioClip backgroundMusic = (AudioClip)Resources.Load(string.Format(path + name, ""));
+        AudioClip clip = (AudioClip)Resources.Load(string.Format(AUDIO_PATH_FORMAT + name, ""));
         if (IsAudioEnabled) {
-			NGUITools.PlaySound(backgroundMusic, AudioVolume);
+			NGUITools.PlaySound(clip, AudioVolume);
 			
-            if (backgroundMusic == null) {
+            if (clip == null) {
                 Debug.Log("[AudioManager] Error : not found clip name :" + name);
             }
-            StartCoroutine(AfterPlayedClip(backgroundMusic != null ? backgroundMusic.length : 0f, func));
+            StartCoroutine(AfterPlayedClip(clip != null ? clip.length : 0f, func));
         }
     }
 
