@@ -38,12 +38,12 @@ public class NetSendFailManager
 					er = LanguageManager.GetInstance().GetText (LanguageBasicKey.dialog_no_enough_coin.ToString());
 				}
 				WeakTipController.Create(er);
-				UIComponent renew = LevelManager.GetInstance().CurGamePanel;
-				if(renew != null)
+				UIComponent gamePanel = LevelManager.GetInstance().CurGamePanel;
+				if(gamePanel != null)
 				{
-					renew.Suspend(true);
+					gamePanel.Suspend(true);
 				}
-				StoreController.Create().SetSuspendComponent(renew);
+				StoreController.Create().SetSuspendComponent(gamePanel);
 				break;
 			case NO_HEART:
 				if (er == null) {
