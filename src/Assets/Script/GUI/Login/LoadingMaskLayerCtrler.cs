@@ -6,8 +6,7 @@ public class LoadingMaskLayerCtrler : MonoBehaviour {
 
     public static LoadingMaskLayerCtrler Create() {
         GameObject go = (GameObject)Object.Instantiate(Resources.Load(GUI_PATH));
-        var ctrler = go.GetComponent<LoadingMaskLayerCtrler>();
-        return ctrler;
+        return go.GetComponent<LoadingMaskLayerCtrler>();
     }
 
     public void Close() {
