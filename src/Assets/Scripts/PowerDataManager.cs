@@ -40,7 +40,7 @@ public class PowerDataManager
 	public void SendPhysical(CallBackFun callFun, CallBackFun failSend){
 		callBack_ = callFun;
 		failSend_ = failSend;
-		SocketNetCommand cmd = new SocketNetCommand( 20018,
+		SocketNetCommand cmd = new SocketNetCommand( NetProtocol.DEKARONS_PHYSICAL_NUM,
 		                                            new NetCallbackFun(SetPhysical), new NetCallbackFun(SendPhysicalFail));
 		cmd.Add("gpId", PlayerInfo.GetInstance().GpId);
 		SocketManager.GetInstance().Send(cmd);

@@ -28,7 +28,7 @@ public class RankDataManager
 			success();
 			return true;
 		}
-		SocketNetCommand cmd = new SocketNetCommand(20007, new NetCallbackFun((JsonValue json) => {
+		SocketNetCommand cmd = new SocketNetCommand(NetProtocol.SELECT_CHALLENGE_RANK, new NetCallbackFun((JsonValue json) => {
 			SetData(json);
 			success();
 		}), new NetCallbackFun((JsonValue json) => fail()));

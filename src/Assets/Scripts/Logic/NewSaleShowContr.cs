@@ -22,7 +22,7 @@ public class NewSaleShowContr : MonoBehaviour
 
     private void Init()
     {
-        SocketNetCommand cmd = new SocketNetCommand(20038, (json) =>
+        SocketNetCommand cmd = new SocketNetCommand(NetProtocol.STORE_NOVICE_DISCOUNT, (json) =>
         {
             Debug.Log("新手折扣查询成功：" + MiniJson.JsonUtility.ToString(json));
             bool flag = json.Get("flag").GetBoolean();

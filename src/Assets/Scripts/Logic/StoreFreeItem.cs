@@ -43,7 +43,7 @@ public class StoreFreeItem : MonoBehaviour
 
     void SendSeverCoin()
     {
-        SocketNetCommand scmd = new SocketNetCommand((short)20032, new NetCallbackFun(
+        SocketNetCommand scmd = new SocketNetCommand(NetProtocol.STORE_EARN_COIN, new NetCallbackFun(
          (json) =>
          {
              Debug.Log("领取随机元宝:" + JsonUtility.ToString(json));

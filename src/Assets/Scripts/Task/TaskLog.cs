@@ -271,7 +271,7 @@ public class TaskLog
         downSuccessFun = successFun;
         downFailFun = failFun;
 
-        SocketNetCommand cmd = new SocketNetCommand(20033, delegate(MiniJson.JsonValue json)
+        SocketNetCommand cmd = new SocketNetCommand(NetProtocol.TASK_LOG_CHANGE, delegate(MiniJson.JsonValue json)
         {
             UnityEngine.Debug.Log("下载得到的成就数据：" + MiniJson.JsonUtility.ToString(json));
             TaskLogUploadTime = json.Get("time").GetLong();
@@ -321,7 +321,7 @@ public class TaskLog
 
         UnityEngine.Debug.Log("*****************************" + MiniJson.JsonUtility.ToString(json));
 
-        SocketNetCommand cmd = new SocketNetCommand(20033, delegate(MiniJson.JsonValue returnJson)
+        SocketNetCommand cmd = new SocketNetCommand(NetProtocol.TASK_LOG_CHANGE, delegate(MiniJson.JsonValue returnJson)
         {
             UnityEngine.Debug.Log("上传成功返回数据：" + MiniJson.JsonUtility.ToString(returnJson));
             TaskLogUploadTime = timeCache;

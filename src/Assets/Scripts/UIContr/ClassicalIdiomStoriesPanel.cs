@@ -125,7 +125,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
 
         Debug.Log("------0.-----日志上传内容：" + MiniJson.JsonUtility.ToString(dataJson));
 
-        SocketNetCommand cmd = new SocketNetCommand(20034, (json) =>
+        SocketNetCommand cmd = new SocketNetCommand(NetProtocol.STORIES_LOG_CHANGE, (json) =>
         {
             Debug.Log("------1.-----日志上传成功：" + MiniJson.JsonUtility.ToString(json));
         }, (json) =>
@@ -143,7 +143,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
 
     private void DownloadInfo(bool bSendAgain = false,NetCallbackFun.NetDelegate successFun = null,NetCallbackFun.NetDelegate failFun = null)
     {
-        SocketNetCommand cmd = new SocketNetCommand(20034, (json) =>
+        SocketNetCommand cmd = new SocketNetCommand(NetProtocol.STORIES_LOG_CHANGE, (json) =>
         {
             JsonValue dataJson = json.Get("idiomStory");
 

@@ -171,7 +171,7 @@ public class MainPanel : MonoBehaviour {
 
 	private void IntoMatch()
     {
-		SocketNetCommand command = new SocketNetCommand((short)20040,
+		SocketNetCommand command = new SocketNetCommand(NetProtocol.MATCH_RULES_INFO,
             delegate (JsonValue json) {
 				Debug.Log ("获取赛事信息成功：" + MiniJson.JsonUtility.ToString(json));
 				MatchPanel.Create(json); 
