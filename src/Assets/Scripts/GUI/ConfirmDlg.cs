@@ -35,20 +35,20 @@ public class ConfirmDlg : MonoBehaviour
 
 	public static ConfirmDlg CreateInfo(UIEventListener.VoidDelegate closeFun, string text)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("GUI/InfoDlg")) as GameObject;
-		ConfirmDlg component = gameObject.GetComponent<ConfirmDlg>();
-		component.InitInfo(closeFun);
-		component.InitText(text);
-		return component;
+		GameObject obj = UnityEngine.Object.Instantiate(Resources.Load(INFO_PATH)) as GameObject;
+		ConfirmDlg dlg = obj.GetComponent<ConfirmDlg>();
+		dlg.InitInfo(closeFun);
+		dlg.InitText(text);
+		return dlg;
 	}
 
 	public static ConfirmDlg CreateConfirm(UIEventListener.VoidDelegate confirmFun, UIEventListener.VoidDelegate closeFun, string text)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("GUI/ConfirmDlg")) as GameObject;
-		ConfirmDlg component = gameObject.GetComponent<ConfirmDlg>();
-		component.InitConfirm(confirmFun, closeFun);
-		component.InitText(text);
-		return component;
+		GameObject obj = UnityEngine.Object.Instantiate(Resources.Load(CONFIRM_PATH)) as GameObject;
+		ConfirmDlg dlg = obj.GetComponent<ConfirmDlg>();
+		dlg.InitConfirm(confirmFun, closeFun);
+		dlg.InitText(text);
+		return dlg;
 	}
 
 	private void InitInfo(UIEventListener.VoidDelegate closeFun)

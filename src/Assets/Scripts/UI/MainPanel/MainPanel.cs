@@ -62,8 +62,8 @@ public class MainPanel : MonoBehaviour {
 
 	public static MainPanel Create()
     {
-        GameObject gameObject = (GameObject)Instantiate(Resources.Load(GUI_PATH));
-        MainPanel panel = gameObject.GetComponent<MainPanel>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(GUI_PATH));
+        MainPanel panel = obj.GetComponent<MainPanel>();
         return panel;
     }
 
