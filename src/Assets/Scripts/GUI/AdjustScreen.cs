@@ -38,29 +38,29 @@ public class AdjustScreen : MonoBehaviour
 		AdjustScreen.instance_ = this;
 		this.screenPreWidth_ = Screen.width;
 		this.screenPreHeight_ = Screen.height;
-		AdjustScreen.StdLength = (float)Mathf.Max(this.stdHeight, this.stdWidth);
-		AdjustScreen.StdWidth = (float)Mathf.Min(this.stdHeight, this.stdWidth);
+		AdjustScreen.StdLength = Mathf.Max(this.stdHeight, this.stdWidth);
+		AdjustScreen.StdWidth = Mathf.Min(this.stdHeight, this.stdWidth);
 		AdjustScreen.StdRatio = AdjustScreen.StdLength * 1f / AdjustScreen.StdWidth;
-		float num = (float)Mathf.Max(Screen.width, Screen.height);
-		float num2 = (float)Mathf.Min(Screen.width, Screen.height);
-		AdjustScreen.screenRation = num * 1f / num2;
+		float screenMax = Mathf.Max(Screen.width, Screen.height);
+		float screenMin = Mathf.Min(Screen.width, Screen.height);
+		AdjustScreen.screenRation = screenMax * 1f / screenMin;
 		AdjustScreen.result = 0f;
 		if (AdjustScreen.screenRation > AdjustScreen.StdRatio)
 		{
-			AdjustScreen.result = num2 / AdjustScreen.StdWidth;
+			AdjustScreen.result = screenMin / AdjustScreen.StdWidth;
 			AdjustScreen.width = Mathf.RoundToInt(AdjustScreen.StdWidth);
-			AdjustScreen.length = Mathf.RoundToInt(num * 1f / AdjustScreen.result);
+			AdjustScreen.length = Mathf.RoundToInt(screenMax * 1f / AdjustScreen.result);
 		}
 		else
 		{
-			AdjustScreen.result = num / AdjustScreen.StdLength;
-			AdjustScreen.width = Mathf.RoundToInt(num2 * 1f / AdjustScreen.result);
+			AdjustScreen.result = screenMax / AdjustScreen.StdLength;
+			AdjustScreen.width = Mathf.RoundToInt(screenMin * 1f / AdjustScreen.result);
 			AdjustScreen.length = Mathf.RoundToInt(AdjustScreen.StdLength);
 		}
 		base.transform.localScale = new Vector3(AdjustScreen.result, AdjustScreen.result, AdjustScreen.result);
 		AdjustScreen.WorldToUI = 1f / AdjustScreen.result * (1f / base.transform.parent.localScale.x);
 		Debug.Log("WorldToNGUIWord " + AdjustScreen.WorldToUI);
-		Debug.Log("screenMax " + num + "screenMin " + num2);
+		Debug.Log("screenMax " + screenMax + "screenMin " + screenMin);
 		Debug.Log(string.Concat(new object[]
 		{
 			"screenRation",
@@ -79,7 +79,7 @@ public class AdjustScreen : MonoBehaviour
 
 	public static Vector2 GetFixedWidthParam()
 	{
-		return new Vector2((float)AdjustScreen.width * 1f / (float)AdjustScreen.instance_.fixedWidth, (float)AdjustScreen.instance_.fixedWidth * 1f / (float)AdjustScreen.width);
+		return new Vector2(AdjustScreen.width * 1f / AdjustScreen.instance_.fixedWidth, AdjustScreen.instance_.fixedWidth * 1f / AdjustScreen.width);
 	}
 
 	public static void FixedWidth(bool bFixed)
