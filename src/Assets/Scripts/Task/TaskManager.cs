@@ -8,11 +8,11 @@ public class TaskNotify
     public TaskType type;
     public int value;
 
-    public TaskNotify(TaskSumPoint pt, TaskType tp, int vl)
+    public TaskNotify(TaskSumPoint point, TaskType type, int value)
     {
-        point = pt;
-        type = tp;
-        value = vl;
+        this.point = point;
+        this.type = type;
+        this.value = value;
     }
 }
 public class TaskManager : UnityEngine.MonoBehaviour
@@ -33,7 +33,7 @@ public class TaskManager : UnityEngine.MonoBehaviour
     private TaskLog logCache_ = new TaskLog();
 
     private Queue<TaskNotify> notifyQueue_ = new Queue<TaskNotify>();
-    private List<NotifyDelegate> nofityFuncList_ = new List<NotifyDelegate>();
+    private List<NotifyDelegate> notifyFuncList_ = new List<NotifyDelegate>();
 
     private bool bNotifying = false;
     private bool bAddNotify = true;
@@ -240,27 +240,27 @@ public class TaskManager : UnityEngine.MonoBehaviour
             configDay.CurValue = valueday;
         }
 
-        StartCoroutine(NofityNew());
+        StartCoroutine(NotifyNew());
     }
 
     public void AddNotify(NotifyDelegate func)
     {
-        nofityFuncList_.Add(func);
+        notifyFuncList_.Add(func);
     }
 
     public void RemoveNotify(NotifyDelegate func)
     {
-        foreach (NotifyDelegate temp in nofityFuncList_)
+        foreach (NotifyDelegate temp in notifyFuncList_)
         {
             if (temp == func)
             {
-                nofityFuncList_.Remove(temp);
+                notifyFuncList_.Remove(temp);
                 break;
             }
         }
     }
 
-    System.Collections.IEnumerator NofityNew()
+    System.Collections.IEnumerator NotifyNew()
     {
         if (bNotifying)
         {
@@ -271,12 +271,12 @@ public class TaskManager : UnityEngine.MonoBehaviour
 
         while (notifyQueue_.Count != 0)
         {
-            TaskNotify nofity = notifyQueue_.Dequeue();
-            foreach (NotifyDelegate func in nofityFuncList_)
+            TaskNotify notify = notifyQueue_.Dequeue();
+            foreach (NotifyDelegate func in notifyFuncList_)
             {
                 if (func != null)
                 {
-                    func(nofity.point, nofity.type, nofity.value);
+                    func(notify.point, notify.type, notify.value);
                 }
             }
             yield return new UnityEngine.WaitForSeconds(2.0f);
