@@ -76,14 +76,14 @@ public class TaskPanel : MonoBehaviour
     {
         for (int i = 0; i < objs.Length; i++)
         {
-            GameObject title = objs[i];
+            GameObject page = objs[i];
             if (i == index)
             {
-                title.SetActive(true);
+                page.SetActive(true);
             }
             else
             {
-                title.SetActive(false);
+                page.SetActive(false);
             }
         }
     }
