@@ -309,9 +309,6 @@ public class TaskLog
         upSuccessFun = successFun;
         upFailFun = failFun;
 
-        upSuccessFun = successFun;
-        upFailFun = failFun;
-
         MiniJson.JsonValue json = HTUtility.ReadJsonFromFile(FilePath);
         MiniJson.JsonValue upJson = MiniJson.JsonValue.Object();
 
