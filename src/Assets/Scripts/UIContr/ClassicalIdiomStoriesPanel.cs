@@ -72,11 +72,11 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
     public static ClassicalIdiomStoriesPanel Create()
     {
         GameObject subPanelObj = (GameObject)Instantiate(Resources.Load(GUI_PATH));
-        ClassicalIdiomStoriesPanel scrip = subPanelObj.GetComponent<ClassicalIdiomStoriesPanel>();
+        ClassicalIdiomStoriesPanel panel = subPanelObj.GetComponent<ClassicalIdiomStoriesPanel>();
 
-        scrip.Init();
+        panel.Init();
 
-        return scrip;
+        return panel;
     }
 
     void Init()
@@ -97,9 +97,9 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
         for (int i = 0; i < json.GetLength(); i++)
         {
             JsonValue data = json.Get(i);
-            ClassicalIdiomStoryConfig conconfig = new ClassicalIdiomStoryConfig();
-            conconfig.Init(data);
-            configDic_[conconfig.id] = conconfig;
+            ClassicalIdiomStoryConfig config = new ClassicalIdiomStoryConfig();
+            config.Init(data);
+            configDic_[config.id] = config;
         }
     }
 
@@ -293,8 +293,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
 
         storyConfig = configDic_[configId];
 
-        long hiiLogTime = HTUtility.DateTimeToUnixTime(System.DateTime.Now);
-        LogUploadTime_ = hiiLogTime;
+        LogUploadTime_ = HTUtility.DateTimeToUnixTime(System.DateTime.Now);
 
         SaveLog();
 
@@ -481,7 +480,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
     void SetCenterGridItems(DateTime time = new DateTime())
     {
         DateTime curDateTime,firstDayOfMonth;
-        int daysInMonth,firstWeeLine;
+        int daysInMonth,firstWeekday;
         bool isFirstInit = false;
         if(time == new DateTime())
         {
@@ -496,7 +495,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
 
         firstDayOfMonth = curDateTime.AddDays(-(curDateTime.Day - 1));
         daysInMonth = DateTime.DaysInMonth(curDateTime.Year, curDateTime.Month);
-        firstWeeLine = ((int)firstDayOfMonth.DayOfWeek);
+        firstWeekday = ((int)firstDayOfMonth.DayOfWeek);
 
         yearLb.text = curDateTime.Year + "年";
         monthLb.text = curDateTime.Month + "月";
@@ -509,7 +508,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
         }
         int[] itemState = itemsStateDic_[itemsKey];
 
-        int curDayIndex = -firstWeeLine;
+        int curDayIndex = -firstWeekday;
         for (int i = 0; i < 42; i++)
         {
             DateTime itemTime = firstDayOfMonth.AddDays(curDayIndex);
@@ -592,20 +591,20 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
         int year = int.Parse(createTimes[0]);
         int month = int.Parse(createTimes[1]);
 
-        DateTime curTime1 = curShowTime_.AddMonths(-1);
-        if (curTime1.Year > year || (curTime1.Year == year && curTime1.Month >= month))
+        DateTime prevMonth = curShowTime_.AddMonths(-1);
+        if (prevMonth.Year > year || (prevMonth.Year == year && prevMonth.Month >= month))
         {
-            curShowTime_ = curTime1;
+            curShowTime_ = prevMonth;
             SetCenterGridItems(curShowTime_);
         }
     }
 
     void OnRBtn()
     {
-        DateTime curTime2 = curShowTime_.AddMonths(1);
-        if (curTime2.Year < dtNow_.Year || (curTime2.Year == dtNow_.Year && curTime2.Month <= dtNow_.Month))
+        DateTime nextMonth = curShowTime_.AddMonths(1);
+        if (nextMonth.Year < dtNow_.Year || (nextMonth.Year == dtNow_.Year && nextMonth.Month <= dtNow_.Month))
         {
-            curShowTime_ = curTime2;
+            curShowTime_ = nextMonth;
             SetCenterGridItems(curShowTime_);
         }
     }
