@@ -14,22 +14,22 @@ public class CDKeyPanelContr : MonoBehaviour {
     public TitleTextPair text;
     public BtnTextPair sureText;
 
-    private UIComponent cmoponent;
+    private UIComponent component_;
 
     public static CDKeyPanelContr Create()
     {
         GameObject subPanelObj = (GameObject)Instantiate(Resources.Load(GUI_PATH));
-        CDKeyPanelContr scrip = subPanelObj.GetComponent<CDKeyPanelContr>();
-        return scrip;
+        CDKeyPanelContr panel = subPanelObj.GetComponent<CDKeyPanelContr>();
+        return panel;
     }
 
     void Awake()
     {
-        cmoponent = GetComponent<UIComponent>();
+        component_ = GetComponent<UIComponent>();
 
         EventDelegate.Add(sureBtn.onClick, OnClickSureBtn);
 
-        EventDelegate.Add(cancelBtn.onClick, cmoponent.End);
+        EventDelegate.Add(cancelBtn.onClick, component_.End);
         
         headline.Refresh();
         text.Refresh();
