@@ -11,7 +11,7 @@ public class CaptureScreen : MonoBehaviour {
 	//保存引用的全局句柄
 	public static CaptureScreen instance_;
 
-	public delegate void CaptureScreenDelegate(Texture2D textrue,string filePath);
+	public delegate void CaptureScreenDelegate(Texture2D texture,string filePath);
 	// Use this for initialization
 	void Awake () {
 		instance_ = this;

@@ -93,8 +93,8 @@ public class InformationPanel : MonoBehaviour
     /// </summary>
     public void SetInfo()
     {
-        int chapterIdWithOne = LevelManager.GetInstance().GetHotStoryConfig().CharpterId;
-        ExperienceTitleConfig expConfig = ExperienceTitleManager.Instance().GetConfigForId(chapterIdWithOne);
+        int chapterId = LevelManager.GetInstance().GetHotStoryConfig().CharpterId;
+        ExperienceTitleConfig expConfig = ExperienceTitleManager.Instance().GetConfigForId(chapterId);
         if (PlayerInfo.GetInstance().HeadPic != null)
         {
             headTexture.mainTexture = PlayerInfo.GetInstance().HeadPic;

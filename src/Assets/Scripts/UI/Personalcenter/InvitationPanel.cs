@@ -65,7 +65,7 @@ public class InvitationPanel : MonoBehaviour
     {
         Rect rect = CaptureScreen.MakeRectForGameObject(gameObject);
        
-        CaptureScreen.GetInstance().CaptureScreenshotToFile(rect, delegate (Texture2D textrue, string filePath)
+        CaptureScreen.GetInstance().CaptureScreenshotToFile(rect, delegate (Texture2D texture, string filePath)
         {
             Debug.Log("filePath" + filePath);
         });
