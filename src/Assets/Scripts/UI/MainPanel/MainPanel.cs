@@ -103,8 +103,8 @@ public class MainPanel : MonoBehaviour {
     {
         int chapterId = LevelManager.GetInstance().GetHotStoryConfig().CharpterId;
 
-        bool isEndStory = !LevelManager.GetInstance().GetPlayerStoryConfig().IsEndStory();
-        if (chapterId < 2 && isEndStory)
+        bool storyNotEnded = !LevelManager.GetInstance().GetPlayerStoryConfig().IsEndStory();
+        if (chapterId < 2 && storyNotEnded)
         {
             /*立即PK鉴定提示还未解锁*/
             TopTipController.Create(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_unlock.ToString()));
@@ -112,7 +112,7 @@ public class MainPanel : MonoBehaviour {
         else {
             SocketNetCommand command = new SocketNetCommand((short)20038
                 , new NetCallbackFun((JsonValue json) => {
-                        PKPanel panel = PKPanel.Create();
+                        PKPanel.Create();
                         TaskManager.GetInstance().UpdateTaskAdd(TaskType.OncePK, 1);
                         TaskManager.GetInstance().TextTalkPlay(AchieveTalkType.OncePK);
                 }), new NetCallbackFun((JsonValue json) => {
