@@ -67,9 +67,9 @@ public class GameSettingPanel : MonoBehaviour
 	
 	private void SetShareState(){
 		testBtn.active = false;
-		bool bo = PlatformSpecificContr.Instance().ShareOff;
+		bool shareOff = PlatformSpecificContr.Instance().ShareOff;
 		
-		if (bo)
+		if (shareOff)
 		{
 		    shareBtn.gameObject.SetActive(false);
 		    keyExchangeBtn.gameObject.SetActive(false);
