@@ -54,9 +54,9 @@ public class PowerDataManager
 	/// </param>
 	public void SetPhysical(MiniJson.JsonValue json){
 		physicalInfoMap_.Clear();
-		MiniJson.JsonValue jj = json.Get("redHeartList");
-		for(int i=0; i<jj.GetLength(); i++){
-			JsonValue temp = jj.Get(i);
+		MiniJson.JsonValue heartList = json.Get("redHeartList");
+		for(int i=0; i<heartList.GetLength(); i++){
+			JsonValue temp = heartList.Get(i);
 			string type = temp.Get("type").GetString();
 			int count = temp.Get("count").GetInt();
 			int remainTime = temp.Get("remainTime").GetInt();
