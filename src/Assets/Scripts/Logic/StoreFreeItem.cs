@@ -38,10 +38,10 @@ public class StoreFreeItem : MonoBehaviour
 
     public void OnDrawBtn()
     {
-        SendSeverCoin();
+        SendServerCoin();
     }
 
-    void SendSeverCoin()
+    void SendServerCoin()
     {
         SocketNetCommand scmd = new SocketNetCommand(NetProtocol.STORE_EARN_COIN, new NetCallbackFun(
          (json) =>
@@ -80,11 +80,11 @@ public class StoreFreeItem : MonoBehaviour
         }
         else
         {
-            int timem = secondTime_ / 60;
-            int tims = secondTime_ % 60;
-            string smin = timem > 0 ? (timem + "m:") : string.Empty;
-            string ssec = tims + "s";
-            timeLb.text = smin + ssec;
+            int minutes = secondTime_ / 60;
+            int seconds = secondTime_ % 60;
+            string minStr = minutes > 0 ? (minutes + "m:") : string.Empty;
+            string secStr = seconds + "s";
+            timeLb.text = minStr + secStr;
             timeLb.gameObject.SetActive(true);
             drawBtn.gameObject.SetActive(false);
         }
