@@ -36,10 +36,10 @@ public class ChangeSignaturePanel : MonoBehaviour
         input.value = oldStr_;
         input.defaultText = oldStr_;
 
-        EventDelegate.Add(yesBtn.onClick, OnYesBtnClick);
-        EventDelegate.Add(noBtn.onClick, OnYesBtnClick);
+        EventDelegate.Add(yesBtn.onClick, OnCloseDlg);
+        EventDelegate.Add(noBtn.onClick, OnCloseDlg);
     }
-    void OnYesBtnClick()
+    void OnCloseDlg()
     {
         if (yesFun_ != null && UIButton.current == yesBtn)
         {
