@@ -13,8 +13,8 @@ public class SharePanel : MonoBehaviour
 	private string content_ = LanguageManager.GetInstance().GetText(LanguageBasicKey.dialog_share_content_imgguess.ToString());
     public static SharePanel Create(string content)
     {
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(PANEL_PATH));
-        SharePanel scriptComp = prefab.GetComponent<SharePanel>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(PANEL_PATH));
+        SharePanel scriptComp = obj.GetComponent<SharePanel>();
         scriptComp.Init(content);
         return scriptComp;
     }

@@ -14,8 +14,8 @@ public class SpendCoinPanelContr : UIComponent
     public static SpendCoinPanelContr Create(UIEventListener.VoidDelegate yesFun, string hintStr)
     {
         GameManager.GetInstance().Suspend = true;
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(PANEL_PATH));
-        SpendCoinPanelContr scriptComp = prefab.GetComponent<SpendCoinPanelContr>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(PANEL_PATH));
+        SpendCoinPanelContr scriptComp = obj.GetComponent<SpendCoinPanelContr>();
 		
 		scriptComp.hintStr_ = hintStr;
 		scriptComp.Init(yesFun);
