@@ -218,11 +218,11 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour {
         }
         else
         {
-            JsonValue dataJson1 = dataJson.Get("data");
-            string[] keySet = dataJson1.GetKeys();
+            JsonValue monthsJson = dataJson.Get("data");
+            string[] keySet = monthsJson.GetKeys();
             foreach (string key in keySet)
             {
-                JsonValue stateJson = dataJson1.Get(key);
+                JsonValue stateJson = monthsJson.Get(key);
                 int[] statsArr = new int[stateJson.GetLength()];
                 for (int i = 0; i < stateJson.GetLength(); i++)
                 {
