@@ -110,7 +110,7 @@ public class MainPanel : MonoBehaviour {
             TopTipController.Create(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_unlock.ToString()));
         }
         else {
-            SocketNetCommand command = new SocketNetCommand((short)20038
+            SocketNetCommand command = new SocketNetCommand(20038
                 , new NetCallbackFun((JsonValue json) => {
                         PKPanel.Create();
                         TaskManager.GetInstance().UpdateTaskAdd(TaskType.OncePK, 1);
