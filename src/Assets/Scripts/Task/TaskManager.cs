@@ -38,12 +38,12 @@ public class TaskManager : UnityEngine.MonoBehaviour
     private bool bNotifying = false;
     private bool bAddNotify = true;
 
-    private bool startTime = true;
+    private bool bStartTime = true;
 
     static string EVENT_TASK_NEW_ACHIEVE;
     static string EVENT_TASK_NEW_DAYTASK;
 
-    private int nowTime = 0;
+    private int gameMinutes = 0;
 
     private int finishedTaskNum_ = 0;
 
@@ -162,17 +162,17 @@ public class TaskManager : UnityEngine.MonoBehaviour
             bAddNotify = false;
         }
 
-        if (startTime)
+        if (bStartTime)
         {
             this.StartCoroutine("SumGameTimePass");
-            startTime = false;
+            bStartTime = false;
         }
     }
 
     System.Collections.IEnumerator SumGameTimePass()
     {
         yield return new UnityEngine.WaitForSeconds(60);
-        UnityEngine.Debug.Log("~~~~~~~~~~~~~~~~~~~~~~~~~~~~~时间统计！" + ++nowTime);
+        UnityEngine.Debug.Log("~~~~~~~~~~~~~~~~~~~~~~~~~~~~~时间统计！" + ++gameMinutes);
         UpdateTaskAdd(TaskType.GameTime, 1);
         this.StartCoroutine(SumGameTimePass());
     }
