@@ -31,7 +31,7 @@ public class NewSaleShowContr : MonoBehaviour
             if (flag)
             {
                 //按钮监听
-                EventDelegate.Add(noviceDiscountBtn.onClick, OnCoinBtnClickHandler);
+                EventDelegate.Add(noviceDiscountBtn.onClick, OnDiscountBtnClickHandler);
                 noviceDiscountObj.SetActive(flag);
                 // 剩余时间
                 discountTime_ = json.Get("remainTime").GetInt();
@@ -50,7 +50,7 @@ public class NewSaleShowContr : MonoBehaviour
     }
 
     // 按钮监听
-    void OnCoinBtnClickHandler()
+    void OnDiscountBtnClickHandler()
     {
         UIComponent gamePanel = LevelManager.GetInstance().CurGamePanel;
         if (gamePanel != null)
