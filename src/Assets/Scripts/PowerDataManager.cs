@@ -40,7 +40,7 @@ public class PowerDataManager
 	public void SendPhysical(CallBackFun callFun, CallBackFun failSend){
 		callBack_ = callFun;
 		failSend_ = failSend;
-		SocketNetCommand cmd = new SocketNetCommand( 20018,
+		SocketNetCommand cmd = new SocketNetCommand( NetProtocol.DEKARONS_PHYSICAL_NUM,
 		                                            new NetCallbackFun(SetPhysical), new NetCallbackFun(SendPhysicalFail));
 		cmd.Add("gpId", PlayerInfo.GetInstance().GpId);
 		SocketManager.GetInstance().Send(cmd);
@@ -54,9 +54,9 @@ public class PowerDataManager
 	/// </param>
 	public void SetPhysical(MiniJson.JsonValue json){
 		physicalInfoMap_.Clear();
-		MiniJson.JsonValue jj = json.Get("redHeartList");
-		for(int i=0; i<jj.GetLength(); i++){
-			JsonValue temp = jj.Get(i);
+		MiniJson.JsonValue heartList = json.Get("redHeartList");
+		for(int i=0; i<heartList.GetLength(); i++){
+			JsonValue temp = heartList.Get(i);
 			string type = temp.Get("type").GetString();
 			int count = temp.Get("count").GetInt();
 			int remainTime = temp.Get("remainTime").GetInt();

@@ -22,7 +22,7 @@ public class NewSaleShowContr : MonoBehaviour
 
     private void Init()
     {
-        SocketNetCommand cmd = new SocketNetCommand(20038, (json) =>
+        SocketNetCommand cmd = new SocketNetCommand(NetProtocol.STORE_NOVICE_DISCOUNT, (json) =>
         {
             Debug.Log("新手折扣查询成功：" + MiniJson.JsonUtility.ToString(json));
             bool flag = json.Get("flag").GetBoolean();
@@ -31,7 +31,7 @@ public class NewSaleShowContr : MonoBehaviour
             if (flag)
             {
                 //按钮监听
-                EventDelegate.Add(noviceDiscountBtn.onClick, OnCoinBtnClickHandler);
+                EventDelegate.Add(noviceDiscountBtn.onClick, OnDiscountBtnClickHandler);
                 noviceDiscountObj.SetActive(flag);
                 // 剩余时间
                 discountTime_ = json.Get("remainTime").GetInt();
@@ -50,7 +50,7 @@ public class NewSaleShowContr : MonoBehaviour
     }
 
     // 按钮监听
-    void OnCoinBtnClickHandler()
+    void OnDiscountBtnClickHandler()
     {
         UIComponent gamePanel = LevelManager.GetInstance().CurGamePanel;
         if (gamePanel != null)

@@ -8,11 +8,11 @@ public class TaskNotify
     public TaskType type;
     public int value;
 
-    public TaskNotify(TaskSumPoint pt, TaskType tp, int vl)
+    public TaskNotify(TaskSumPoint point, TaskType type, int value)
     {
-        point = pt;
-        type = tp;
-        value = vl;
+        this.point = point;
+        this.type = type;
+        this.value = value;
     }
 }
 public class TaskManager : UnityEngine.MonoBehaviour
@@ -33,17 +33,17 @@ public class TaskManager : UnityEngine.MonoBehaviour
     private TaskLog logCache_ = new TaskLog();
 
     private Queue<TaskNotify> notifyQueue_ = new Queue<TaskNotify>();
-    private List<NotifyDelegate> nofityFuncList_ = new List<NotifyDelegate>();
+    private List<NotifyDelegate> notifyFuncList_ = new List<NotifyDelegate>();
 
     private bool bNotifying = false;
     private bool bAddNotify = true;
 
-    private bool startTime = true;
+    private bool bStartTime = true;
 
     static string EVENT_TASK_NEW_ACHIEVE;
     static string EVENT_TASK_NEW_DAYTASK;
 
-    private int nowTime = 0;
+    private int gameMinutes = 0;
 
     private int finishedTaskNum_ = 0;
 
@@ -162,17 +162,17 @@ public class TaskManager : UnityEngine.MonoBehaviour
             bAddNotify = false;
         }
 
-        if (startTime)
+        if (bStartTime)
         {
             this.StartCoroutine("SumGameTimePass");
-            startTime = false;
+            bStartTime = false;
         }
     }
 
     System.Collections.IEnumerator SumGameTimePass()
     {
         yield return new UnityEngine.WaitForSeconds(60);
-        UnityEngine.Debug.Log("~~~~~~~~~~~~~~~~~~~~~~~~~~~~~时间统计！" + ++nowTime);
+        UnityEngine.Debug.Log("~~~~~~~~~~~~~~~~~~~~~~~~~~~~~时间统计！" + ++gameMinutes);
         UpdateTaskAdd(TaskType.GameTime, 1);
         this.StartCoroutine(SumGameTimePass());
     }
@@ -240,27 +240,27 @@ public class TaskManager : UnityEngine.MonoBehaviour
             configDay.CurValue = valueday;
         }
 
-        StartCoroutine(NofityNew());
+        StartCoroutine(NotifyNew());
     }
 
     public void AddNotify(NotifyDelegate func)
     {
-        nofityFuncList_.Add(func);
+        notifyFuncList_.Add(func);
     }
 
     public void RemoveNotify(NotifyDelegate func)
     {
-        foreach (NotifyDelegate temp in nofityFuncList_)
+        foreach (NotifyDelegate temp in notifyFuncList_)
         {
             if (temp == func)
             {
-                nofityFuncList_.Remove(temp);
+                notifyFuncList_.Remove(temp);
                 break;
             }
         }
     }
 
-    System.Collections.IEnumerator NofityNew()
+    System.Collections.IEnumerator NotifyNew()
     {
         if (bNotifying)
         {
@@ -271,12 +271,12 @@ public class TaskManager : UnityEngine.MonoBehaviour
 
         while (notifyQueue_.Count != 0)
         {
-            TaskNotify nofity = notifyQueue_.Dequeue();
-            foreach (NotifyDelegate func in nofityFuncList_)
+            TaskNotify notify = notifyQueue_.Dequeue();
+            foreach (NotifyDelegate func in notifyFuncList_)
             {
                 if (func != null)
                 {
-                    func(nofity.point, nofity.type, nofity.value);
+                    func(notify.point, notify.type, notify.value);
                 }
             }
             yield return new UnityEngine.WaitForSeconds(2.0f);

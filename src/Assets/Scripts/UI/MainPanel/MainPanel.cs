@@ -62,8 +62,8 @@ public class MainPanel : MonoBehaviour {
 
 	public static MainPanel Create()
     {
-        GameObject gameObject = (GameObject)Instantiate(Resources.Load(GUI_PATH));
-        MainPanel panel = gameObject.GetComponent<MainPanel>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(GUI_PATH));
+        MainPanel panel = obj.GetComponent<MainPanel>();
         return panel;
     }
 
@@ -103,16 +103,16 @@ public class MainPanel : MonoBehaviour {
     {
         int chapterId = LevelManager.GetInstance().GetHotStoryConfig().CharpterId;
 
-        bool isEndStory = !LevelManager.GetInstance().GetPlayerStoryConfig().IsEndStory();
-        if (chapterId < 2 && isEndStory)
+        bool storyNotEnded = !LevelManager.GetInstance().GetPlayerStoryConfig().IsEndStory();
+        if (chapterId < 2 && storyNotEnded)
         {
             /*立即PK鉴定提示还未解锁*/
             TopTipController.Create(LanguageManager.GetInstance().GetText(LanguagePKGameKey.pk_unlock.ToString()));
         }
         else {
-            SocketNetCommand command = new SocketNetCommand((short)20038
+            SocketNetCommand command = new SocketNetCommand(20038
                 , new NetCallbackFun((JsonValue json) => {
-                        PKPanel panel = PKPanel.Create();
+                        PKPanel.Create();
                         TaskManager.GetInstance().UpdateTaskAdd(TaskType.OncePK, 1);
                         TaskManager.GetInstance().TextTalkPlay(AchieveTalkType.OncePK);
                 }), new NetCallbackFun((JsonValue json) => {
@@ -171,7 +171,7 @@ public class MainPanel : MonoBehaviour {
 
 	private void IntoMatch()
     {
-		SocketNetCommand command = new SocketNetCommand((short)20040,
+		SocketNetCommand command = new SocketNetCommand(NetProtocol.MATCH_RULES_INFO,
             delegate (JsonValue json) {
 				Debug.Log ("获取赛事信息成功：" + MiniJson.JsonUtility.ToString(json));
 				MatchPanel.Create(json); 
