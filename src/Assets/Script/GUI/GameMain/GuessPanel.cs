@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 看图猜成语面板：首个提交里没有它的玩法，只有 LevelManager 所用的 Create
+// 看图猜成语面板：只有 LevelManager 所用的 Create
 [RequireComponent(typeof(UIComponent))]
 public class GuessPanel : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 连连看面板：首个提交里没有它的玩法，只有 LevelManager 所用的 Create
+// 连连看面板：只有 LevelManager 所用的 Create
 [RequireComponent(typeof(UIComponent))]
 public class LinkPanel : MonoBehaviour
 {
