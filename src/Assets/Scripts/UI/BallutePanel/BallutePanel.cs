@@ -155,7 +155,7 @@ public class BallutePanel : MonoBehaviour
         Init();
         InitEvent();
         InitModule();
-        if ((ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.MATCH)
         {
             ReadyGo();
         }
@@ -166,7 +166,7 @@ public class BallutePanel : MonoBehaviour
 
         SetWidgetEnabled();
 
-        if ((ModeType)curModule_ == ModeType.NET || (ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.NET || curModule_ == ModeType.MATCH)
         {
             GameObject coinWidgetObj = GameObject.FindWithTag("CoinBtnWidget");
             if (coinWidgetObj != null)
@@ -185,7 +185,7 @@ public class BallutePanel : MonoBehaviour
 
     private void ComboBarInit()
     {
-        if ((ModeType)curModule_ != ModeType.EASY)
+        if (curModule_ != ModeType.EASY)
         {
             bar.Init(BalluteManager.GetInstance().GetBalluteComboList());
 
@@ -222,7 +222,7 @@ public class BallutePanel : MonoBehaviour
     
     private void InitPKUI()
     {
-        if ((ModeType)curModule_ == ModeType.NET || (ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.NET || curModule_ == ModeType.MATCH)
         {
             topTensile.SetActive(false);
             topLeft.spriteName = PK_UP_SPRITENAME;
@@ -284,7 +284,7 @@ public class BallutePanel : MonoBehaviour
 
     void SetWidgetEnabled()
     {
-        if ((ModeType)curModule_ == ModeType.NET || (ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.NET || curModule_ == ModeType.MATCH)
         {
             GameObject coinWidgetObj = GameObject.FindWithTag("CoinBtnWidget");
             GameObject goBackWidgetObj = GameObject.FindWithTag("BtnGoBackWidget");
@@ -330,7 +330,7 @@ public class BallutePanel : MonoBehaviour
 
     void InitModule()
     {
-        if ((ModeType)curModule_ == ModeType.HARD || (ModeType)curModule_ == ModeType.NET || (ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.HARD || curModule_ == ModeType.NET || curModule_ == ModeType.MATCH)
         {
             bar.SetEnabled(true);
         }
@@ -366,7 +366,7 @@ public class BallutePanel : MonoBehaviour
 
     private void StartHeartbeatComponent()
     {
-        if ((ModeType)curModule_ == ModeType.MATCH && matchOpponentInfo_ != null && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
+        if (curModule_ == ModeType.MATCH && matchOpponentInfo_ != null && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
         {
             heartbeat_ = gameObject.AddComponent<MatchHeartbeatManager>();
             heartbeat_.StartHeartbeat(PlayerInfo.GetInstance().GpId, PlayerInfo.GetInstance().MatchRank, matchOpponentInfo_.gpId, matchOpponentInfo_.rank, 
@@ -588,7 +588,7 @@ public class BallutePanel : MonoBehaviour
         coinWidget.transform.localScale = new Vector3(0.9f, 0.9f, 0);
         
         Dictionary<string, FourShortConfig> configDict = null;
-        if ((int)curModule_ == (int)ModeType.MATCH)
+        if (curModule_ == ModeType.MATCH)
         {
             configDict = MatchDataManager.Instance().GetMatchDict();
         }
@@ -779,16 +779,16 @@ public class BallutePanel : MonoBehaviour
         {
             bStop_ = true;
             SetItemsVelocity(0);
-            if ((ModeType)curModule_ == ModeType.HARD)
+            if (curModule_ == ModeType.HARD)
             {
                 int koinCount = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
                 DekaronTranscriptPanel.Create(totalScore_, koinCount, GameType.Ballute);
             }
-            else if ((ModeType)curModule_ == ModeType.MATCH)
+            else if (curModule_ == ModeType.MATCH)
             {
                 CreateMatchOverPanel();
             }
-            else if((ModeType)curModule_ == ModeType.NET)
+            else if(curModule_ == ModeType.NET)
             {
                 CreatePKOverPanel();
             }
@@ -806,18 +806,18 @@ public class BallutePanel : MonoBehaviour
         bStop_ = true;
         SetItemsVelocity(0);
 
-        if ((ModeType)curModule_ == ModeType.HARD || (ModeType)curModule_ == ModeType.NET ||
-            (ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.HARD || curModule_ == ModeType.NET ||
+            curModule_ == ModeType.MATCH)
         {
             int cost = BuyTimeManager.GetInstance().GetFirstCostCoin(GameType.Ballute);
             int time = BuyTimeManager.GetInstance().GetFirstTime(GameType.Ballute);
             int type = 1;
             int presentValue = 0;
-            if ((ModeType)curModule_ == ModeType.NET)
+            if (curModule_ == ModeType.NET)
             {
                 type = 2;
             }
-            else if ((ModeType)curModule_ == ModeType.MATCH)
+            else if (curModule_ == ModeType.MATCH)
             {
                 type = 3;
                 presentValue = 15;//冲锋宝箱奖励15币
@@ -835,9 +835,9 @@ public class BallutePanel : MonoBehaviour
                         gameTimeLength_ += time;
                     }, delegate(GameObject go2)
                     {
-                        if ((ModeType)curModule_ == ModeType.MATCH)
+                        if (curModule_ == ModeType.MATCH)
                             CreateMatchOverPanel();
-                        else if ((ModeType)curModule_ == ModeType.NET)
+                        else if (curModule_ == ModeType.NET)
                             CreatePKOverPanel();
                         else
                         {
@@ -849,9 +849,9 @@ public class BallutePanel : MonoBehaviour
             }
             else
             {
-                if ((ModeType)curModule_ == ModeType.MATCH)
+                if (curModule_ == ModeType.MATCH)
                     CreateMatchOverPanel();
-                else if ((ModeType)curModule_ == ModeType.NET)
+                else if (curModule_ == ModeType.NET)
                     CreatePKOverPanel();
                 else
                 {
@@ -960,12 +960,12 @@ public class BallutePanel : MonoBehaviour
         {
             if (pair.Name == str)
             {
-                if ((ModeType)curModule_ != ModeType.EASY)   //非简单模式高亮变色
+                if (curModule_ != ModeType.EASY)   //非简单模式高亮变色
                 {
                     StartCoroutine(PlayRights());
                 }
                 wordsParSys.Play();
-                if ((ModeType)curModule_ != ModeType.EASY)
+                if (curModule_ != ModeType.EASY)
                 {
                     comboCount_ += 1;
                     if (comboCount_ > maxComboCount_)
@@ -986,7 +986,7 @@ public class BallutePanel : MonoBehaviour
             }
         }
         StartCoroutine(PlayWrongAns());
-        if ((ModeType)curModule_ != ModeType.EASY)
+        if (curModule_ != ModeType.EASY)
         {
             gameTimeLength_ -= subTime_;
             ComboShowTimePanel.Create(tweenTimeHelper, -subTime_);
