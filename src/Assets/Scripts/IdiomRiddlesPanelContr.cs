@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class IdiomRiddlesPanelContr : MonoBehaviour
 {
-    public const string STEDBTN_NANE = "sted_";
+    public const string STEDBTN_NAME = "sted_";
     public const string STBTN_NAME = "st_";
     private const float RUN_TIME = 60.0f;
     private const float COMBO_SCORE_ADD = 0.1f;
@@ -75,7 +75,7 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
             bt = (Instantiate(selectedBtn.gameObject) as GameObject).transform;
             bt.parent = this.selectedTable;
             bt.localScale = Vector3.one;
-            bt.name = STEDBTN_NANE + i;
+            bt.name = STEDBTN_NAME + i;
             bt.gameObject.SetActive(true);
             SelectBtn gm = bt.gameObject.GetComponent<SelectBtn>();
             gm.SetLabelText(string.Empty);

@@ -8,7 +8,7 @@ using System;
 /// </summary>
 public class ExamPanel : MonoBehaviour
 {
-	public const string STEDBTN_NANE = "sted_";
+	public const string STEDBTN_NAME = "sted_";
 	public const string STBTN_NAME = "st_";
 
 	private const string ICON_RIGHT = "icon_right";
@@ -134,7 +134,7 @@ public class ExamPanel : MonoBehaviour
 			Transform selectedBtnT = (Transform)GameObject.Instantiate(selectedBtn.gameObject).transform;
 			selectedBtnT.parent = selectedGrid;
 			selectedBtnT.localScale = Vector3.one;
-			selectedBtnT.name = STEDBTN_NANE+i;
+			selectedBtnT.name = STEDBTN_NAME+i;
 			selectedBtnT.gameObject.SetActive(true);
 			SelectBtn stBtn = selectedBtnT.gameObject.GetComponent<SelectBtn>();
 			stBtn.SetLabelText(string.Empty);//string.Empty == ""

@@ -54,7 +54,7 @@ public class SelectBtn : MonoBehaviour
 
 	void OnClick()
 	{
-		string handler = name.StartsWith(ExamPanel.STEDBTN_NANE) ? "OnSelectedBtnClickHandler" : name.StartsWith(ExamPanel.STBTN_NAME) ? "OnSelectBtnClickHandler" : null;
+		string handler = name.StartsWith(ExamPanel.STEDBTN_NAME) ? "OnSelectedBtnClickHandler" : name.StartsWith(ExamPanel.STBTN_NAME) ? "OnSelectBtnClickHandler" : null;
 		for (Transform t = transform.parent; t != null && handler != null; t = t.parent)
 		{
 			t.SendMessage(handler, this, SendMessageOptions.DontRequireReceiver);
