@@ -62,7 +62,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 	public static DekaronTranscriptPanel Create(int gameScore, int comboScore, GameType type)
 	{
 		TaskManager.GetInstance().UpdateTaskAdd(TaskType.DekaronCount, 1);
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Transcript/DekaronTranscriptPanel")) as GameObject;
+		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(PANEL_PATH)) as GameObject;
 		DekaronTranscriptPanel component = gameObject.GetComponent<DekaronTranscriptPanel>();
 		component.gameScore_ = gameScore;
 		component.comboScore_ = comboScore;

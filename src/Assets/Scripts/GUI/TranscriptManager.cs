@@ -28,7 +28,7 @@ public class TranscriptManager : MonoBehaviour
 
 	public void InitConfig()
 	{
-		JsonValue jsonValue = HTUtility.LoadJsonConfig("GameConfigTranscript");
+		JsonValue jsonValue = HTUtility.LoadJsonConfig(CONFIG_PATH);
 		JsonValue jsonValue2 = jsonValue.Get("root");
 		for (int i = 0; i < jsonValue2.GetLength(); i++)
 		{
@@ -69,7 +69,7 @@ public class TranscriptManager : MonoBehaviour
 
 	public void InitDekaronConfig()
 	{
-		JsonValue jsonValue = HTUtility.LoadJsonConfig("DekaronOverConfig");
+		JsonValue jsonValue = HTUtility.LoadJsonConfig(DEKARON_OVER_CONFIG_PATH);
 		JsonValue jsonValue2 = jsonValue.Get("root");
 		for (int i = 0; i < jsonValue2.GetLength(); i++)
 		{

@@ -54,7 +54,7 @@ public class TranscriptPanel : MonoBehaviour
 
 	public static TranscriptPanel Create(int value, GameType type)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Transcript/TranscriptPanel")) as GameObject;
+		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(PANEL_PATH)) as GameObject;
 		TranscriptPanel component = gameObject.GetComponent<TranscriptPanel>();
 		component.curValue_ = value;
 		component.type_ = type;
