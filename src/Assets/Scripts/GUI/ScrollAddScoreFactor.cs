@@ -35,10 +35,10 @@ public class ScrollAddScoreFactor : MonoBehaviour
 			return;
 		}
 		this.pageIndex_ = index;
-		GameObject gameObject = this.itemArr[this.pageIndex_];
-		if (gameObject != null)
+		GameObject item = this.itemArr[this.pageIndex_];
+		if (item != null)
 		{
-			gameObject.SetActive(true);
+			item.SetActive(true);
 		}
 		if (this.springPanel_ == null)
 		{

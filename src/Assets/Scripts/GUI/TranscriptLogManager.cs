@@ -30,14 +30,14 @@ public class TranscriptLogManager : MonoBehaviour
 		}
 	}
 
-	public void LoadLog(GameType type, string evaluate, int chapter, int story, int GuessLevel)
+	public void LoadLog(GameType type, string evaluate, int chapter, int story, int difficulty)
 	{
 		JsonValue jsonValue = JsonValue.Object();
 		jsonValue.Add("type", type.ToString());
 		jsonValue.Add("evaluate", evaluate);
 		jsonValue.Add("chapter", chapter);
 		jsonValue.Add("story", story);
-		jsonValue.Add("level", GuessLevel);
+		jsonValue.Add("level", difficulty);
 		this.data_.Add(jsonValue);
 		this.Save();
 		if (this.data_.Count > 0)

@@ -191,8 +191,7 @@ public class BallutePanel : MonoBehaviour
 
             bar.levelUpFunc = delegate(GameObject go, float value)
             {
-                int s2 = otherConfig_.comboScore + (int)value;
-                AddScore(s2);
+                AddScore(otherConfig_.comboScore + (int)value);
             };
 
             ComboToTimeManager com2TimeMgr = ComboToTimeManager.Instance();
@@ -206,16 +205,16 @@ public class BallutePanel : MonoBehaviour
 
             bar.FerverDelegate = delegate
             {
-                int s3 = (int)(gameTimeLength_ - totalTime_) + addTime_;
-                int s4 = otherConfig_.gameTimeLength-1 ;
+                int timeAfterAdd = (int)(gameTimeLength_ - totalTime_) + addTime_;
+                int finalTime = otherConfig_.gameTimeLength-1 ;
 
-                int s5 = addTime_;
-                if (s3 > s4)
+                int restTime = addTime_;
+                if (timeAfterAdd > finalTime)
                 {
-                    s5 -= s3 - s4;
+                    restTime -= timeAfterAdd - finalTime;
                 }
-                gameTimeLength_ += s5;
-                ComboShowTimePanel.Create(tweenTimeHelper, s5);
+                gameTimeLength_ += restTime;
+                ComboShowTimePanel.Create(tweenTimeHelper, restTime);
             };
         }
     }
@@ -342,16 +341,16 @@ public class BallutePanel : MonoBehaviour
 
     void CreatePKOverPanel()
     {
-        int pj2 = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);   //浮动占比
+        int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);   //浮动占比
 
         if (opponentInfo_ == null)
         {
-            PKCreateOverPanel.Create(totalScore_, GameType.Ballute, pj2);
+            PKCreateOverPanel.Create(totalScore_, GameType.Ballute, addCoin);
             
         }
         else
         {
-            PKChallengeOverPanel.Create(totalScore_, GameType.Ballute, opponentInfo_, pj2, maxComboCount_);
+            PKChallengeOverPanel.Create(totalScore_, GameType.Ballute, opponentInfo_, addCoin, maxComboCount_);
         }
     }
 
@@ -359,9 +358,9 @@ public class BallutePanel : MonoBehaviour
     {
         StopHeartbeatComponent();
 
-        int pj2 = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+        int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
 
-        MatchOverPanel.Create(totalScore_, GameType.Ballute, matchOpponentInfo_, pj2, maxComboCount_, bBell_);
+        MatchOverPanel.Create(totalScore_, GameType.Ballute, matchOpponentInfo_, addCoin, maxComboCount_, bBell_);
     }
 
     private void StartHeartbeatComponent()
@@ -781,8 +780,8 @@ public class BallutePanel : MonoBehaviour
             SetItemsVelocity(0);
             if (curModule_ == ModeType.HARD)
             {
-                int koinCount = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
-                DekaronTranscriptPanel.Create(totalScore_, koinCount, GameType.Ballute);
+                int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+                DekaronTranscriptPanel.Create(totalScore_, addCoin, GameType.Ballute);
             }
             else if (curModule_ == ModeType.MATCH)
             {
@@ -842,8 +841,8 @@ public class BallutePanel : MonoBehaviour
                         else
                         {
                             TaskManager.GetInstance().UpdateTaskAdd(TaskType.BalluteCount, 1);
-                            int koinCount = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
-                            DekaronTranscriptPanel.Create(totalScore_, koinCount, GameType.Ballute);
+                            int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+                            DekaronTranscriptPanel.Create(totalScore_, addCoin, GameType.Ballute);
                         }
                     }, type, presentValue);
             }
@@ -856,8 +855,8 @@ public class BallutePanel : MonoBehaviour
                 else
                 {
                     TaskManager.GetInstance().UpdateTaskAdd(TaskType.BalluteCount, 1);
-                    int koinCount = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
-                    DekaronTranscriptPanel.Create(totalScore_, koinCount, GameType.Ballute);
+                    int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+                    DekaronTranscriptPanel.Create(totalScore_, addCoin, GameType.Ballute);
                 }
             }
         }
@@ -956,9 +955,9 @@ public class BallutePanel : MonoBehaviour
             str += wordItems[i].GetComponent<BalluteWordItem>().GetInfo().Char;
         }
 
-        foreach (MoleInfo pair in results_.Values)
+        foreach (MoleInfo info in results_.Values)
         {
-            if (pair.Name == str)
+            if (info.Name == str)
             {
                 if (curModule_ != ModeType.EASY)   //非简单模式高亮变色
                 {

@@ -314,17 +314,17 @@ public class FlyBirdPanel : MonoBehaviour
 
                 int costCoin = BuyTimeManager.GetInstance().GetFirstCostCoin(GameType.FlyBird);
                 int tTime = BuyTimeManager.GetInstance().GetFirstTime(GameType.FlyBird);
-                int bagCount = 1;
-                int extraTime = 0;
+                int modelType = 1;
+                int remainTime = 0;
 
                 if (curModule_ == ModeType.NET)
                 {
-                    bagCount = 2;
+                    modelType = 2;
                 }
                 else if (curModule_ == ModeType.MATCH)
                 {
-                    bagCount = 3;
-                    extraTime = 15;
+                    modelType = 3;
+                    remainTime = 15;
                 }
 
                 if (!bHasBuyTime_)
@@ -358,7 +358,7 @@ public class FlyBirdPanel : MonoBehaviour
                             // 测试版直接输出成绩面板，不做其他限制
                             DekaronTranscriptPanel.Create(totalScore_, 0, GameType.FlyBird);
                         }
-                    }, bagCount, extraTime);
+                    }, modelType, remainTime);
                 }
                 else
                 {
@@ -524,7 +524,7 @@ public class FlyBirdPanel : MonoBehaviour
         switch (addition)
         {
             case 2:
-                towNum_++;
+                twoNum_++;
                 break;
             case 3:
                 threeNum_++;
@@ -543,12 +543,12 @@ public class FlyBirdPanel : MonoBehaviour
         if (totalNum_ != 0)
         {
             System.Random ran = new System.Random();
-            float rate = (1.6f * towNum_) / totalNum_ + (1f * threeNum_) / totalNum_ + (0.7f * fourNum_) / totalNum_;
-            Debug.Log("两个木桩的比例：" + (0.95f * towNum_) / totalNum_ + "  三个木桩的比例：" + (float)threeNum_ / (float)totalNum_ + "  四个木桩的比例：" + (1.25f * fourNum_) / totalNum_);
-            float datkRate = rate * 1.3f + ran.Next(-300, 300) / 10000f;
-            float chgRate = Mathf.Max(1.2f, datkRate);
+            float rate = (1.6f * twoNum_) / totalNum_ + (1f * threeNum_) / totalNum_ + (0.7f * fourNum_) / totalNum_;
+            Debug.Log("两个木桩的比例：" + (0.95f * twoNum_) / totalNum_ + "  三个木桩的比例：" + (float)threeNum_ / (float)totalNum_ + "  四个木桩的比例：" + (1.25f * fourNum_) / totalNum_);
+            float fluctuatedRate = rate * 1.3f + ran.Next(-300, 300) / 10000f;
+            float chgRate = Mathf.Max(1.2f, fluctuatedRate);
             tempScore = System.Convert.ToInt32(totalScore_ * (chgRate - 1f));
-            Debug.Log("总木桩数：" + totalNum_ + "  两个木桩数：" + towNum_ + "  三个木桩数：" + threeNum_ + "  四个木桩数：" + fourNum_ + "  基础加成比例：" + rate + "  添加波动后比例：" + datkRate + "  1.8上限限制比例：" + chgRate + "  最终加成分数：" + tempScore);
+            Debug.Log("总木桩数：" + totalNum_ + "  两个木桩数：" + twoNum_ + "  三个木桩数：" + threeNum_ + "  四个木桩数：" + fourNum_ + "  基础加成比例：" + rate + "  添加波动后比例：" + fluctuatedRate + "  1.8上限限制比例：" + chgRate + "  最终加成分数：" + tempScore);
         }
         return tempScore;
     }
@@ -801,7 +801,7 @@ public class FlyBirdPanel : MonoBehaviour
     #region MatchPK
     private int totalNum_ = 0;//总的木桩数
 
-    private int towNum_ = 0;//两个木桩数
+    private int twoNum_ = 0;//两个木桩数
 
     private int threeNum_ = 0;//三个木桩数
 

@@ -326,16 +326,16 @@ public class MolePanel : MonoBehaviour
             int cost = BuyTimeManager.GetInstance().GetFirstCostCoin(GameType.Mole);
             //获取购买增加时间
             int time = BuyTimeManager.GetInstance().GetFirstTime(GameType.Mole);
-            int dekaronItemId = 1;
-            int costHeart = 0;
+            int modelType = 1;
+            int remainTime = 0;
             if (curModule_ == ModeType.NET)
             {
-                dekaronItemId = 2;
+                modelType = 2;
             }
             else if (curModule_ == ModeType.MATCH)
             {
-                dekaronItemId = 3;
-                costHeart = 15;
+                modelType = 3;
+                remainTime = 15;
             }
 
             if (isBuyTime_ == false)
@@ -365,7 +365,7 @@ public class MolePanel : MonoBehaviour
                          int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
                          DekaronTranscriptPanel.Create(totalScore_, addCoin, GameType.Mole);
                     }
-                }, dekaronItemId, costHeart);
+                }, modelType, remainTime);
             }
             else
             {
@@ -714,12 +714,12 @@ public class MolePanel : MonoBehaviour
         foreach (var item in taskDict_)
         {
             float time = item.Key;
-            bool bRepate = item.Value.Key;
+            bool bRemove = item.Value.Key;
             SecondTaskFuncDelegate deleg = item.Value.Value;
             if (totalTime_ > time && deleg != null)
             {
                 deleg();
-                if (bRepate)
+                if (bRemove)
                 {
                     taskDict_.Remove(time);
                     break;

@@ -27,9 +27,9 @@ public class LevelPanel : MonoBehaviour
 
     private List<GameObject> levelBtnObjects_ = new List<GameObject>();
 
-    private int ccChapterId_;
+    private int hotChapterId_;
 
-    private int ccStoryId_;
+    private int hotStoryId_;
 
 	private static string GUI_PATH = "BaseUI/LevelPanel";
 	public static LevelPanel Create()
@@ -173,8 +173,8 @@ public class LevelPanel : MonoBehaviour
                 
                 if (hasHotBtn == true)
                 {
-                    ccChapterId_ = i;
-                    ccStoryId_ = levelIndex;
+                    hotChapterId_ = i;
+                    hotStoryId_ = levelIndex;
                     curHotBtn_ = GameObject.Find(levelString);
 
                     EventDelegate.Add(levelBtn.GetComponent<UIButton>().onClick, OnSelectBtnClickHandler);
@@ -208,7 +208,7 @@ public class LevelPanel : MonoBehaviour
         }
         if (hasHotBtn)
         {
-            ccChapterId_ = chapterCount;
+            hotChapterId_ = chapterCount;
             curHotBtn_ = levelBtnObjects_[levelBtnObjects_.Count - 1];
         }
     }
@@ -221,7 +221,7 @@ public class LevelPanel : MonoBehaviour
 
     private void SetRestrictGo()
     {
-        GameObject lastChapterObj = GameObject.Find(CHAPTER_NAME + ccChapterId_);
+        GameObject lastChapterObj = GameObject.Find(CHAPTER_NAME + hotChapterId_);
         float lastChapterWidth = lastChapterObj.GetComponent<UITexture>().width;
         float btnHeight = levelBtnMode.GetComponent<UISprite>().height;
         float curChapterPosY = lastChapterObj.transform.localPosition.y;
