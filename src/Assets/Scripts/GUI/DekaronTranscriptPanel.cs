@@ -108,12 +108,12 @@ public class DekaronTranscriptPanel : MonoBehaviour
 			this.score.text = this.scoreValue_.ToString();
 			yield break;
 		}
-		float delayTime = this.totalTime / (float)this.scoreValue_;
+		float delayTime = this.totalTime / this.scoreValue_;
 		int addNum = 0;
 		if (delayTime <= Time.deltaTime)
 		{
-			addNum = Mathf.Max(1, (int)((float)this.scoreValue_ * 0.05f / this.totalTime));
-			delayTime = this.totalTime * (float)addNum / (float)this.scoreValue_;
+			addNum = Mathf.Max(1, (int)(this.scoreValue_ * 0.05f / this.totalTime));
+			delayTime = this.totalTime * addNum / this.scoreValue_;
 		}
 		else
 		{
@@ -146,7 +146,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 		}
 		this.addFactor.NextItem();
 		yield return new WaitForSeconds(1f);
-		int addSc = Mathf.FloorToInt((float)(this.comboScore_ / this.defaultSectionNum));
+		int addSc = Mathf.FloorToInt(this.comboScore_ / this.defaultSectionNum);
 		if (addSc <= 1)
 		{
 			addSc = 1;

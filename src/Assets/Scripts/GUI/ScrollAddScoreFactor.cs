@@ -50,7 +50,7 @@ public class ScrollAddScoreFactor : MonoBehaviour
 			this.springPanel_.strength = this.strength;
 		}
 		Vector3 target = this.springPanel_.target;
-		this.springPanel_.target = new Vector3((float)(-(float)this.pageIndex_ * this.itemSize), target.y, target.z);
+		this.springPanel_.target = new Vector3(-(float)this.pageIndex_ * this.itemSize, target.y, target.z);
 		this.springPanel_.enabled = true;
 	}
 }

@@ -27,7 +27,7 @@ public class ComboToTimeConfig  {
         subTime_ = json.Get("subTime").GetInt();
     }
     public int GetComboProportionAddScore(int maxComboNum, int corScore) {
-        float p = (float)maxComboNum / (float)(maxComboNum + K);
+        float p = (float)maxComboNum / (maxComboNum + K);
         return Mathf.CeilToInt(p * corScore);
     }
 }

@@ -544,7 +544,7 @@ public class FlyBirdPanel : MonoBehaviour
         {
             System.Random ran = new System.Random();
             float rate = (1.6f * twoNum_) / totalNum_ + (1f * threeNum_) / totalNum_ + (0.7f * fourNum_) / totalNum_;
-            Debug.Log("两个木桩的比例：" + (0.95f * twoNum_) / totalNum_ + "  三个木桩的比例：" + (float)threeNum_ / (float)totalNum_ + "  四个木桩的比例：" + (1.25f * fourNum_) / totalNum_);
+            Debug.Log("两个木桩的比例：" + (0.95f * twoNum_) / totalNum_ + "  三个木桩的比例：" + (float)threeNum_ / totalNum_ + "  四个木桩的比例：" + (1.25f * fourNum_) / totalNum_);
             float fluctuatedRate = rate * 1.3f + ran.Next(-300, 300) / 10000f;
             float chgRate = Mathf.Max(1.2f, fluctuatedRate);
             tempScore = System.Convert.ToInt32(totalScore_ * (chgRate - 1f));

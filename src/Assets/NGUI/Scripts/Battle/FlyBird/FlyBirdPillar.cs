@@ -110,12 +110,12 @@ public class FlyBirdPillar : MonoBehaviour
 	// 清空空项目的碰撞盒
 	public void ClearBlankBlockCollider()
 	{
-		if ((bool)!blankObj_)
+		if (!blankObj_)
 		{
 			return;
 		}
         GameObject childObj = blankObj_.GetComponentInChildren<UISprite>().gameObject;
-        if ((bool)childObj && childObj.name == "pillarSpt" && (bool)childObj.collider2D)
+        if (childObj && childObj.name == "pillarSpt" && childObj.collider2D)
 		{
 			childObj.collider2D.enabled = false;
 		}

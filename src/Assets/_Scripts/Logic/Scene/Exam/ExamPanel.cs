@@ -131,7 +131,7 @@ public class ExamPanel : MonoBehaviour
 		//所有选中按钮init
 		for(int i = 0;i < 4;i++)
 		{
-			Transform selectedBtnT = (Transform)GameObject.Instantiate(selectedBtn.gameObject).transform;
+			Transform selectedBtnT = GameObject.Instantiate(selectedBtn.gameObject).transform;
 			selectedBtnT.parent = selectedGrid;
 			selectedBtnT.localScale = Vector3.one;
 			selectedBtnT.name = STEDBTN_NAME+i;
@@ -160,7 +160,7 @@ public class ExamPanel : MonoBehaviour
 		BaseDataManager.Instance().UpsetArray(selStr_);
 		for(int i = 0; i < selStr_.Length; i++)
 		{
-			Transform selectedBtnTrans = (Transform)GameObject.Instantiate(selectBtn.gameObject).transform;
+			Transform selectedBtnTrans = GameObject.Instantiate(selectBtn.gameObject).transform;
 			selectedBtnTrans.name = STBTN_NAME+i;
 			selectedBtnTrans.parent = selectTable;
 			selectedBtnTrans.localScale = Vector3.one;
