@@ -48,8 +48,7 @@ public class MoleWordCtrler : MonoBehaviour {
         {
             wordItems[i].GetComponentInChildren<Animation>().Play();
         }
-        float flyBirdWordAniLenth = wordItems[0].GetComponent<Animation>()["FlyBirdWordAni"].length;
-        return flyBirdWordAniLenth;
+        return wordItems[0].GetComponent<Animation>()["FlyBirdWordAni"].length;
     }
 
     public void PlayDoorAni()

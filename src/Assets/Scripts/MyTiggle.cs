@@ -60,7 +60,6 @@ public class MyTiggle : MonoBehaviour {
 
 	private void SetToggleBtns(int index = 0){
 		for(int i = 0 ; i < toggleBtns.Length ; i++){
-			UIButton toggleBtn = toggleBtns[i];
 			GameObject onObj = onToggles[i];
 			if(i == index){
 				onObj.SetActive(true);

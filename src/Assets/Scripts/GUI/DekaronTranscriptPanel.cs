@@ -88,8 +88,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 
 	private void SetShareBtnActive()
 	{
-		bool shareOff = PlatformSpecificContr.Instance().ShareOff;
-		if (shareOff)
+		if (PlatformSpecificContr.Instance().ShareOff)
 		{
 			this.shareBtn.gameObject.SetActive(false);
 		}
@@ -244,10 +243,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 
 	private void LinkedServer()
 	{
-		short i_Type = 20006;
-		NetCallbackFun.NetDelegate onSuccess = new NetCallbackFun.NetDelegate(this.ReqSuccess);
-		NetCallbackFun.NetDelegate onFailed = new NetCallbackFun.NetDelegate(this.ReqFail);
-		SocketNetCommand socketNetCommand = new SocketNetCommand(i_Type, new NetCallbackFun(onSuccess), new NetCallbackFun(onFailed));
+		SocketNetCommand socketNetCommand = new SocketNetCommand(20006, new NetCallbackFun(this.ReqSuccess), new NetCallbackFun(this.ReqFail));
 		socketNetCommand.IsSendAgain = true;
 		socketNetCommand.Add("gpId", PlayerInfo.GetInstance().GpId);
 		socketNetCommand.Add("score", this.scoreValue_);

@@ -49,11 +49,9 @@ public class TranscriptLogManager : MonoBehaviour
 	public void Request()
 	{
 		Debug.Log("[TranscriptLogManager]Request");
-		short i_Type = 20009;
-		SocketNetCommand socketNetCommand = new SocketNetCommand(i_Type, new NetCallbackFun.NetDelegate(this.RequestSuccess), new NetCallbackFun.NetDelegate(this.RequestFail));
+		SocketNetCommand socketNetCommand = new SocketNetCommand(20009, new NetCallbackFun.NetDelegate(this.RequestSuccess), new NetCallbackFun.NetDelegate(this.RequestFail));
 		socketNetCommand.IsSendAgain = false;
-		JsonValue jsonValue = LevelDataLogManager.Instance().ReadCacheFileToJson();
-		socketNetCommand.Add("levelData", jsonValue);
+		socketNetCommand.Add("levelData", LevelDataLogManager.Instance().ReadCacheFileToJson());
 		SocketManager.GetInstance().Send(socketNetCommand);
 	}
 

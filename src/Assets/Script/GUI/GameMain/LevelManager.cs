@@ -89,8 +89,7 @@ public class LevelManager : MonoBehaviour {
     public StoryConfig GetEasyStory(int chapterId, int storyId)
     {
         var charpter = GetCharpterConfig(chapterId);
-        var cur = charpter.GetStory(storyId);
-        return cur;
+        return charpter.GetStory(storyId);
     }
 
     public StoryConfig PassStoryAndGetNext(StoryConfig curConfig = null)

@@ -492,8 +492,7 @@ public class BallutePanel : MonoBehaviour
                     ParticlePlayer.PlayAtDepth(item2.transform.parent.gameObject, "balluteFroze", 3).SetLocalPosition(item2.transform.localPosition);
                 };
                 item.Init(info);
-                UISprite sprTempBallute = item.sptBallute;
-                sprTempBallute.depth += 2;
+                item.sptBallute.depth += 2;
                 item.RePosi();
                 itemList_.Add(item);
             }
@@ -571,8 +570,7 @@ public class BallutePanel : MonoBehaviour
 
                item.Init(info);
 
-               UISprite sprTempBallute = item.sptBallute;
-               sprTempBallute.depth += 2;
+               item.sptBallute.depth += 2;
                item.RePosi();
                itemList_.Add(item);
             }
@@ -688,7 +686,6 @@ public class BallutePanel : MonoBehaviour
     public void UnSelectWord(BalluteWordItem item)  //Word指的是词组
     {
         curIndex_--;
-        BalluteItemInfo info = item.GetInfo();
     }
     #endregion
     #region
@@ -976,8 +973,7 @@ public class BallutePanel : MonoBehaviour
                 }
                 else
                 {
-                    int value = otherConfig_.comboScore;
-                    AddScore(value);
+                    AddScore(otherConfig_.comboScore);
                 }
                 StartCoroutine(ClearWordItems());
                 AudioManager.GetInstance().PlayClipAtCamera("phrasesuccess");

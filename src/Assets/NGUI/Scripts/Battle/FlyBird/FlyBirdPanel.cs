@@ -331,8 +331,7 @@ public class FlyBirdPanel : MonoBehaviour
                 {
                     bHasBuyTime_ = true;
 
-                    BagType bagType = BagType.Revive;
-                    PropPanel.Create(1, bagType, (GameObject goss) =>
+                    PropPanel.Create(1, BagType.Revive, (GameObject goss) =>
                     {
                         SetIsStop(true);
                         Reset();
@@ -752,7 +751,6 @@ public class FlyBirdPanel : MonoBehaviour
 
     private void Dispose(out List<MoleItemInfo> list)
     {
-        int curTime = (int)(totalTime_ * 100);
         int value = rangeConfig_.GetRangeValue(passSuccessCount_);
         if (curItemInfoList_.Count <= 0)
         {
@@ -779,7 +777,6 @@ public class FlyBirdPanel : MonoBehaviour
         }
 
         totalTime_ += Time.deltaTime;
-        int curTime = (int)(totalTime_ * 100);
         foreach (KeyValuePair<float, KeyValuePair<bool, SecondTaskFuncDelegate>> kv in taskDict_)
         {
             float taskTime = kv.Key;

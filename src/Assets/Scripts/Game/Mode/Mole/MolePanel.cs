@@ -408,7 +408,6 @@ public class MolePanel : MonoBehaviour
     {
         gameTimeLength_ = lvConfig_.GameTimeLength;
         taskDict_[0] = new KeyValuePair<bool, SecondTaskFuncDelegate>(false, delegate() {
-            TimeSpan ts = TimeSpan.FromSeconds((int) (gameTimeLength_ - totalTime_));
             timeAction.Play((int)(gameTimeLength_ - totalTime_));
         });
         taskDict_[0.1f] = new KeyValuePair<bool, SecondTaskFuncDelegate>(false, delegate()
@@ -563,8 +562,7 @@ public class MolePanel : MonoBehaviour
                     maxComboCount_ = comboCount;
                 }
                 bar.UpdateBar(true);
-                string str = string.Format("{0}", comboCount);
-                ComboCount.Create(comboObj.gameObject, str);
+                ComboCount.Create(comboObj.gameObject, string.Format("{0}", comboCount));
             }
             ChgScore(lvConfig_.CellScore);
             ScoreTextShow.Create(scoreObj.gameObject, GetCurQueScore(lvConfig_.CellScore), true).SetLocalPosition(pos);
@@ -710,7 +708,6 @@ public class MolePanel : MonoBehaviour
             return;
         }
         totalTime_ += Time.deltaTime;
-        int totalMs = (int)(totalTime_ * 100);
         foreach (var item in taskDict_)
         {
             float time = item.Key;

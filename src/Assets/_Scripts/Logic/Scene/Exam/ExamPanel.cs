@@ -69,8 +69,7 @@ public class ExamPanel : MonoBehaviour
 	public static ExamPanel Create ()
 	{
 		GameObject ui_obj = (GameObject)GameObject.Instantiate (Resources.Load (GUI_PATH));
-		ExamPanel ent = ui_obj.GetComponent<ExamPanel> ();
-		return ent;
+		return ui_obj.GetComponent<ExamPanel> ();
 	}
 	
 	private UIComponent component_ = null;
