@@ -25,14 +25,14 @@ public class TranscriptContrastConfig
 		foreach (KeyValuePair<string, TranscriptContrast> current in this.rangeDict)
 		{
 			string key = current.Key;
-			string[] array = key.Split(new char[]
+			string[] bounds = key.Split(new char[]
 			{
 				','
 			});
-			int[] array2 = new int[array.Length];
-			array2[0] = int.Parse(array[0]);
-			array2[1] = int.Parse(array[1]);
-			result = ((value <= array2[1] && value >= array2[0]) ? current.Value : result);
+			int[] range = new int[bounds.Length];
+			range[0] = int.Parse(bounds[0]);
+			range[1] = int.Parse(bounds[1]);
+			result = ((value <= range[1] && value >= range[0]) ? current.Value : result);
 		}
 		return result;
 	}

@@ -90,10 +90,10 @@ public class TranscriptLogManager : MonoBehaviour
 			this.Save();
 			return;
 		}
-		JsonValue jsonValue2 = jsonValue.Get("root");
-		for (int i = 0; i < jsonValue2.GetLength(); i++)
+		JsonValue root = jsonValue.Get("root");
+		for (int i = 0; i < root.GetLength(); i++)
 		{
-			JsonValue item = jsonValue2.Get(i);
+			JsonValue item = root.Get(i);
 			this.data_.Add(item);
 		}
 	}
@@ -101,12 +101,12 @@ public class TranscriptLogManager : MonoBehaviour
 	public void Save()
 	{
 		JsonValue jsonValue = JsonValue.Object();
-		JsonValue jsonValue2 = JsonValue.Array();
+		JsonValue root = JsonValue.Array();
 		foreach (JsonValue current in this.data_)
 		{
-			jsonValue2.Add(current);
+			root.Add(current);
 		}
-		jsonValue.Add("root", jsonValue2);
+		jsonValue.Add("root", root);
 		HTUtility.WriteJsonToFile(jsonValue, this.FilePath);
 	}
 }

@@ -29,20 +29,20 @@ public class TranscriptManager : MonoBehaviour
 	public void InitConfig()
 	{
 		JsonValue jsonValue = HTUtility.LoadJsonConfig(CONFIG_PATH);
-		JsonValue jsonValue2 = jsonValue.Get("root");
-		for (int i = 0; i < jsonValue2.GetLength(); i++)
+		JsonValue root = jsonValue.Get("root");
+		for (int i = 0; i < root.GetLength(); i++)
 		{
-			JsonValue jsonValue3 = jsonValue2.Get(i);
+			JsonValue entry = root.Get(i);
 			string[] names = Enum.GetNames(typeof(GameType));
 			for (int j = 0; j < names.Length; j++)
 			{
-				string text = names[j];
-				JsonValue jsonValue4 = jsonValue3.Get(text);
-				if (!jsonValue4.IsNull() && jsonValue4.IsArray())
+				string typeName = names[j];
+				JsonValue typeList = entry.Get(typeName);
+				if (!typeList.IsNull() && typeList.IsArray())
 				{
 					TranscriptContrastConfig transcriptContrastConfig = new TranscriptContrastConfig();
-					transcriptContrastConfig.Load(jsonValue4);
-					this.dict_[text] = transcriptContrastConfig;
+					transcriptContrastConfig.Load(typeList);
+					this.dict_[typeName] = transcriptContrastConfig;
 				}
 			}
 		}
@@ -70,20 +70,20 @@ public class TranscriptManager : MonoBehaviour
 	public void InitDekaronConfig()
 	{
 		JsonValue jsonValue = HTUtility.LoadJsonConfig(DEKARON_OVER_CONFIG_PATH);
-		JsonValue jsonValue2 = jsonValue.Get("root");
-		for (int i = 0; i < jsonValue2.GetLength(); i++)
+		JsonValue root = jsonValue.Get("root");
+		for (int i = 0; i < root.GetLength(); i++)
 		{
-			JsonValue jsonValue3 = jsonValue2.Get(i);
+			JsonValue entry = root.Get(i);
 			string[] names = Enum.GetNames(typeof(GameType));
 			for (int j = 0; j < names.Length; j++)
 			{
-				string text = names[j];
-				JsonValue jsonValue4 = jsonValue3.Get(text);
-				if (!jsonValue4.IsNull() && jsonValue4.IsArray())
+				string typeName = names[j];
+				JsonValue typeList = entry.Get(typeName);
+				if (!typeList.IsNull() && typeList.IsArray())
 				{
 					TranscriptContrastConfig transcriptContrastConfig = new TranscriptContrastConfig();
-					transcriptContrastConfig.Load(jsonValue4);
-					this.dekaronDic_[text] = transcriptContrastConfig;
+					transcriptContrastConfig.Load(typeList);
+					this.dekaronDic_[typeName] = transcriptContrastConfig;
 				}
 			}
 		}
