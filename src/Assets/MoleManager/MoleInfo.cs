@@ -5,7 +5,7 @@ public class MoleInfo : FourShortConfig {
 	private bool isPassed_;
 	private int type_;
 	private int colorValue_ = -1;//-1表示无颜色资源
-	private int ModelType_ = -1;//-1无模型 boss成就打死为1
+	private int modelType_ = -1;//-1无模型 boss成就打死为1
 
 	
 	public MoleInfo (FourShortConfig config) {
@@ -46,10 +46,10 @@ public class MoleInfo : FourShortConfig {
 
 	public int ModelType {
 		get {
-			return ModelType_;
+			return modelType_;
 		}
 		set {
-			ModelType_ = value;
+			modelType_ = value;
 		}
 	}
 

@@ -19,11 +19,11 @@ public class MoleItem : MonoBehaviour {
     }
     Animator animator_;
     MoleItemInfo info_;
-    AnimatorHelper aniHelepr_;
+    AnimatorHelper aniHelper_;
     void Awake()
     {
         animator_ = obj.GetComponent<Animator>();
-        aniHelepr_ = obj.GetComponent<AnimatorHelper>();
+        aniHelper_ = obj.GetComponent<AnimatorHelper>();
         animator_.speed = 2;
     }
     public void Init(int index)
@@ -44,7 +44,7 @@ public class MoleItem : MonoBehaviour {
 
     public AnimatorHelper GetAniHelper()
     {
-        return aniHelepr_;
+        return aniHelper_;
     }
 
     void OnClick()

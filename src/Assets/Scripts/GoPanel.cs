@@ -23,7 +23,7 @@ public class GoPanel : MonoBehaviour {
 
 	void Start () {
 		StartCoroutine(PlaySound());
-		StartCoroutine(DelayDestory());
+		StartCoroutine(DelayDestroy());
 	}
 	
 	IEnumerator PlaySound () {
@@ -33,7 +33,7 @@ public class GoPanel : MonoBehaviour {
 		});
 	}
 	
-	IEnumerator DelayDestory() {
+	IEnumerator DelayDestroy() {
 		yield return new WaitForSeconds(animation_["GoAni"].length);
 		if(goFunc_ != null) goFunc_(null);
 		component_.End();

@@ -247,22 +247,22 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
         PlayerInfo.GetInstance().DecCoin(spendCoin, false);
         SaveRefreshCoinText();
         SelectBtn sbt = null;
-        string fstr = null;
+        string hintChar = null;
         for (int i = 0; i < selectBtnS_.Length; i++)
         {
             sbt = selectBtnS_[i];
             if (sbt == null)
             {
-                fstr = new string(new char[] { answer_[i] });
+                hintChar = new string(new char[] { answer_[i] });
                 offColliders.Add(selectedBtnS_[i].GetComponent<Collider>());
                 break;
             }
         }
-        if (fstr != null)
+        if (hintChar != null)
         {
             for (int i = 0; i < selStr_.Length; i++)
             {
-                if (selStr_[i] == fstr)
+                if (selStr_[i] == hintChar)
                 {
                     sbt = candidates_[i];
                     if (sbt.GameObjectIsActive)
