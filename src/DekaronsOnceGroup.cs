@@ -176,23 +176,23 @@ public class DekaronsOnceGroup : MonoBehaviour
 
     private string GetPlayBtnText()
     {
-        string colleagueModeName = null;
+        string playBtnText = null;
         
         int currentId = LevelManager.GetInstance().GetHotStoryConfig().CharpterId;
         int levelIndex = LevelManager.GetInstance().GetHotStoryConfig().Id;
         int num = 100* currentId + levelIndex;
         
-        bool colleagueBoo = !LevelManager.GetInstance().GetPlayerStoryConfig().IsEndStory();
+        bool storyUnfinished = !LevelManager.GetInstance().GetPlayerStoryConfig().IsEndStory();
         
         SetInfoText(failSend_);
         
         switch (gameType_)
         {
             case GameType.Quiz:
-                colleagueModeName = LanguageManager.GetInstance().GetText(LanguageBasicKey.quiz_title_dekaron.ToString());
-                if (num < 209 && colleagueBoo)
+                playBtnText = LanguageManager.GetInstance().GetText(LanguageBasicKey.quiz_title_dekaron.ToString());
+                if (num < 209 && storyUnfinished)
                 {
-                    colleagueModeName = null;
+                    playBtnText = null;
 					infoObj.SetActive(false);
                     lockLabel.text = LanguageManager.GetInstance().GetText(LanguageBasicKey.dekaron_quiz_tip_btn.ToString());
 					lockLabel.gameObject.SetActive(true);
@@ -204,10 +204,10 @@ public class DekaronsOnceGroup : MonoBehaviour
                 }
                 break;
             case GameType.Link:
-                colleagueModeName = LanguageManager.GetInstance().GetText(LanguageBasicKey.link_title_dekaron.ToString());
-                if (num < 409 && colleagueBoo)
+                playBtnText = LanguageManager.GetInstance().GetText(LanguageBasicKey.link_title_dekaron.ToString());
+                if (num < 409 && storyUnfinished)
                 {
-                    colleagueModeName = null;
+                    playBtnText = null;
 					infoObj.SetActive(false);
                     lockLabel.text = LanguageManager.GetInstance().GetText(LanguageBasicKey.dekaron_link_tip_btn.ToString());
 					lockLabel.gameObject.SetActive(true);
@@ -219,10 +219,10 @@ public class DekaronsOnceGroup : MonoBehaviour
                 }
                 break;
             case GameType.FlyBird:
-                colleagueModeName = LanguageManager.GetInstance().GetText(LanguageBasicKey.flybird_title_dekaron.ToString());
-                if (num < 127 && colleagueBoo)
+                playBtnText = LanguageManager.GetInstance().GetText(LanguageBasicKey.flybird_title_dekaron.ToString());
+                if (num < 127 && storyUnfinished)
                 {
-                    colleagueModeName = null;
+                    playBtnText = null;
 					infoObj.SetActive(false);
                     lockLabel.text = LanguageManager.GetInstance().GetText(LanguageBasicKey.dekaron_flybird_tip_btn.ToString());
 					lockLabel.gameObject.SetActive(true);
@@ -234,10 +234,10 @@ public class DekaronsOnceGroup : MonoBehaviour
                 }
                 break;
             case GameType.Mole:
-                colleagueModeName = LanguageManager.GetInstance().GetText(LanguageBasicKey.mole_title_dekaron.ToString());
-                if (num < 109 && colleagueBoo)
+                playBtnText = LanguageManager.GetInstance().GetText(LanguageBasicKey.mole_title_dekaron.ToString());
+                if (num < 109 && storyUnfinished)
                 {
-                    colleagueModeName = null;
+                    playBtnText = null;
 					infoObj.SetActive(false);
                     lockLabel.text = LanguageManager.GetInstance().GetText(LanguageBasicKey.dekaron_mole_tip_btn.ToString());
 					lockLabel.gameObject.SetActive(true);
@@ -249,10 +249,10 @@ public class DekaronsOnceGroup : MonoBehaviour
                 }
                 break;
             case GameType.Ballute:
-                colleagueModeName = LanguageManager.GetInstance().GetText(LanguageBasicKey.ballute_title_dekaron.ToString());
-                if (num < 118 && colleagueBoo)
+                playBtnText = LanguageManager.GetInstance().GetText(LanguageBasicKey.ballute_title_dekaron.ToString());
+                if (num < 118 && storyUnfinished)
                 {
-                    colleagueModeName = null;
+                    playBtnText = null;
 					infoObj.SetActive(false);
                     lockLabel.text = LanguageManager.GetInstance().GetText(LanguageBasicKey.dekaron_ballute_tip_btn.ToString());
 					lockLabel.gameObject.SetActive(true);
@@ -263,10 +263,10 @@ public class DekaronsOnceGroup : MonoBehaviour
                 }
                 break;
             default:
-                colleagueModeName = null;
+                playBtnText = null;
                 break;
         }
-        return colleagueModeName;
+        return playBtnText;
     }
 
 }
