@@ -77,9 +77,9 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
             bt.localScale = Vector3.one;
             bt.name = STEDBTN_NAME + i;
             bt.gameObject.SetActive(true);
-            SelectBtn gm = bt.gameObject.GetComponent<SelectBtn>();
-            gm.SetLabelText(string.Empty);
-            selectedBtnS_[i] = gm;
+            SelectBtn btn = bt.gameObject.GetComponent<SelectBtn>();
+            btn.SetLabelText(string.Empty);
+            selectedBtnS_[i] = btn;
         }
         //选定的成语候选按钮
         //选择按钮
@@ -92,9 +92,9 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
             bt.localScale = Vector3.one;
             bt.name = STBTN_NAME + i;
             bt.gameObject.SetActive(true);
-            SelectBtn gm = bt.gameObject.GetComponent<SelectBtn>();
-            gm.SetLabelText(selStr_[i]);
-            candidates_[i] = gm;
+            SelectBtn btn = bt.gameObject.GetComponent<SelectBtn>();
+            btn.SetLabelText(selStr_[i]);
+            candidates_[i] = btn;
         }
         //选择按钮
         selectTable.GetComponent<UITable>().enabled = true;
@@ -138,9 +138,9 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
         BaseDataManager.Instance().UpsetArray(selStr_);
         for (var i = selStr_.Length - 1; i > -1; i--)
         {
-            SelectBtn gm = candidates_[i];
-            gm.SetLabelText(selStr_[i]);
-            gm.SetGameObjectActive(true);
+            SelectBtn btn = candidates_[i];
+            btn.SetLabelText(selStr_[i]);
+            btn.SetGameObjectActive(true);
         }
         offColliders.Clear ();
     }
