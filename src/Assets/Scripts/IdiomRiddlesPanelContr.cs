@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class IdiomRiddlesPanelContr : MonoBehaviour
 {
-    public const string STEDBTN_NANE = "sted_";
+    public const string STEDBTN_NAME = "sted_";
     public const string STBTN_NAME = "st_";
     private const float RUN_TIME = 60.0f;
     private const float COMBO_SCORE_ADD = 0.1f;
@@ -75,11 +75,11 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
             bt = (Instantiate(selectedBtn.gameObject) as GameObject).transform;
             bt.parent = this.selectedTable;
             bt.localScale = Vector3.one;
-            bt.name = STEDBTN_NANE + i;
+            bt.name = STEDBTN_NAME + i;
             bt.gameObject.SetActive(true);
-            SelectBtn gm = bt.gameObject.GetComponent<SelectBtn>();
-            gm.SetLabelText(string.Empty);
-            selectedBtnS_[i] = gm;
+            SelectBtn btn = bt.gameObject.GetComponent<SelectBtn>();
+            btn.SetLabelText(string.Empty);
+            selectedBtnS_[i] = btn;
         }
         //选定的成语候选按钮
         //选择按钮
@@ -92,9 +92,9 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
             bt.localScale = Vector3.one;
             bt.name = STBTN_NAME + i;
             bt.gameObject.SetActive(true);
-            SelectBtn gm = bt.gameObject.GetComponent<SelectBtn>();
-            gm.SetLabelText(selStr_[i]);
-            candidates_[i] = gm;
+            SelectBtn btn = bt.gameObject.GetComponent<SelectBtn>();
+            btn.SetLabelText(selStr_[i]);
+            candidates_[i] = btn;
         }
         //选择按钮
         selectTable.GetComponent<UITable>().enabled = true;
@@ -138,9 +138,9 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
         BaseDataManager.Instance().UpsetArray(selStr_);
         for (var i = selStr_.Length - 1; i > -1; i--)
         {
-            SelectBtn gm = candidates_[i];
-            gm.SetLabelText(selStr_[i]);
-            gm.SetGameObjectActive(true);
+            SelectBtn btn = candidates_[i];
+            btn.SetLabelText(selStr_[i]);
+            btn.SetGameObjectActive(true);
         }
         offColliders.Clear ();
     }
@@ -247,22 +247,22 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
         PlayerInfo.GetInstance().DecCoin(spendCoin, false);
         SaveRefreshCoinText();
         SelectBtn sbt = null;
-        string fstr = null;
+        string hintChar = null;
         for (int i = 0; i < selectBtnS_.Length; i++)
         {
             sbt = selectBtnS_[i];
             if (sbt == null)
             {
-                fstr = new string(new char[] { answer_[i] });
+                hintChar = new string(new char[] { answer_[i] });
                 offColliders.Add(selectedBtnS_[i].GetComponent<Collider>());
                 break;
             }
         }
-        if (fstr != null)
+        if (hintChar != null)
         {
             for (int i = 0; i < selStr_.Length; i++)
             {
-                if (selStr_[i] == fstr)
+                if (selStr_[i] == hintChar)
                 {
                     sbt = candidates_[i];
                     if (sbt.GameObjectIsActive)

@@ -62,7 +62,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 	public static DekaronTranscriptPanel Create(int gameScore, int comboScore, GameType type)
 	{
 		TaskManager.GetInstance().UpdateTaskAdd(TaskType.DekaronCount, 1);
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Transcript/DekaronTranscriptPanel")) as GameObject;
+		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(PANEL_PATH)) as GameObject;
 		DekaronTranscriptPanel component = gameObject.GetComponent<DekaronTranscriptPanel>();
 		component.gameScore_ = gameScore;
 		component.comboScore_ = comboScore;
@@ -88,8 +88,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 
 	private void SetShareBtnActive()
 	{
-		bool shareOff = PlatformSpecificContr.Instance().ShareOff;
-		if (shareOff)
+		if (PlatformSpecificContr.Instance().ShareOff)
 		{
 			this.shareBtn.gameObject.SetActive(false);
 		}
@@ -108,12 +107,12 @@ public class DekaronTranscriptPanel : MonoBehaviour
 			this.score.text = this.scoreValue_.ToString();
 			yield break;
 		}
-		float delayTime = this.totalTime / (float)this.scoreValue_;
+		float delayTime = this.totalTime / this.scoreValue_;
 		int addNum = 0;
 		if (delayTime <= Time.deltaTime)
 		{
-			addNum = Mathf.Max(1, (int)((float)this.scoreValue_ * 0.05f / this.totalTime));
-			delayTime = this.totalTime * (float)addNum / (float)this.scoreValue_;
+			addNum = Mathf.Max(1, (int)(this.scoreValue_ * 0.05f / this.totalTime));
+			delayTime = this.totalTime * addNum / this.scoreValue_;
 		}
 		else
 		{
@@ -146,7 +145,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 		}
 		this.addFactor.NextItem();
 		yield return new WaitForSeconds(1f);
-		int addSc = Mathf.FloorToInt((float)(this.comboScore_ / this.defaultSectionNum));
+		int addSc = Mathf.FloorToInt(this.comboScore_ / this.defaultSectionNum);
 		if (addSc <= 1)
 		{
 			addSc = 1;
@@ -244,10 +243,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 
 	private void LinkedServer()
 	{
-		short i_Type = 20006;
-		NetCallbackFun.NetDelegate onSuccess = new NetCallbackFun.NetDelegate(this.ReqSuccess);
-		NetCallbackFun.NetDelegate onFailed = new NetCallbackFun.NetDelegate(this.ReqFail);
-		SocketNetCommand socketNetCommand = new SocketNetCommand(i_Type, new NetCallbackFun(onSuccess), new NetCallbackFun(onFailed));
+		SocketNetCommand socketNetCommand = new SocketNetCommand(20006, new NetCallbackFun(this.ReqSuccess), new NetCallbackFun(this.ReqFail));
 		socketNetCommand.IsSendAgain = true;
 		socketNetCommand.Add("gpId", PlayerInfo.GetInstance().GpId);
 		socketNetCommand.Add("score", this.scoreValue_);

@@ -35,10 +35,10 @@ public class ScrollAddScoreFactor : MonoBehaviour
 			return;
 		}
 		this.pageIndex_ = index;
-		GameObject gameObject = this.itemArr[this.pageIndex_];
-		if (gameObject != null)
+		GameObject item = this.itemArr[this.pageIndex_];
+		if (item != null)
 		{
-			gameObject.SetActive(true);
+			item.SetActive(true);
 		}
 		if (this.springPanel_ == null)
 		{
@@ -50,7 +50,7 @@ public class ScrollAddScoreFactor : MonoBehaviour
 			this.springPanel_.strength = this.strength;
 		}
 		Vector3 target = this.springPanel_.target;
-		this.springPanel_.target = new Vector3((float)(-(float)this.pageIndex_ * this.itemSize), target.y, target.z);
+		this.springPanel_.target = new Vector3(-(float)this.pageIndex_ * this.itemSize, target.y, target.z);
 		this.springPanel_.enabled = true;
 	}
 }

@@ -30,14 +30,14 @@ public class TranscriptLogManager : MonoBehaviour
 		}
 	}
 
-	public void LoadLog(GameType type, string evaluate, int chapter, int story, int GuessLevel)
+	public void LoadLog(GameType type, string evaluate, int chapter, int story, int difficulty)
 	{
 		JsonValue jsonValue = JsonValue.Object();
 		jsonValue.Add("type", type.ToString());
 		jsonValue.Add("evaluate", evaluate);
 		jsonValue.Add("chapter", chapter);
 		jsonValue.Add("story", story);
-		jsonValue.Add("level", GuessLevel);
+		jsonValue.Add("level", difficulty);
 		this.data_.Add(jsonValue);
 		this.Save();
 		if (this.data_.Count > 0)
@@ -49,11 +49,9 @@ public class TranscriptLogManager : MonoBehaviour
 	public void Request()
 	{
 		Debug.Log("[TranscriptLogManager]Request");
-		short i_Type = 20009;
-		SocketNetCommand socketNetCommand = new SocketNetCommand(i_Type, new NetCallbackFun.NetDelegate(this.RequestSuccess), new NetCallbackFun.NetDelegate(this.RequestFail));
+		SocketNetCommand socketNetCommand = new SocketNetCommand(20009, new NetCallbackFun.NetDelegate(this.RequestSuccess), new NetCallbackFun.NetDelegate(this.RequestFail));
 		socketNetCommand.IsSendAgain = false;
-		JsonValue jsonValue = LevelDataLogManager.Instance().ReadCacheFileToJson();
-		socketNetCommand.Add("levelData", jsonValue);
+		socketNetCommand.Add("levelData", LevelDataLogManager.Instance().ReadCacheFileToJson());
 		SocketManager.GetInstance().Send(socketNetCommand);
 	}
 
@@ -92,10 +90,10 @@ public class TranscriptLogManager : MonoBehaviour
 			this.Save();
 			return;
 		}
-		JsonValue jsonValue2 = jsonValue.Get("root");
-		for (int i = 0; i < jsonValue2.GetLength(); i++)
+		JsonValue root = jsonValue.Get("root");
+		for (int i = 0; i < root.GetLength(); i++)
 		{
-			JsonValue item = jsonValue2.Get(i);
+			JsonValue item = root.Get(i);
 			this.data_.Add(item);
 		}
 	}
@@ -103,12 +101,12 @@ public class TranscriptLogManager : MonoBehaviour
 	public void Save()
 	{
 		JsonValue jsonValue = JsonValue.Object();
-		JsonValue jsonValue2 = JsonValue.Array();
+		JsonValue root = JsonValue.Array();
 		foreach (JsonValue current in this.data_)
 		{
-			jsonValue2.Add(current);
+			root.Add(current);
 		}
-		jsonValue.Add("root", jsonValue2);
+		jsonValue.Add("root", root);
 		HTUtility.WriteJsonToFile(jsonValue, this.FilePath);
 	}
 }

@@ -155,7 +155,7 @@ public class BallutePanel : MonoBehaviour
         Init();
         InitEvent();
         InitModule();
-        if ((ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.MATCH)
         {
             ReadyGo();
         }
@@ -166,7 +166,7 @@ public class BallutePanel : MonoBehaviour
 
         SetWidgetEnabled();
 
-        if ((ModeType)curModule_ == ModeType.NET || (ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.NET || curModule_ == ModeType.MATCH)
         {
             GameObject coinWidgetObj = GameObject.FindWithTag("CoinBtnWidget");
             if (coinWidgetObj != null)
@@ -185,14 +185,13 @@ public class BallutePanel : MonoBehaviour
 
     private void ComboBarInit()
     {
-        if ((ModeType)curModule_ != ModeType.EASY)
+        if (curModule_ != ModeType.EASY)
         {
             bar.Init(BalluteManager.GetInstance().GetBalluteComboList());
 
             bar.levelUpFunc = delegate(GameObject go, float value)
             {
-                int s2 = otherConfig_.comboScore + (int)value;
-                AddScore(s2);
+                AddScore(otherConfig_.comboScore + (int)value);
             };
 
             ComboToTimeManager com2TimeMgr = ComboToTimeManager.Instance();
@@ -206,23 +205,23 @@ public class BallutePanel : MonoBehaviour
 
             bar.FerverDelegate = delegate
             {
-                int s3 = (int)(gameTimeLength_ - totalTime_) + addTime_;
-                int s4 = otherConfig_.gameTimeLength-1 ;
+                int timeAfterAdd = (int)(gameTimeLength_ - totalTime_) + addTime_;
+                int finalTime = otherConfig_.gameTimeLength-1 ;
 
-                int s5 = addTime_;
-                if (s3 > s4)
+                int restTime = addTime_;
+                if (timeAfterAdd > finalTime)
                 {
-                    s5 -= s3 - s4;
+                    restTime -= timeAfterAdd - finalTime;
                 }
-                gameTimeLength_ += s5;
-                ComboShowTimePanel.Create(tweenTimeHelper, s5);
+                gameTimeLength_ += restTime;
+                ComboShowTimePanel.Create(tweenTimeHelper, restTime);
             };
         }
     }
     
     private void InitPKUI()
     {
-        if ((ModeType)curModule_ == ModeType.NET || (ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.NET || curModule_ == ModeType.MATCH)
         {
             topTensile.SetActive(false);
             topLeft.spriteName = PK_UP_SPRITENAME;
@@ -284,7 +283,7 @@ public class BallutePanel : MonoBehaviour
 
     void SetWidgetEnabled()
     {
-        if ((ModeType)curModule_ == ModeType.NET || (ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.NET || curModule_ == ModeType.MATCH)
         {
             GameObject coinWidgetObj = GameObject.FindWithTag("CoinBtnWidget");
             GameObject goBackWidgetObj = GameObject.FindWithTag("BtnGoBackWidget");
@@ -330,7 +329,7 @@ public class BallutePanel : MonoBehaviour
 
     void InitModule()
     {
-        if ((ModeType)curModule_ == ModeType.HARD || (ModeType)curModule_ == ModeType.NET || (ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.HARD || curModule_ == ModeType.NET || curModule_ == ModeType.MATCH)
         {
             bar.SetEnabled(true);
         }
@@ -342,16 +341,16 @@ public class BallutePanel : MonoBehaviour
 
     void CreatePKOverPanel()
     {
-        int pj2 = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);   //浮动占比
+        int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);   //浮动占比
 
         if (opponentInfo_ == null)
         {
-            PKCreateOverPanel.Create(totalScore_, GameType.Ballute, pj2);
+            PKCreateOverPanel.Create(totalScore_, GameType.Ballute, addCoin);
             
         }
         else
         {
-            PKChallengeOverPanel.Create(totalScore_, GameType.Ballute, opponentInfo_, pj2, maxComboCount_);
+            PKChallengeOverPanel.Create(totalScore_, GameType.Ballute, opponentInfo_, addCoin, maxComboCount_);
         }
     }
 
@@ -359,14 +358,14 @@ public class BallutePanel : MonoBehaviour
     {
         StopHeartbeatComponent();
 
-        int pj2 = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+        int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
 
-        MatchOverPanel.Create(totalScore_, GameType.Ballute, matchOpponentInfo_, pj2, maxComboCount_, bBell_);
+        MatchOverPanel.Create(totalScore_, GameType.Ballute, matchOpponentInfo_, addCoin, maxComboCount_, bBell_);
     }
 
     private void StartHeartbeatComponent()
     {
-        if ((ModeType)curModule_ == ModeType.MATCH && matchOpponentInfo_ != null && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
+        if (curModule_ == ModeType.MATCH && matchOpponentInfo_ != null && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
         {
             heartbeat_ = gameObject.AddComponent<MatchHeartbeatManager>();
             heartbeat_.StartHeartbeat(PlayerInfo.GetInstance().GpId, PlayerInfo.GetInstance().MatchRank, matchOpponentInfo_.gpId, matchOpponentInfo_.rank, 
@@ -493,8 +492,7 @@ public class BallutePanel : MonoBehaviour
                     ParticlePlayer.PlayAtDepth(item2.transform.parent.gameObject, "balluteFroze", 3).SetLocalPosition(item2.transform.localPosition);
                 };
                 item.Init(info);
-                UISprite sprTempBallute = item.sptBallute;
-                sprTempBallute.depth += 2;
+                item.sptBallute.depth += 2;
                 item.RePosi();
                 itemList_.Add(item);
             }
@@ -572,8 +570,7 @@ public class BallutePanel : MonoBehaviour
 
                item.Init(info);
 
-               UISprite sprTempBallute = item.sptBallute;
-               sprTempBallute.depth += 2;
+               item.sptBallute.depth += 2;
                item.RePosi();
                itemList_.Add(item);
             }
@@ -588,7 +585,7 @@ public class BallutePanel : MonoBehaviour
         coinWidget.transform.localScale = new Vector3(0.9f, 0.9f, 0);
         
         Dictionary<string, FourShortConfig> configDict = null;
-        if ((int)curModule_ == (int)ModeType.MATCH)
+        if (curModule_ == ModeType.MATCH)
         {
             configDict = MatchDataManager.Instance().GetMatchDict();
         }
@@ -689,7 +686,6 @@ public class BallutePanel : MonoBehaviour
     public void UnSelectWord(BalluteWordItem item)  //Word指的是词组
     {
         curIndex_--;
-        BalluteItemInfo info = item.GetInfo();
     }
     #endregion
     #region
@@ -779,16 +775,16 @@ public class BallutePanel : MonoBehaviour
         {
             bStop_ = true;
             SetItemsVelocity(0);
-            if ((ModeType)curModule_ == ModeType.HARD)
+            if (curModule_ == ModeType.HARD)
             {
-                int koinCount = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
-                DekaronTranscriptPanel.Create(totalScore_, koinCount, GameType.Ballute);
+                int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+                DekaronTranscriptPanel.Create(totalScore_, addCoin, GameType.Ballute);
             }
-            else if ((ModeType)curModule_ == ModeType.MATCH)
+            else if (curModule_ == ModeType.MATCH)
             {
                 CreateMatchOverPanel();
             }
-            else if((ModeType)curModule_ == ModeType.NET)
+            else if(curModule_ == ModeType.NET)
             {
                 CreatePKOverPanel();
             }
@@ -806,18 +802,18 @@ public class BallutePanel : MonoBehaviour
         bStop_ = true;
         SetItemsVelocity(0);
 
-        if ((ModeType)curModule_ == ModeType.HARD || (ModeType)curModule_ == ModeType.NET ||
-            (ModeType)curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.HARD || curModule_ == ModeType.NET ||
+            curModule_ == ModeType.MATCH)
         {
             int cost = BuyTimeManager.GetInstance().GetFirstCostCoin(GameType.Ballute);
             int time = BuyTimeManager.GetInstance().GetFirstTime(GameType.Ballute);
             int type = 1;
             int presentValue = 0;
-            if ((ModeType)curModule_ == ModeType.NET)
+            if (curModule_ == ModeType.NET)
             {
                 type = 2;
             }
-            else if ((ModeType)curModule_ == ModeType.MATCH)
+            else if (curModule_ == ModeType.MATCH)
             {
                 type = 3;
                 presentValue = 15;//冲锋宝箱奖励15币
@@ -835,29 +831,29 @@ public class BallutePanel : MonoBehaviour
                         gameTimeLength_ += time;
                     }, delegate(GameObject go2)
                     {
-                        if ((ModeType)curModule_ == ModeType.MATCH)
+                        if (curModule_ == ModeType.MATCH)
                             CreateMatchOverPanel();
-                        else if ((ModeType)curModule_ == ModeType.NET)
+                        else if (curModule_ == ModeType.NET)
                             CreatePKOverPanel();
                         else
                         {
                             TaskManager.GetInstance().UpdateTaskAdd(TaskType.BalluteCount, 1);
-                            int koinCount = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
-                            DekaronTranscriptPanel.Create(totalScore_, koinCount, GameType.Ballute);
+                            int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+                            DekaronTranscriptPanel.Create(totalScore_, addCoin, GameType.Ballute);
                         }
                     }, type, presentValue);
             }
             else
             {
-                if ((ModeType)curModule_ == ModeType.MATCH)
+                if (curModule_ == ModeType.MATCH)
                     CreateMatchOverPanel();
-                else if ((ModeType)curModule_ == ModeType.NET)
+                else if (curModule_ == ModeType.NET)
                     CreatePKOverPanel();
                 else
                 {
                     TaskManager.GetInstance().UpdateTaskAdd(TaskType.BalluteCount, 1);
-                    int koinCount = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
-                    DekaronTranscriptPanel.Create(totalScore_, koinCount, GameType.Ballute);
+                    int addCoin = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+                    DekaronTranscriptPanel.Create(totalScore_, addCoin, GameType.Ballute);
                 }
             }
         }
@@ -956,16 +952,16 @@ public class BallutePanel : MonoBehaviour
             str += wordItems[i].GetComponent<BalluteWordItem>().GetInfo().Char;
         }
 
-        foreach (MoleInfo pair in results_.Values)
+        foreach (MoleInfo info in results_.Values)
         {
-            if (pair.Name == str)
+            if (info.Name == str)
             {
-                if ((ModeType)curModule_ != ModeType.EASY)   //非简单模式高亮变色
+                if (curModule_ != ModeType.EASY)   //非简单模式高亮变色
                 {
                     StartCoroutine(PlayRights());
                 }
                 wordsParSys.Play();
-                if ((ModeType)curModule_ != ModeType.EASY)
+                if (curModule_ != ModeType.EASY)
                 {
                     comboCount_ += 1;
                     if (comboCount_ > maxComboCount_)
@@ -977,8 +973,7 @@ public class BallutePanel : MonoBehaviour
                 }
                 else
                 {
-                    int value = otherConfig_.comboScore;
-                    AddScore(value);
+                    AddScore(otherConfig_.comboScore);
                 }
                 StartCoroutine(ClearWordItems());
                 AudioManager.GetInstance().PlayClipAtCamera("phrasesuccess");
@@ -986,7 +981,7 @@ public class BallutePanel : MonoBehaviour
             }
         }
         StartCoroutine(PlayWrongAns());
-        if ((ModeType)curModule_ != ModeType.EASY)
+        if (curModule_ != ModeType.EASY)
         {
             gameTimeLength_ -= subTime_;
             ComboShowTimePanel.Create(tweenTimeHelper, -subTime_);

@@ -8,7 +8,7 @@ using System;
 /// </summary>
 public class ExamPanel : MonoBehaviour
 {
-	public const string STEDBTN_NANE = "sted_";
+	public const string STEDBTN_NAME = "sted_";
 	public const string STBTN_NAME = "st_";
 
 	private const string ICON_RIGHT = "icon_right";
@@ -69,8 +69,7 @@ public class ExamPanel : MonoBehaviour
 	public static ExamPanel Create ()
 	{
 		GameObject ui_obj = (GameObject)GameObject.Instantiate (Resources.Load (GUI_PATH));
-		ExamPanel ent = ui_obj.GetComponent<ExamPanel> ();
-		return ent;
+		return ui_obj.GetComponent<ExamPanel> ();
 	}
 	
 	private UIComponent component_ = null;
@@ -131,10 +130,10 @@ public class ExamPanel : MonoBehaviour
 		//所有选中按钮init
 		for(int i = 0;i < 4;i++)
 		{
-			Transform selectedBtnT = (Transform)GameObject.Instantiate(selectedBtn.gameObject).transform;
+			Transform selectedBtnT = GameObject.Instantiate(selectedBtn.gameObject).transform;
 			selectedBtnT.parent = selectedGrid;
 			selectedBtnT.localScale = Vector3.one;
-			selectedBtnT.name = STEDBTN_NANE+i;
+			selectedBtnT.name = STEDBTN_NAME+i;
 			selectedBtnT.gameObject.SetActive(true);
 			SelectBtn stBtn = selectedBtnT.gameObject.GetComponent<SelectBtn>();
 			stBtn.SetLabelText(string.Empty);//string.Empty == ""
@@ -160,7 +159,7 @@ public class ExamPanel : MonoBehaviour
 		BaseDataManager.Instance().UpsetArray(selStr_);
 		for(int i = 0; i < selStr_.Length; i++)
 		{
-			Transform selectedBtnTrans = (Transform)GameObject.Instantiate(selectBtn.gameObject).transform;
+			Transform selectedBtnTrans = GameObject.Instantiate(selectBtn.gameObject).transform;
 			selectedBtnTrans.name = STBTN_NAME+i;
 			selectedBtnTrans.parent = selectTable;
 			selectedBtnTrans.localScale = Vector3.one;
