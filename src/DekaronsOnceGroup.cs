@@ -84,7 +84,7 @@ public class DekaronsOnceGroup : MonoBehaviour
 
 	
 	private void CostHeartSend(){
-        SocketNetCommand  cmd = new SocketNetCommand(20026, new NetCallbackFun(StartGame), new NetCallbackFun(CostHeartSendFail));
+        SocketNetCommand  cmd = new SocketNetCommand(NetProtocol.DEKARON_COST_HEART, new NetCallbackFun(StartGame), new NetCallbackFun(CostHeartSendFail));
         cmd.IsSendAgain = true;
         cmd.Add("gpId", PlayerInfo.GetInstance().GpId);
         cmd.Add("gameType", gameType_.ToString());
@@ -121,7 +121,7 @@ public class DekaronsOnceGroup : MonoBehaviour
 		
 		DialogBoxPanel dbp = null;
 		
-		if (sc == 1006){
+		if (sc == NetSendFailManager.NO_HEART){
 			dbp = DialogBoxPanel.Create( 
 				"无可用生命数,是否补满?", price + "/0" +"|",
             ()=>{

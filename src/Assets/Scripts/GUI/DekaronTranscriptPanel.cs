@@ -243,7 +243,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
 
 	private void LinkedServer()
 	{
-		SocketNetCommand socketNetCommand = new SocketNetCommand(20006, new NetCallbackFun(this.ReqSuccess), new NetCallbackFun(this.ReqFail));
+		SocketNetCommand socketNetCommand = new SocketNetCommand(NetProtocol.SAVE_CHALLENGE_SCORE, new NetCallbackFun(this.ReqSuccess), new NetCallbackFun(this.ReqFail));
 		socketNetCommand.IsSendAgain = true;
 		socketNetCommand.Add("gpId", PlayerInfo.GetInstance().GpId);
 		socketNetCommand.Add("score", this.scoreValue_);

@@ -49,7 +49,7 @@ public class TranscriptLogManager : MonoBehaviour
 	public void Request()
 	{
 		Debug.Log("[TranscriptLogManager]Request");
-		SocketNetCommand socketNetCommand = new SocketNetCommand(20009, new NetCallbackFun.NetDelegate(this.RequestSuccess), new NetCallbackFun.NetDelegate(this.RequestFail));
+		SocketNetCommand socketNetCommand = new SocketNetCommand(NetProtocol.EXPERIENCE_PROGRESS, new NetCallbackFun.NetDelegate(this.RequestSuccess), new NetCallbackFun.NetDelegate(this.RequestFail));
 		socketNetCommand.IsSendAgain = false;
 		socketNetCommand.Add("levelData", LevelDataLogManager.Instance().ReadCacheFileToJson());
 		SocketManager.GetInstance().Send(socketNetCommand);
